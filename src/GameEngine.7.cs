@@ -54,6 +54,7 @@ public partial class GameEngine : MonoBehaviour {
 		// Stage data is reloaded before the type count, diamond target and gaps are read below, so
 		// those values come from the current stage.
 		StageManager.GetInstance().ReInitStageData(GameView.GetInstance().Stage);
+		row = StageData.GetInstance().GetStageRow();
 		_cubeTypeCount = StageManager.GetInstance().CubeTypeCount;
 		_leftDiamondNum = StageManager.GetInstance().TargetDiamondNum;
 
