@@ -1,25 +1,165 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
 /// Does Unity's part when the game scene loads: creates the scene's objects with the game's
-/// components and runs frames. The program and the tests build the scene through this class.
+/// components, gives every inspector field a blank placeholder (prefabs carry the scripts the
+/// code looks up on them), starts the stage as the stage screen would and runs frames. The
+/// program and the tests build the scene through this class.
 /// </summary>
 public class GameScene
 {
-	public GameObject managers;
+	// The scene's script objects, found by the game through GetInstance().
+	static readonly Type[] SceneScripts = {
+		typeof (CharacterManager), typeof (AIManager), typeof (UserManager), typeof (SettingManager),
+		typeof (LifeManager), typeof (MusicManager), typeof (LimitTimeProductManager), typeof (BossManager),
+		typeof (IAPConnection), typeof (DataServerManager), typeof (RewardAdManager), typeof (AdBannerManager),
+		typeof (UIManager), typeof (MyUIRoot), typeof (MainView), typeof (GameView), typeof (MessageWindow),
+		typeof (GameTopBannerView), typeof (GameBottomBannerView), typeof (JMBoosterPanel), typeof (SettingButton),
+		typeof (BackgroundSplashSprite), typeof (ChuiScript), typeof (FloatingTextManager), typeof (ComboManager),
+		typeof (FacebookLeaderboardPannel), typeof (GameHint), typeof (BackSplashButton), typeof (GameEngine),
+	};
 
-	public static GameScene Build ()
+	// Scripts an inspector-assigned prefab carries, by field name; every prefab also has a sprite.
+	static readonly Dictionary<string, Type[]> PrefabScripts = new Dictionary<string, Type[]> {
+		{ "cubePrefab", new Type[] { typeof (GameCube) } },
+		{ "cubeBackgroundPrefab", new Type[] { typeof (GameCubeBackground) } },
+		{ "cubeFramePrefab", new Type[] { typeof (GameCubeBackgroundFrame) } },
+		{ "volutionInPrefab", new Type[] { typeof (GameCubeBackgroundFrame) } },
+		{ "volutionOutPrefab", new Type[] { typeof (GameCubeBackgroundFrame) } },
+		{ "cubeTestPrefab", new Type[] { typeof (CubeTestScript) } },
+		{ "cubePowerPrefab", new Type[] { typeof (CubePowerScript) } },
+		{ "cubePowerPiecePrefab", new Type[] { typeof (CubePowerPieceScript) } },
+		{ "cubeIcePowerPiecePrefab", new Type[] { typeof (CubeIcePowerPieceScript) } },
+		{ "kingCubePowerPiecePrefab", new Type[] { typeof (KingCubePowerPieceScript) } },
+		{ "magicPowerPiecePrefab", new Type[] { typeof (KingBoosterPowerPieceScript) } },
+		{ "superPowerPiecePrefab", new Type[] { typeof (SuperPowerScript) } },
+		{ "cubePowerGenBulletPrefab", new Type[] { typeof (CubePowerGenBulletScript) } },
+		{ "prop3BulletPrefab", new Type[] { typeof (Props3PowerScript1) } },
+		{ "butterFlyBulletPrefab", new Type[] { typeof (ButterFlyBulletScript) } },
+		{ "splashBulletPrefab", new Type[] { typeof (SplashBulletScript) } },
+		{ "gatherGeneralBulletPrefab", new Type[] { typeof (GatherGeneralBulletScript) } },
+		{ "gatherGeneralSpriteBulletPrefab", new Type[] { typeof (GatherGeneralSpriteBulletScript) } },
+		{ "gatherCandyBulletPrefab", new Type[] { typeof (GatherCandyBulletScript) } },
+		{ "honeyBulletPrefab", new Type[] { typeof (HoneyBulletScript) } },
+		{ "mudBulletPrefab", new Type[] { typeof (MudBulletScript) } },
+		{ "pumpkinBulletPrefab", new Type[] { typeof (PumpkinBulletScript) } },
+		{ "piggyBulletPrefab", new Type[] { typeof (PiggyBulletScript) } },
+		{ "ballBulletPrefab", new Type[] { typeof (BallBulletScript) } },
+		{ "eggyBulletPrefab", new Type[] { typeof (EggyBulletScript) } },
+		{ "spreadIceBulletPrefab", new Type[] { typeof (SpreadIceBulletScript) } },
+		{ "bossBulletPrefab", new Type[] { typeof (BossAttackBulletScript) } },
+		{ "bombSplashPrefab", new Type[] { typeof (BombPowerScript) } },
+		{ "bombPowerStarBurstPrefab", new Type[] { typeof (BombPowerScript) } },
+		{ "victorySpritePrefab", new Type[] { typeof (SpriteUpInDownOut1) } },
+		{ "fishPowerPrefab_4_1", new Type[] { typeof (FishPower_4_2_1) } },
+		{ "fishPowerPrefab_4_2_1", new Type[] { typeof (FishPower_4_2_1) } },
+		{ "fishPowerPrefab_4_2_2", new Type[] { typeof (FishPower_4_2_2) } },
+		{ "fishPowerPrefab_4_4", new Type[] { typeof (FishPower_4_4) } },
+		{ "fishPowerPrefab_4_5", new Type[] { typeof (FishPower_4_5) } },
+		{ "fishPowerPrefab_5_3", new Type[] { typeof (FishPower_5_3) } },
+		{ "fishPowerPrefab_5_4", new Type[] { typeof (FishPower_5_4) } },
+	};
+
+	// Child sprites a prefab's scripts find by name.
+	static readonly Dictionary<string, string[]> PrefabChildren = new Dictionary<string, string[]> {
+		{ "cubePrefab", new string[] { "Background" } },
+		{ "butterFlyBulletPrefab", new string[] { "background" } },
+		{ "bombSplashPrefab", new string[] { "Sprite (powerLight1)", "Sprite (powerLight3)", "ring" } },
+		{ "bombPowerStarBurstPrefab", new string[] { "Sprite (powerLight1)", "Sprite (powerLight3)", "ring" } },
+	};
+
+	public GameObject root;
+	public GameObject prefabs;
+	public GameEngine engine;
+	public List<string> commandErrors = new List<string> ();
+
+	/// <summary>
+	/// Builds the scene and starts the stage as the stage screen would.
+	/// </summary>
+	public static GameScene Build (int stage)
 	{
 		EngineLoop.Reset ();
+		Screen.width = 640;
+		Screen.height = 960;
 		GameScene scene = new GameScene ();
-		scene.managers = new GameObject ("Managers");
-		scene.managers.AddComponent<CharacterManager> ();
-		scene.managers.AddComponent<AIManager> ();
+		scene.root = new GameObject ("UI Root");
+		// Prefabs are assets, not scene objects: they sit under an inactive holder, so their scripts
+		// only wake in the copies Instantiate makes.
+		scene.prefabs = new GameObject ("Prefabs");
+		scene.prefabs.SetActive (false);
+		List<Component> scripts = new List<Component> ();
+		foreach (Type t in SceneScripts) {
+			GameObject g = new GameObject (t.Name);
+			g.transform.parent = scene.root.transform;
+			g.AddComponent<UISprite> ();
+			scripts.Add (g.AddComponent (t));
+		}
+		foreach (Component c in scripts) {
+			scene.AssignInspectorFields (c);
+		}
+		scene.engine = GameEngine.GetInstance ();
 		// Unity starts the behaviours on the first frame.
 		EngineLoop.RunFrame ();
+		if (stage > 0) {
+			scene.StartStage (stage);
+		}
 		return scene;
+	}
+
+	/// <summary>
+	/// What the stage screen does on a stage's play button.
+	/// </summary>
+	public void StartStage (int stage)
+	{
+		GameView.GetInstance ().Stage = stage;
+		GameTopBannerView.GetInstance ().ShowWindow ();
+		engine.GameStart ();
+		RunUntilStill ();
+	}
+
+	// Gives each null inspector field of a Unity type a blank object, as the scene file would.
+	void AssignInspectorFields (Component owner, bool onPrefab = false)
+	{
+		foreach (FieldInfo f in owner.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
+			if (f.GetValue (owner) != null) {
+				continue;
+			}
+			Type t = f.FieldType;
+			if (t == typeof (GameObject)) {
+				// On a prefab every object field is another prefab; its own parts are found by name.
+				bool prefab = onPrefab || f.Name.ToLower ().Contains ("prefab") || f.Name.StartsWith ("myStarParticle");
+				GameObject g = new GameObject (f.Name);
+				g.transform.parent = prefab ? prefabs.transform : owner.transform;
+				g.AddComponent<UISprite> ();
+				g.AddComponent<UILabel> ();
+				Type[] extra;
+				string[] children;
+				if (PrefabChildren.TryGetValue (f.Name, out children)) {
+					foreach (string c in children) {
+						GameObject child = new GameObject (c);
+						child.transform.parent = g.transform;
+						child.AddComponent<UISprite> ();
+					}
+				}
+				if (PrefabScripts.TryGetValue (f.Name, out extra)) {
+					foreach (Type e in extra) {
+						Component script = g.AddComponent (e);
+						if (!onPrefab) {
+							AssignInspectorFields (script, true);
+						}
+					}
+				}
+				f.SetValue (owner, g);
+			} else if (typeof (Component).IsAssignableFrom (t) && t.Assembly == typeof (UISprite).Assembly) {
+				GameObject g = new GameObject (f.Name);
+				g.transform.parent = owner.transform;
+				f.SetValue (owner, t == typeof (Transform) ? g.transform : g.AddComponent (t));
+			}
+		}
 	}
 
 	public void RunFrames (int n)
@@ -27,6 +167,213 @@ public class GameScene
 		for (int i = 0; i < n; i++) {
 			EngineLoop.RunFrame ();
 		}
+	}
+
+	/// <summary>
+	/// Runs frames until nothing on the board has moved or changed for a second of game time.
+	/// </summary>
+	public int RunUntilStill (int maxFrames = 6000)
+	{
+		string last = null;
+		int same = 0;
+		for (int i = 0; i < maxFrames; i++) {
+			EngineLoop.RunFrame ();
+			string now = Snapshot ();
+			same = now == last ? same + 1 : 0;
+			last = now;
+			if (same >= 60) {
+				return i;
+			}
+		}
+		return maxFrames;
+	}
+
+	string Snapshot ()
+	{
+		string s = DescribeBoard ();
+		foreach (GameObject g in AllCubes ()) {
+			s += g.transform.localPosition.ToString ();
+		}
+		return s;
+	}
+
+	IEnumerable<GameObject> AllCubes ()
+	{
+		for (int x = 0; x < engine.row; x++) {
+			for (int y = 0; y < engine.colum; y++) {
+				GameObject g = CubeAt (x, y);
+				if (g != null) {
+					yield return g;
+				}
+			}
+		}
+	}
+
+	public GameObject CubeAt (int x, int y)
+	{
+		return engine.GetCubeWithTarget (x, y);
+	}
+
+	public int TypeAt (int x, int y)
+	{
+		return engine.GetCubeTypeEx (x, y);
+	}
+
+	/// <summary>
+	/// The board by rows, top row first; -1 is a cell with no cube (wall, blank or empty).
+	/// </summary>
+	public string DescribeBoard ()
+	{
+		System.Text.StringBuilder sb = new System.Text.StringBuilder ();
+		for (int x = engine.row - 1; x >= 0; x--) {
+			sb.Append (string.Format ("{0,2} |", x));
+			for (int y = 0; y < engine.colum; y++) {
+				int t = TypeAt (x, y);
+				sb.Append (t < 0 ? "    ." : string.Format ("{0,5}", t));
+			}
+			sb.Append ('\n');
+		}
+		return sb.ToString ();
+	}
+
+	public int MovesLeft {
+		get { return StageManager.GetInstance ().StageMoves; }
+	}
+
+	public string DescribeTargets ()
+	{
+		StageManager stage = StageManager.GetInstance ();
+		string s = "";
+		for (int i = 1; i <= 4; i++) {
+			if (stage.GetGatherType (i) != 0) {
+				s += string.Format ("type {0}: {1} left; ", stage.GetGatherType (i), Math.Max (0, stage.GetGatherTarget (i) - stage.GetGatherNum (i)));
+			}
+		}
+		return s == "" ? "none" : s;
+	}
+
+	public string State {
+		get {
+			if (GameView.GetInstance ().IsVictoryWindowShow ()) {
+				return "victory";
+			}
+			if (MessageWindow.GetInstance ().IsStageFailedShow ()) {
+				return "lose";
+			}
+			if (MessageWindow.GetInstance ().IsShowOutMovesWindow ()) {
+				return "out of moves";
+			}
+			if (engine.IsGamePause ()) {
+				return "paused";
+			}
+			return "playing";
+		}
+	}
+
+	public string Describe ()
+	{
+		return DescribeBoard () + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\nstate: " + State;
+	}
+
+	// ---------------------------------------------------------------- what a finger does
+
+	static readonly Dictionary<string, Vector2> Directions = new Dictionary<string, Vector2> {
+		{ "left", new Vector2 (-1, 0) }, { "right", new Vector2 (1, 0) },
+		{ "up", new Vector2 (0, 1) }, { "down", new Vector2 (0, -1) },
+	};
+
+	/// <summary>
+	/// A finger put on the cube, moved a cell's width, and lifted, as NGUI reports it.
+	/// </summary>
+	public bool Drag (int x, int y, string dir)
+	{
+		GameObject cube = CubeAt (x, y);
+		if (cube == null || !Directions.ContainsKey (dir)) {
+			return false;
+		}
+		Touch (cube, "OnPress", true);
+		EngineLoop.RunFrame ();
+		Vector2 step = Directions [dir] * (engine.tileWidth / 4);
+		for (int i = 0; i < 4 && cube != null; i++) {
+			Touch (cube, "OnDrag", step);
+			EngineLoop.RunFrame ();
+		}
+		if (cube != null) {
+			Touch (cube, "OnPress", false);
+		}
+		RunUntilStill ();
+		return true;
+	}
+
+	// NGUI sends a touch event as a message; as in Unity, a script's exception is logged and the
+	// frame goes on.
+	static void Touch (GameObject target, string message, object arg)
+	{
+		try {
+			if (arg == null) {
+				target.SendMessage (message, SendMessageOptions.DontRequireReceiver);
+			} else {
+				target.SendMessage (message, arg, SendMessageOptions.DontRequireReceiver);
+			}
+		} catch (Exception e) {
+			EngineLoop.errors.Add (e);
+			Debug.LogException (e);
+		}
+	}
+
+	public bool Tap (int x, int y)
+	{
+		GameObject cube = CubeAt (x, y);
+		if (cube == null) {
+			return false;
+		}
+		Touch (cube, "OnPress", true);
+		Touch (cube, "OnPress", false);
+		Touch (cube, "OnClick", null);
+		RunUntilStill ();
+		return true;
+	}
+
+	/// <summary>
+	/// The hammer button, then two taps on the cell's background: the first aims, the second strikes.
+	/// </summary>
+	public bool Hammer (int x, int y)
+	{
+		GameObject cell = null;
+		foreach (Transform t in engine._backgroundTilePanel.transform) {
+			if (t.localPosition.x == y * engine.tileWidth && t.localPosition.y == x * engine.tileHeight) {
+				cell = t.gameObject;
+			}
+		}
+		if (cell == null) {
+			return false;
+		}
+		GameBottomBannerView.GetInstance ().ClickChui ();
+		Touch (cell, "OnPress", true);
+		Touch (cell, "OnPress", true);
+		RunUntilStill ();
+		return true;
+	}
+
+	public void Booster (int n, int x, int y)
+	{
+		GameBottomBannerView.GetInstance ().ClickBoost (n, x, y);
+		RunUntilStill ();
+	}
+
+	/// <summary>
+	/// The phone's back key.
+	/// </summary>
+	public void Back ()
+	{
+		Input.PressKey (KeyCode.Escape);
+		RunUntilStill ();
+	}
+
+	public void Splash ()
+	{
+		Touch (GameObject.Find ("BackSplashButton"), "OnClick", null);
+		RunUntilStill ();
 	}
 
 	public string DescribeHeroes ()

@@ -2,11 +2,14 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The start: `dotnet run --project host -- STAGE`. Builds the scene, prints what it holds, then
-/// reads typed commands from standard input until `quit` or the end of input.
+/// The start: `dotnet run --project host -- STAGE`. Builds the scene, starts the stage, prints the
+/// board and reads typed commands from standard input until `quit` or the end of input.
 /// </summary>
 public static class Program
 {
+	const string Help = "commands: drag ROW COL left|right|up|down, tap ROW COL, hammer ROW COL, " +
+		"booster N ROW COL, back, splash, board, heroes, ai, quit (rows count from 0 at the bottom)";
+
 	public static int Main (string[] args)
 	{
 		int stage = 1;
@@ -15,19 +18,60 @@ public static class Program
 			return 2;
 		}
 		Debug.quiet = Environment.GetEnvironmentVariable ("GAME_TRACE") == null;
-		GameScene scene = GameScene.Build ();
-		Console.WriteLine (scene.DescribeHeroes ());
-		Console.WriteLine (scene.DescribeAIs (stage));
+		GameScene scene = GameScene.Build (stage);
+		Console.WriteLine ("stage " + stage);
+		Console.WriteLine (scene.Describe ());
+		Console.WriteLine (Help);
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
-			string[] words = line.Trim ().Split (new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0) {
+			string[] w = line.Trim ().Split (new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) {
 				continue;
 			}
-			if (words [0] == "quit") {
+			if (w [0] == "quit") {
 				break;
 			}
-			Console.WriteLine ("unknown command: " + line);
+			bool done = true;
+			try {
+				switch (w [0]) {
+				case "drag":
+					done = scene.Drag (int.Parse (w [1]), int.Parse (w [2]), w [3]);
+					break;
+				case "tap":
+					done = scene.Tap (int.Parse (w [1]), int.Parse (w [2]));
+					break;
+				case "hammer":
+					done = scene.Hammer (int.Parse (w [1]), int.Parse (w [2]));
+					break;
+				case "booster":
+					scene.Booster (int.Parse (w [1]), int.Parse (w [2]), int.Parse (w [3]));
+					break;
+				case "back":
+					scene.Back ();
+					break;
+				case "splash":
+					scene.Splash ();
+					break;
+				case "board":
+					break;
+				case "heroes":
+					Console.WriteLine (scene.DescribeHeroes ());
+					continue;
+				case "ai":
+					Console.WriteLine (scene.DescribeAIs (stage));
+					continue;
+				default:
+					Console.WriteLine (Help);
+					continue;
+				}
+			} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+				Console.WriteLine (Help);
+				continue;
+			}
+			if (!done) {
+				Console.WriteLine ("no cube there");
+			}
+			Console.WriteLine (scene.Describe ());
 		}
 		return 0;
 	}

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 /// them, so these stay as loaded for the counters in StageData.cs.
 /// </summary>
 public partial class StageData {
+
+    // Codes of the main layer (_data)
     public const int BACKGROUND_BLOCK_BLANK = 0;    // a plain cell; cubes are born and fall here
     public const int BACKGROUND_BLOCK_WALL = 1;    // no cell at all
     public const int BACKGROUND_BLANK_NO_CUBE = 2;    // a cell that starts empty
@@ -416,8 +418,11 @@ public partial class StageData {
 
     /// <summary>
     /// Loads Resources/stages/stageN.txt. Lines are key=value; "#" starts a comment line.
-    /// size=ROWS COLUMS comes first. A line layer=NAME is followed by ROWS lines of COLUMS
-    /// numbers, the top row first. Layers left out stay 0.
+    /// size=ROWS COLUMS comes first. Then mode, moves, cubetypes, gaps=LEFT RIGHT TOP BOTTOM,
+    /// one gather=TYPE [COUNT] per target, bomb=KIND COUNTER, rescue=FRUIT CREDIT, pigs, colorseq,
+    /// nodiamond=COLUMS and link=ROW COLUM TOROW TOCOLUM (rows counted from the bottom). A line
+    /// layer=NAME is followed by ROWS lines of COLUMS numbers, the top row first. Layers left out
+    /// stay 0.
     /// </summary>
     public void LoadStage(int stage) {
         Debug.Log("StageData LoadStage  stage=" + stage);

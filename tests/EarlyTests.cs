@@ -8,6 +8,19 @@ using Xunit;
 
 public class EarlyTests
 {
+	// The scene's hero and AI managers, started on the first frame as Unity does. The saved
+	// records are kept unless clear is set.
+	static void BuildManagers (bool clear)
+	{
+		if (clear) {
+			EngineLoop.Reset ();
+		}
+		GameObject managers = new GameObject ("Managers");
+		managers.AddComponent<CharacterManager> ();
+		managers.AddComponent<AIManager> ();
+		EngineLoop.RunFrame ();
+	}
+
 	// A fresh achievement manager reads the saved record, as on the next launch of the game.
 	static AchievementManagr NewAchievementManagr ()
 	{
@@ -47,7 +60,7 @@ public class EarlyTests
 	[Fact]
 	public void Heroes_DefaultsFromHeroTable ()
 	{
-		GameScene.Build ();
+		BuildManagers (true);
 		CharacterManager manager = CharacterManager.GetInstance ();
 		Assert.Equal (26, manager.GetCharacterCount ());
 		for (int i = 0; i < manager.GetCharacterCount (); i++) {
@@ -63,15 +76,14 @@ public class EarlyTests
 	[Fact]
 	public void Heroes_AddExpOnTeamSavedAndReadBack ()
 	{
-		GameScene scene = GameScene.Build ();
+		BuildManagers (true);
 		CharacterManager manager = CharacterManager.GetInstance ();
 		manager.GetCharacter (0).Onboard = true;
 		manager.GetCharacter (1).Onboard = true;
 		manager.AddExp (250);
 
 		// The next scene reads the record again.
-		scene.managers.AddComponent<CharacterManager> ();
-		scene.RunFrames (1);
+		BuildManagers (false);
 		CharacterManager reloaded = CharacterManager.GetInstance ();
 		Assert.NotSame (manager, reloaded);
 		Assert.Equal (2, reloaded.GetOnboardCharacterCount ());
@@ -85,17 +97,17 @@ public class EarlyTests
 	{
 		EngineLoop.Reset ();
 		DataManager.saveRecord ("CharacterRecord", new byte[10]);
-		new GameObject ("Managers").AddComponent<CharacterManager> ();
-		EngineLoop.RunFrame ();
+		BuildManagers (false);
 
 		Assert.Equal (26, CharacterManager.GetInstance ().GetCharacterCount ());
+		Assert.Equal (1, CharacterManager.GetInstance ().GetCharacter (0).HeroID);
 		Assert.Equal (260, DataManager.loadRecord ("CharacterRecord").Length);
 	}
 
 	[Fact]
 	public void AI_FixedLineUpForStage3 ()
 	{
-		GameScene.Build ();
+		BuildManagers (true);
 		ArrayList ais = AIManager.GetInstance ().GetAIs (3);
 		Assert.Equal (2, ais.Count);
 		Assert.Equal (4, (ais [0] as CharacterVO).HeroID);
@@ -107,7 +119,7 @@ public class EarlyTests
 	[Fact]
 	public void AI_RandomLineUpForStage26 ()
 	{
-		GameScene.Build ();
+		BuildManagers (true);
 		ArrayList ais = AIManager.GetInstance ().GetAIs (26);
 		Assert.Equal (3, ais.Count);
 		ArrayList ids = new ArrayList ();
