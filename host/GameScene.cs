@@ -115,6 +115,11 @@ public class GameScene
 	/// </summary>
 	public void StartStage (int stage)
 	{
+		// The stage screen only offers stages the player has reached; the start opens the one asked.
+		if (UserManager.GetInstance ().Stage < stage) {
+			UserManager.GetInstance ().Stage = stage;
+		}
+		UIManager.GetInstance ().ShowView (2);
 		GameView.GetInstance ().Stage = stage;
 		GameTopBannerView.GetInstance ().ShowWindow ();
 		engine.GameStart ();
@@ -138,6 +143,12 @@ public class GameScene
 				g.AddComponent<UILabel> ();
 				Type[] extra;
 				string[] children;
+				if (prefab) {
+					// Bullet and effect prefabs draw through a child sprite named "s".
+					GameObject sprite = new GameObject ("s");
+					sprite.transform.parent = g.transform;
+					sprite.AddComponent<UISprite> ();
+				}
 				if (PrefabChildren.TryGetValue (f.Name, out children)) {
 					foreach (string c in children) {
 						GameObject child = new GameObject (c);
@@ -170,19 +181,27 @@ public class GameScene
 	}
 
 	/// <summary>
-	/// Runs frames until nothing on the board has moved or changed for a second of game time.
+	/// Runs frames until nothing on the board has moved or changed for a second of game time and
+	/// half a second of clock time (the engine times some waits by the clock, DestroyingCubesEx).
 	/// </summary>
 	public int RunUntilStill (int maxFrames = 6000)
 	{
 		string last = null;
 		int same = 0;
+		DateTime changed = DateTime.Now;
 		for (int i = 0; i < maxFrames; i++) {
 			EngineLoop.RunFrame ();
 			string now = Snapshot ();
 			same = now == last ? same + 1 : 0;
+			if (same == 0) {
+				changed = DateTime.Now;
+			}
 			last = now;
 			if (same >= 60) {
-				return i;
+				if (DateTime.Now.Subtract (changed).TotalMilliseconds >= 500) {
+					return i;
+				}
+				System.Threading.Thread.Sleep (2);
 			}
 		}
 		return maxFrames;
@@ -190,7 +209,7 @@ public class GameScene
 
 	string Snapshot ()
 	{
-		string s = DescribeBoard ();
+		string s = DescribeBoard () + engine._gamePanel.transform.localPosition;
 		foreach (GameObject g in AllCubes ()) {
 			s += g.transform.localPosition.ToString ();
 		}

@@ -17,6 +17,11 @@ public static class Program
 			Console.Error.WriteLine ("usage: Host STAGE");
 			return 2;
 		}
+		// The stage screen only lists the stages the game ships.
+		if (Resources.Load ("stages/stage" + stage) == null) {
+			Console.Error.WriteLine ("no stage " + stage + " (stages are in src/Resources/stages)");
+			return 2;
+		}
 		Debug.quiet = Environment.GetEnvironmentVariable ("GAME_TRACE") == null;
 		GameScene scene = GameScene.Build (stage);
 		Console.WriteLine ("stage " + stage);

@@ -54,7 +54,7 @@ public class GameBottomBannerView : MonoBehaviour {
 
 	/// <summary>
 	/// A booster button, then the cell it is aimed at (the magic wand takes that cell's fruit
-	/// type, the lucky bomb its column). The engine takes the used booster for 3 and 4 itself.
+	/// type). The engine takes the used booster for 3 and 4 itself.
 	/// </summary>
 	public void ClickBoost(int index, int xCo, int yCo)
 	{

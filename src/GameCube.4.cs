@@ -25,10 +25,6 @@ public partial class GameCube : MonoBehaviour {
             _cubeBackgroundSprite = transform.Find("Background").GetComponent(typeof(UISprite)) as UISprite;
         }
 
-        if (IsUFOCube() && _liveLives < 1) {
-            _liveLives = 1;
-        }
-
         // The super powers keep the sprite ChangeToPowerCube gave them.
         if (!_powerDestroyThisType && !_powerDestroyAll) {
             UpdateTypeSprite();

@@ -20,6 +20,16 @@ public partial class GameCube : MonoBehaviour {
             _cubeBackgroundSprite = transform.Find("Background").GetComponent(typeof(UISprite)) as UISprite;
         }
         origRotation = transform.localRotation;
+
+        // The "+N" badge of a fruit that counts more than once, hidden until OutputNum rises.
+        GameObject num = transform.Find("OutputNum") != null ? transform.Find("OutputNum").gameObject : (GameObject)Instantiate(FruitChainPrefab);
+        num.name = "OutputNum";
+        num.transform.parent = transform;
+        num.transform.localPosition = new Vector3(GameEngine.GetInstance().tileWidth / 4, -GameEngine.GetInstance().tileHeight / 4, -2);
+        num.transform.localScale = new Vector3(GameEngine.GetInstance().tileWidth / 2, GameEngine.GetInstance().tileHeight / 2, 1);
+        _outputNumSprite = num.GetComponent(typeof(UISprite)) as UISprite;
+        _outputNumSprite.depth = 30;
+        HideOutputNum();
     }
 
     void Update() {

@@ -125,17 +125,26 @@ public partial class GameCube : MonoBehaviour {
         effect.transform.position = transform.position;
         effect.transform.localScale = new Vector3(1, 1, 1);
 
+        GameView.GetInstance().Score += _fruitScore;
+
         if (_powerFlag) {
             InvokePower();
         } else if (ButterflyTargeted && ButterflyScript != null) {
             ButterflyScript.NotifyTargetDestroyed();
         }
 
-        if (StageManager.GetInstance().CubeTypeInGather(_type)) {
+        // Kinds that send their own gather bullet when they break are not counted here.
+        if ((_type <= 7 || IsFlowerCube() || IsDiamondCube()) && StageManager.GetInstance().CubeTypeInGather(_type)) {
             int n = Mathf.Max(1, _outputNum);
             for (int i = 0; i < n; i++) {
                 GameEngine.GetInstance().GatherWithType(transform.position, _type);
             }
+        }
+        if (IsMushroomCube()) {
+            GameEngine.GetInstance().GatherWithType(transform.position, StageManager.GATHER_MUSHROOM);
+        }
+        if (IsEnemyCube()) {
+            GameEngine.GetInstance().GatherWithType(transform.position, StageManager.GATHER_ENEMY);
         }
     }
 
@@ -152,6 +161,9 @@ public partial class GameCube : MonoBehaviour {
     /// The cell is given back to the board, which refills it, and the object goes.
     /// </summary>
     private void FinishDestroying() {
+        // Destroy takes effect at the end of the frame, so the reports below still see the cube.
+        Destroy(gameObject);
+
         GameEngine engine = GameEngine.GetInstance();
         engine.NotifyFalling(_xCo, _yCo, gameObject);
 
@@ -176,8 +188,6 @@ public partial class GameCube : MonoBehaviour {
                 part.StartDestroyingKind();
             }
         }
-
-        Destroy(gameObject);
     }
 
     /////////////////////////// hits on kinds ///////////////////////////
@@ -190,6 +200,9 @@ public partial class GameCube : MonoBehaviour {
             fx.transform.position = transform.position;
             fx.transform.localScale = new Vector3(1, 1, 1);
             if (chainType == CHAIN_HONEY || chainType == CHAIN_1 || chainType == CHAIN_CLOUD_1) {
+                if (chainType == CHAIN_1) {
+                    GameEngine.GetInstance().GatherWithType(transform.position, StageManager.GATHER_CHAIN);
+                }
                 SetChain(CHAIN_NONE);
                 GameEngine.GetInstance().NotifyCubeNChained(_xCo, _yCo, _type, gameObject);
             } else {
@@ -211,6 +224,9 @@ public partial class GameCube : MonoBehaviour {
             if (muskType == MUSK_2 || muskType == MUSK_3) {
                 SetMusk(muskType - 1);
             } else {
+                if (!IsMuskSpreadIce()) {
+                    GameEngine.GetInstance().GatherWithType(transform.position, StageManager.GATHER_MUSK);
+                }
                 SetMusk(MUSK_NONE);
                 GameEngine.GetInstance().NotifyCubeNMusked(_xCo, _yCo, this);
             }
@@ -550,6 +566,7 @@ public partial class GameCube : MonoBehaviour {
         if (_targetTrappedCredit > 0 && _trappedCredit >= _targetTrappedCredit) {
             _trapped = false;
             ShowCover("Trapped", null);
+            GameEngine.GetInstance().GatherWithType(transform.position, _trappedType == TRAPPED_TYPE_IN_MUD ? StageManager.GATHER_RESCUE_IN_MUD : StageManager.GATHER_RESCUE);
             GameEngine.GetInstance().NotifyTrappedCubeDestroyed(_xCo, _yCo, this, _lastCOX, _lastCOY);
             DestroyMe(0, true);
         }

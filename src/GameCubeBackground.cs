@@ -61,6 +61,6 @@ public class GameCubeBackground : MonoBehaviour
 
         MusicManager.GetInstance().PlaySE(EnumSoundSE.se_cha, 100, 1);
 
-        GameEngine.GetInstance().NotifyCubeDestroyed(_xCo, _yCo, gameObject, _xCo, _yCo, true);
+        GameEngine.GetInstance().DestroyCubeByBooster(_xCo, _yCo);
     }
 }

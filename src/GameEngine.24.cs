@@ -187,6 +187,13 @@ public partial class GameEngine : MonoBehaviour
 			return;
 		}
 
+		// A diamond swapped onto the bottom row is gathered as one that fell there.
+		if (cube1 != null && cube1.IsDiamondCube ()) {
+			CubeAtPosition (_switchingCube1X, _switchingCube1Y, (int)GAME_CUBE_TOUCH.CUBE_DIAMOND, cube1.gameObject);
+		}
+		if (cube2 != null && cube2.IsDiamondCube ()) {
+			CubeAtPosition (_switchingCube2X, _switchingCube2Y, (int)GAME_CUBE_TOUCH.CUBE_DIAMOND, cube2.gameObject);
+		}
 		_switching = false;
 		_userPlayedThisRound = true;
 		_movesUsed++;
@@ -209,7 +216,7 @@ public partial class GameEngine : MonoBehaviour
 
 	/// <summary>
 	/// A cube has come to rest at (xCo, yCo). A diamond that reaches the bottom of its column is
-	/// taken off the board, and the next diamond may then be born in a new column.
+	/// gathered and taken off the board, and the next diamond may then be born.
 	/// </summary>
 	public void CubeAtPosition (int xCo, int yCo, int touchType, GameObject cube)
 	{
@@ -218,9 +225,13 @@ public partial class GameEngine : MonoBehaviour
 		}
 		Debug.Log ("GameEngine CubeAtPosition diamond gathered at [" + xCo + "," + yCo + "]");
 		GameCube cs = cube.GetComponent (typeof(GameCube)) as GameCube;
+		// Gather bullets fly in stage mode 3 only, so in the other modes it is counted here.
+		if (StageManager.GetInstance ().StageMode != 3) {
+			StageManager.GetInstance ().AddGatherNum (cs.GetCubeType (), 1);
+			GameTopBannerView.GetInstance ().UpdateTargetObj ();
+		}
 		cs.DestroyMe (0, true);
 		_currentDiamondNum--;
-		GenerateDiamondPos ();
 	}
 
 	// Stage 5 teaches the super block: it remembers that one is on the board.

@@ -35,7 +35,10 @@ namespace UnityEngine
 		internal void EnableChanged(bool on)
 		{
 			if (!on)
-				EngineLoop.CallMessage(this, "OnDisable");
+			{
+				if (awoken)
+					EngineLoop.CallMessage(this, "OnDisable");
+			}
 			else if (!awoken)
 				Wake();
 			else

@@ -131,12 +131,12 @@ namespace UnityEngine
 			if (IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			if (original is GameObject)
-				return CloneGameObject((GameObject)original, parent, true);
+				return CloneGameObject((GameObject)original, parent);
 			if (original is Component)
 			{
 				Component c = (Component)original;
 				int index = c.gameObject.components.IndexOf(c);
-				GameObject g = CloneGameObject(c.gameObject, parent, true);
+				GameObject g = CloneGameObject(c.gameObject, parent);
 				return g.components[index];
 			}
 			Object copy = (Object)Activator.CreateInstance(original.GetType());
@@ -145,16 +145,18 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static GameObject CloneGameObject(GameObject src, Transform parent, bool root)
+		static GameObject CloneGameObject(GameObject src, Transform parent)
 		{
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CloneTree(src, map);
-			if (root)
-				copy.name = src.name + "(Clone)";
+			copy.name = src.name + "(Clone)";
 			// Without a parent the clone is a root object where the original is; with one it keeps
 			// the original's local values.
 			if (parent == null)
+			{
 				copy.transform.localPosition = src.transform.position;
+				copy.transform.localRotation = src.transform.rotation;
+			}
 			copy.transform.SetParent(parent, false);
 			// Fields first (references into the cloned tree point at the copies), then Awake.
 			foreach (var pair in map)
