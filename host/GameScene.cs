@@ -55,7 +55,6 @@ public class GameScene
 		{ "bombSplashPrefab", new Type[] { typeof (BombPowerScript) } },
 		{ "bombPowerStarBurstPrefab", new Type[] { typeof (BombPowerScript) } },
 		{ "victorySpritePrefab", new Type[] { typeof (SpriteUpInDownOut1) } },
-		{ "fishPowerPrefab_4_1", new Type[] { typeof (FishPower_4_2_1) } },
 		{ "fishPowerPrefab_4_2_1", new Type[] { typeof (FishPower_4_2_1) } },
 		{ "fishPowerPrefab_4_2_2", new Type[] { typeof (FishPower_4_2_2) } },
 		{ "fishPowerPrefab_4_4", new Type[] { typeof (FishPower_4_4) } },

@@ -2,8 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Reports payments to the game's data server. The address is a setting that points at this
-/// machine; with nothing listening there the request fails and is only logged.
+/// Stand-in for the client of the game's data server, which is not rebuilt here: it reports
+/// payments with a plain GET. The address is a setting (PlayerPrefs "DataServerUrl") that points
+/// at this machine; with nothing listening there the request fails and is only logged.
 /// </summary>
 public class DataServerManager : MonoBehaviour {
 
