@@ -120,7 +120,6 @@ public class GameScene
 		}
 		UIManager.GetInstance ().ShowView (2);
 		GameView.GetInstance ().Stage = stage;
-		GameTopBannerView.GetInstance ().ShowWindow ();
 		engine.GameStart ();
 		RunUntilStill ();
 	}
@@ -164,7 +163,7 @@ public class GameScene
 					}
 				}
 				f.SetValue (owner, g);
-			} else if (typeof (Component).IsAssignableFrom (t) && t.Assembly == typeof (UISprite).Assembly) {
+			} else if ((typeof (UIWidget).IsAssignableFrom (t) || t == typeof (UIPanel) || t == typeof (Transform))) {
 				GameObject g = new GameObject (f.Name);
 				g.transform.parent = owner.transform;
 				f.SetValue (owner, t == typeof (Transform) ? g.transform : g.AddComponent (t));
@@ -191,7 +190,8 @@ public class GameScene
 		for (int i = 0; i < maxFrames; i++) {
 			EngineLoop.RunFrame ();
 			string now = Snapshot ();
-			same = now == last ? same + 1 : 0;
+			// The stage's target banner goes by itself after a while; the board waits for it.
+			same = now == last && !MessageWindow.GetInstance ().IsShowStargetTargetBanner () ? same + 1 : 0;
 			if (same == 0) {
 				changed = DateTime.Now;
 			}
@@ -290,7 +290,8 @@ public class GameScene
 
 	public string Describe ()
 	{
-		return DescribeBoard () + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\nstate: " + State;
+		string window = engine.row > 9 ? string.Format ("view window: rows {0} to {1}\n", engine.CurrentWindowStartRow, engine.CurrentWindowStartRow + 8) : "";
+		return DescribeBoard () + window + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\nstate: " + State;
 	}
 
 	// ---------------------------------------------------------------- what a finger does

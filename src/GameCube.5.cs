@@ -234,6 +234,9 @@ public partial class GameCube : MonoBehaviour {
         default:
             if (fell) {
                 SniffFallJump();
+                // A cell below may still be empty (a blank it fell into): the engine refills
+                // empty cells once the board settles.
+                GameEngine.GetInstance().NotifyCubeArrowMoveFinish(_xCo, _yCo, this);
             }
             if (IsDiamondCube()) {
                 GameEngine.GetInstance().NotifyCubeNChained(_xCo, _yCo, _type, gameObject);

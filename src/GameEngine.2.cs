@@ -6,6 +6,7 @@ public partial class GameEngine : MonoBehaviour
 {
 	public void NotifyStageTargetBannerHidden()
 	{   
+		CheckStartupViewWindowMove();
     }
 
 	public void ShowLoseDialog()

@@ -43,6 +43,8 @@ public class GameTopBannerView : MonoBehaviour {
 		_windowShow = true;
 		UpdateMoves();
 		UpdateTargetObj();
+		// The stage's targets are shown next; when they go, the game takes touches.
+		MessageWindow.GetInstance().ShowStageTargetBanner();
 	}
 
 	public void HideWindow()
