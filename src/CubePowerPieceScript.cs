@@ -5,18 +5,10 @@ using UnityEngine;
 /// it passes, until it leaves the visible window or meets an obstacle that stops rockets. Counted
 /// with PowerBirth/PowerDestroy while it flies.
 /// </summary>
-public class CubePowerPieceScript : MonoBehaviour {
+public class CubePowerPieceScript : LinePowerPieceScript {
 
-    // Panel units per second, about fifteen tiles.
-    private const float MOVE_SPEED = 1200.0f;
-
-    // 1 is x+1 (up a row), 2 is x-1, 3 is y-1 (left a column), 4 is y+1.
-    private int _direction = 0;
     // Set while the victory splash runs: the piece then clears its whole line.
     private bool destroyFlag = false;
-
-    private int _lastX = -1;
-    private int _lastY = -1;
 
     public bool DestroyFlag
     {
@@ -24,68 +16,13 @@ public class CubePowerPieceScript : MonoBehaviour {
         set { destroyFlag = value; }
     }
 
-    public void SetDirection(int direct)
+    protected override bool HitCell(int x, int y)
     {
-        _direction = direct;
-    }
-
-    void Start()
-    {
-        GameEngine.GetInstance().PowerBirth();
-    }
-
-    void Update()
-    {
-        GameEngine engine = GameEngine.GetInstance();
-        // The cell under the piece; GetCubePosition puts cell (x, y) at the centre of its tile.
-        int x = Mathf.FloorToInt(transform.localPosition.y / engine.tileHeight);
-        int y = Mathf.FloorToInt(transform.localPosition.x / engine.tileWidth);
-
-        if (x < engine.CurrentWindowStartRow || x >= engine.CurrentWindowStartRow + 9 || y < 0 || y >= engine.colum)
+        if (destroyFlag)
         {
-            PieceFinished();
-            return;
+            GameEngine.GetInstance().DestroyCubeByPower(x, y);
+            return false;
         }
-
-        // Each cell is hit once, on the first frame the piece is over it.
-        if (x != _lastX || y != _lastY)
-        {
-            _lastX = x;
-            _lastY = y;
-            if (destroyFlag)
-            {
-                engine.DestroyCubeByPower(x, y);
-            }
-            else if (engine.DestroyCubeWithLastPosPowerDisappear(x, y))
-            {
-                PieceFinished();
-                return;
-            }
-        }
-
-        float step = MOVE_SPEED * Time.deltaTime;
-        switch (_direction)
-        {
-            case 1:
-                transform.localPosition += new Vector3(0, step, 0);
-                break;
-            case 2:
-                transform.localPosition -= new Vector3(0, step, 0);
-                break;
-            case 3:
-                transform.localPosition -= new Vector3(step, 0, 0);
-                break;
-            case 4:
-                transform.localPosition += new Vector3(step, 0, 0);
-                break;
-        }
-    }
-
-    private void PieceFinished()
-    {
-        GameEngine.GetInstance().PowerDestroy();
-        GameObject.Destroy(gameObject);
-        // Destroy takes effect at the end of the frame; this stops a second count in between.
-        enabled = false;
+        return GameEngine.GetInstance().DestroyCubeWithLastPosPowerDisappear(x, y);
     }
 }

@@ -6,46 +6,16 @@ using ProxGame;
 /// the bullet in FlyingBeansNum at launch; the landing takes it back off. Eggy targets are not
 /// marked.
 /// </summary>
-public class EggyBulletScript : MonoBehaviour {
+public class EggyBulletScript : CubeBulletScript {
 
-    private const float FLY_TIME = 0.5f;
-
-    // The engine's code for the bullet; the landing births the kind the bullet is named after.
-    private int _bulletType = 0;
-    private GameCube _targetCube = null;
-
-    public void SetBulletType(int t)
+    // The landing births the kind the bullet is named after, whatever its bullet type.
+    protected override void HitTarget()
     {
-        _bulletType = t;
+        ChangeTargetType((int)FruitType.EGGY);
     }
 
-    public void SetTargetCube(GameCube c)
+    protected override void FlightStopped()
     {
-        _targetCube = c;
-    }
-
-    void Start()
-    {
-        // The target can be gone before the first frame; the bullet then lands where it is.
-        if (_targetCube == null)
-        {
-            MoveTweenCompleteHandle();
-            return;
-        }
-        Vector3 pos = GameEngine.GetInstance().GetCubePosition(_targetCube.GetCOX(), _targetCube.GetCOY());
-        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(pos.x, pos.y, transform.localPosition.z), "time", FLY_TIME, "islocal", true, "easetype", iTween.EaseType.linear, "oncomplete", "MoveTweenCompleteHandle"));
-    }
-
-    private void MoveTweenCompleteHandle()
-    {
-        // A target destroyed during the flight is left alone.
-        if (_targetCube != null && !_targetCube.IsDestroying())
-        {
-            _targetCube.ChangeCubeType((int)FruitType.EGGY);
-            GameEngine.GetInstance().NotifyCubeTypeChanged(_targetCube.GetCOX(), _targetCube.GetCOY(), (int)FruitType.EGGY, _targetCube);
-        }
-
         GameEngine.GetInstance().FlyingBeansNum--;
-        GameObject.Destroy(gameObject);
     }
 }

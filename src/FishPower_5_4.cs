@@ -2,40 +2,28 @@ using UnityEngine;
 
 /// <summary>
 /// A bullet of the five-fruit fish power: flies from the power's cell to a fruit of the matched
-/// type and crushes it. Counted in FishPower5BulletNum while it flies.
+/// type and crushes it. Counted in FishPower5BulletNum while it flies; its bullet type is unused.
 /// </summary>
-public class FishPower_5_4 : MonoBehaviour {
+public class FishPower_5_4 : CubeBulletScript {
 
-    private const float FLY_TIME = 0.3f;
-
-    private GameCube _targetCube = null;
-
-    public void SetTargetCube(GameCube c)
+    protected override float FlyTime()
     {
-        _targetCube = c;
+        return 0.3f;
     }
 
-    void Start()
+    protected override void FlightStarted()
     {
         GameEngine.GetInstance().FishPower5BulletNum++;
-        if (_targetCube == null)
-        {
-            MoveTweenCompleteHandle();
-            return;
-        }
-        Vector3 pos = GameEngine.GetInstance().GetCubePosition(_targetCube.GetCOX(), _targetCube.GetCOY());
-        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(pos.x, pos.y, transform.localPosition.z), "time", FLY_TIME, "islocal", true, "easetype", iTween.EaseType.linear, "oncomplete", "MoveTweenCompleteHandle"));
     }
 
-    private void MoveTweenCompleteHandle()
+    protected override void HitTarget()
     {
-        if (_targetCube != null && !_targetCube.IsDestroying())
-        {
-            GameEngine.GetInstance().NotifyFishPower5CrushAt(_targetCube);
-            _targetCube.DestroyMeByPower(false);
-        }
+        GameEngine.GetInstance().NotifyFishPower5CrushAt(_targetCube);
+        _targetCube.DestroyMeByPower(false);
+    }
 
+    protected override void FlightStopped()
+    {
         GameEngine.GetInstance().FishPower5BulletNum--;
-        GameObject.Destroy(gameObject);
     }
 }

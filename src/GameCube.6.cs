@@ -36,8 +36,12 @@ public partial class GameCube : MonoBehaviour {
         DestroyMe(delayFrames, true);
     }
 
-    // Hit by a power; a part of a big piece passes the hit on to its base cube.
+    // Hit by a power; a part of a big piece passes the hit on to its base cube. A diamond leaves
+    // the board only at the bottom (CubeAtPosition), never by a power.
     public void DestroyMeByPower(bool grow) {
+        if (IsDiamondCube()) {
+            return;
+        }
         if (_panBaseCube != null) {
             _panBaseCube.DestroyMeByPower(true);
             return;
@@ -120,10 +124,7 @@ public partial class GameCube : MonoBehaviour {
         _destroying = true;
         _destroyingTime = 0;
 
-        GameObject effect = (GameObject)Instantiate(DestroyingEffectPrefab);
-        effect.transform.parent = transform.parent;
-        effect.transform.position = transform.position;
-        effect.transform.localScale = new Vector3(1, 1, 1);
+        PlayEffect(DestroyingEffectPrefab);
 
         GameView.GetInstance().Score += _fruitScore;
 
@@ -195,10 +196,7 @@ public partial class GameCube : MonoBehaviour {
     // A chain or musk takes the hit and loses a level; the cube is free when the last goes.
     private bool HitCover() {
         if (IsChained()) {
-            GameObject fx = (GameObject)Instantiate(IsCloudChained() ? cloudDestroyPrefab : chainDestroyPrefab);
-            fx.transform.parent = transform.parent;
-            fx.transform.position = transform.position;
-            fx.transform.localScale = new Vector3(1, 1, 1);
+            PlayEffect(IsCloudChained() ? cloudDestroyPrefab : chainDestroyPrefab);
             if (chainType == CHAIN_HONEY || chainType == CHAIN_1 || chainType == CHAIN_CLOUD_1) {
                 if (chainType == CHAIN_1) {
                     GameEngine.GetInstance().GatherWithType(transform.position, StageManager.GATHER_CHAIN);
@@ -216,10 +214,7 @@ public partial class GameCube : MonoBehaviour {
                 GameEngine.GetInstance().PlaySpreadIceBreakEffect(transform.position);
                 GameEngine.GetInstance().BirthASpreadIceBulletRandom(_xCo, _yCo, transform.position);
             } else {
-                GameObject fx = (GameObject)Instantiate(muskDestroyPrefab);
-                fx.transform.parent = transform.parent;
-                fx.transform.position = transform.position;
-                fx.transform.localScale = new Vector3(1, 1, 1);
+                PlayEffect(muskDestroyPrefab);
             }
             if (muskType == MUSK_2 || muskType == MUSK_3) {
                 SetMusk(muskType - 1);

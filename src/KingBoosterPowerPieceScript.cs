@@ -5,40 +5,14 @@ using UnityEngine;
 /// fruit type PowerFlag on the cube there (more output, or the cube cleared). Counted with
 /// PowerBirth/PowerDestroy while it flies.
 /// </summary>
-public class KingBoosterPowerPieceScript : MonoBehaviour {
+public class KingBoosterPowerPieceScript : PowerPieceBulletScript {
 
-    private const float FLY_TIME = 0.4f;
-
-    // Local position of the target cell on the game panel.
-    private Vector3 targetPos = new Vector3();
-    private int powerFlag = 0;
-    private GameObject cubeObj = null;
-
-    public Vector3 TargetPos
-    {
-        get { return targetPos; }
-        set { targetPos = value; }
-    }
-
-    public int PowerFlag
-    {
-        get { return powerFlag; }
-        set { powerFlag = value; }
-    }
-
-    public GameObject CubeObj
-    {
-        get { return cubeObj; }
-        set { cubeObj = value; }
-    }
-
-    void Start()
+    protected override void FlightStarted()
     {
         GameEngine.GetInstance().PowerBirth();
-        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(targetPos.x, targetPos.y, transform.localPosition.z), "time", FLY_TIME, "islocal", true, "easetype", iTween.EaseType.linear, "oncomplete", "MoveTweenCompleteHandle"));
     }
 
-    private void MoveTweenCompleteHandle()
+    protected override void Arrived()
     {
         if (cubeObj != null)
         {
@@ -50,6 +24,5 @@ public class KingBoosterPowerPieceScript : MonoBehaviour {
         }
 
         GameEngine.GetInstance().PowerDestroy();
-        GameObject.Destroy(gameObject);
     }
 }

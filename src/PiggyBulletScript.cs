@@ -6,47 +6,17 @@ using ProxGame;
 /// FlyingBeansNum and marks the target PiggyTarget at launch, so no second piggy aims at it;
 /// the landing takes both back.
 /// </summary>
-public class PiggyBulletScript : MonoBehaviour {
+public class PiggyBulletScript : CubeBulletScript {
 
-    private const float FLY_TIME = 0.5f;
-
-    // The engine's code for the bullet; the landing births the kind the bullet is named after.
-    private int _bulletType = 0;
-    private GameCube _targetCube = null;
-
-    public void SetBulletType(int t)
+    // The landing births the kind the bullet is named after, whatever its bullet type.
+    protected override void HitTarget()
     {
-        _bulletType = t;
+        _targetCube.PiggyTarget = false;
+        ChangeTargetType((int)FruitType.PIGGY);
     }
 
-    public void SetTargetCube(GameCube c)
+    protected override void FlightStopped()
     {
-        _targetCube = c;
-    }
-
-    void Start()
-    {
-        // The target can be gone before the first frame; the bullet then lands where it is.
-        if (_targetCube == null)
-        {
-            MoveTweenCompleteHandle();
-            return;
-        }
-        Vector3 pos = GameEngine.GetInstance().GetCubePosition(_targetCube.GetCOX(), _targetCube.GetCOY());
-        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(pos.x, pos.y, transform.localPosition.z), "time", FLY_TIME, "islocal", true, "easetype", iTween.EaseType.linear, "oncomplete", "MoveTweenCompleteHandle"));
-    }
-
-    private void MoveTweenCompleteHandle()
-    {
-        // A target destroyed during the flight is left alone.
-        if (_targetCube != null && !_targetCube.IsDestroying())
-        {
-            _targetCube.PiggyTarget = false;
-            _targetCube.ChangeCubeType((int)FruitType.PIGGY);
-            GameEngine.GetInstance().NotifyCubeTypeChanged(_targetCube.GetCOX(), _targetCube.GetCOY(), (int)FruitType.PIGGY, _targetCube);
-        }
-
         GameEngine.GetInstance().FlyingBeansNum--;
-        GameObject.Destroy(gameObject);
     }
 }

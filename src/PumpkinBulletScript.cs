@@ -4,46 +4,23 @@ using UnityEngine;
 /// A bean from a pumpkin: flies to a fruit and turns it into the bullet's type when it lands. The
 /// engine counts it in FlyingBeansNum at launch; the landing takes it back off.
 /// </summary>
-public class PumpkinBulletScript : MonoBehaviour {
+public class PumpkinBulletScript : CubeBulletScript {
 
-    private const float FLY_TIME = 0.5f;
-
-    private int _bulletType = 0;
-    private GameCube _targetCube = null;
-
-    public void SetBulletType(int t)
-    {
-        _bulletType = t;
-    }
-
-    public void SetTargetCube(GameCube c)
+    public override void SetTargetCube(GameCube c)
     {
         _targetCube = c;
         // GetARandomFruitForBeans passes over targeted fruits until this bean lands.
         _targetCube.PumpkinTarget = true;
     }
 
-    void Start()
+    protected override void HitTarget()
     {
-        if (_targetCube == null)
-        {
-            MoveTweenCompleteHandle();
-            return;
-        }
-        Vector3 pos = GameEngine.GetInstance().GetCubePosition(_targetCube.GetCOX(), _targetCube.GetCOY());
-        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(pos.x, pos.y, transform.localPosition.z), "time", FLY_TIME, "islocal", true, "easetype", iTween.EaseType.linear, "oncomplete", "MoveTweenCompleteHandle"));
+        _targetCube.PumpkinTarget = false;
+        base.HitTarget();
     }
 
-    private void MoveTweenCompleteHandle()
+    protected override void FlightStopped()
     {
-        if (_targetCube != null && !_targetCube.IsDestroying())
-        {
-            _targetCube.PumpkinTarget = false;
-            _targetCube.ChangeCubeType(_bulletType);
-            GameEngine.GetInstance().NotifyCubeTypeChanged(_targetCube.GetCOX(), _targetCube.GetCOY(), _bulletType, _targetCube);
-        }
-
         GameEngine.GetInstance().FlyingBeansNum--;
-        GameObject.Destroy(gameObject);
     }
 }

@@ -1,24 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// A bonus bullet of the splash after victory: flies from the moves counter to a fruit and makes
-/// it a power fruit. Counted in SplashBulletNum, which the splash waits on.
+/// A bonus bullet of the splash after victory: flies from the moves counter to a fruit (TargetPos,
+/// world) and makes it a power fruit. Counted in SplashBulletNum, which the splash waits on.
 /// </summary>
-public class SplashBulletScript : MonoBehaviour {
+public class SplashBulletScript : TargetPosBulletScript {
 
-    private const float FLY_TIME = 0.5f;
-
-    // World position of the target fruit.
-    private Vector3 targetPos = new Vector3();
     // The power to give; -2 lets the bullet pick a row or a column rocket.
     private int powerFlag = 0;
     private GameCube cubeScript = null;
-
-    public Vector3 TargetPos
-    {
-        get { return targetPos; }
-        set { targetPos = value; }
-    }
 
     public int PowerFlag
     {
@@ -32,13 +22,12 @@ public class SplashBulletScript : MonoBehaviour {
         set { cubeScript = value; }
     }
 
-    void Start()
+    protected override void FlightStarted()
     {
         GameEngine.GetInstance().SplashBulletNum++;
-        iTween.MoveTo(gameObject, iTween.Hash("position", new Vector3(targetPos.x, targetPos.y, transform.position.z), "time", FLY_TIME, "easetype", iTween.EaseType.linear, "oncomplete", "MoveTweenCompleteHandle"));
     }
 
-    private void MoveTweenCompleteHandle()
+    protected override void Arrived()
     {
         if (cubeScript != null && !cubeScript.IsDestroying())
         {
@@ -52,6 +41,5 @@ public class SplashBulletScript : MonoBehaviour {
         }
 
         GameEngine.GetInstance().SplashBulletNum--;
-        GameObject.Destroy(gameObject);
     }
 }

@@ -397,7 +397,7 @@ public class BoardTests
 		s.engine.NotifyPendingCheckIfCanSwitch ();
 		s.RunUntilStill ();
 
-		Assert.True (Board.FindSwap (s, (t, a, b) => Board.Line (t, a, b) >= 3, out x, out y, out dir), "no move: not reshuffled\n" + dead + "\n" + s.DescribeBoard ()));
+		Assert.True (Board.FindSwap (s, (t, a, b) => Board.Line (t, a, b) >= 3, out x, out y, out dir), "no move: not reshuffled\n" + dead + "\n" + s.DescribeBoard ());
 		Assert.NotEqual (dead.Substring (dead.Length / 2), s.DescribeBoard ().Substring (dead.Length / 2));
 		Assert.Empty (EngineLoop.errors);
 	}
