@@ -291,7 +291,7 @@ public class GameScene
 	public string Describe ()
 	{
 		string window = engine.row > 9 ? string.Format ("view window: rows {0} to {1}\n", engine.CurrentWindowStartRow, engine.CurrentWindowStartRow + 8) : "";
-		return DescribeBoard () + window + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\nstate: " + State;
+		return DescribeBoard () + window + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\ncoins: " + UserManager.GetInstance ().Corns + "\nstate: " + State;
 	}
 
 	// ---------------------------------------------------------------- what a finger does
@@ -386,6 +386,15 @@ public class GameScene
 	public void Back ()
 	{
 		Input.PressKey (KeyCode.Escape);
+		RunUntilStill ();
+	}
+
+	/// <summary>
+	/// A pack's buy button in the shop; the store's answer comes back through the game.
+	/// </summary>
+	public void Buy (string productId)
+	{
+		IAPConnection.GetInstance ().Purchase (productId);
 		RunUntilStill ();
 	}
 

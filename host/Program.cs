@@ -8,7 +8,7 @@ using UnityEngine;
 public static class Program
 {
 	const string Help = "commands: drag ROW COL left|right|up|down, tap ROW COL, hammer ROW COL, " +
-		"booster N ROW COL, back, splash, board, heroes, ai, quit (rows count from 0 at the bottom)";
+		"booster N ROW COL, buy PACK (dPack1 to dPack6, LPack), back, splash, board, heroes, ai, quit (rows count from 0 at the bottom)";
 
 	public static int Main (string[] args)
 	{
@@ -53,6 +53,9 @@ public static class Program
 					break;
 				case "back":
 					scene.Back ();
+					break;
+				case "buy":
+					scene.Buy (w [1]);
 					break;
 				case "splash":
 					scene.Splash ();

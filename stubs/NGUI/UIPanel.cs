@@ -4,17 +4,6 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
-	public enum Clipping
-	{
-		None,
-		HardClip,
-		AlphaClip,
-		SoftClip
-	}
-
 	public float alpha = 1f;
-	public int depth;
-	public Clipping clipping = Clipping.None;
 	public Vector4 clipRange;
-	public Vector2 clipSoftness;
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Component and UnityEngine.Behaviour: a part attached to a
-// GameObject, forwarding name, transform, look-ups and messages to it.
+// GameObject, forwarding name, transform and look-ups to it.
 using System;
 
 namespace UnityEngine
@@ -25,17 +25,6 @@ namespace UnityEngine
 			set { owner.name = value; }
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
-		public bool CompareTag(string t)
-		{
-			return owner.tag == t;
-		}
-
 		public Component GetComponent(Type type)
 		{
 			return owner.GetComponent(type);
@@ -44,46 +33,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(string type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return owner.GetComponentInChildren(type);
-		}
-
-		public T GetComponentInChildren<T>()
-		{
-			return owner.GetComponentInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return owner.GetComponentsInChildren<T>();
-		}
-
-		public void SendMessage(string methodName)
-		{
-			owner.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			owner.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, value, options);
 		}
 
 		internal override void DestroyNow()
@@ -119,11 +68,6 @@ namespace UnityEngine
 				if (this is MonoBehaviour && owner.activeInHierarchy)
 					((MonoBehaviour)this).EnableChanged(value);
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabledFlag && !destroyed && owner.activeInHierarchy; }
 		}
 	}
 }

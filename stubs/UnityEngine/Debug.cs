@@ -14,17 +14,6 @@ namespace UnityEngine
 				Console.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
-		public static void LogWarning(object message)
-		{
-			if (!quiet)
-				Console.WriteLine("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			if (!quiet)
@@ -35,17 +24,6 @@ namespace UnityEngine
 		{
 			if (!quiet)
 				Console.Error.WriteLine(e);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-				LogError("Assertion failed");
 		}
 	}
 }

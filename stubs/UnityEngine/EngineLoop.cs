@@ -14,7 +14,6 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string methodName;
 			public float at;
-			public float repeat;
 		}
 
 		internal static List<GameObject> gameObjects = new List<GameObject>();
@@ -53,10 +52,7 @@ namespace UnityEngine
 			{
 				if (i.at > Time.time || !invokes.Contains(i))
 					continue;
-				if (i.repeat > 0f)
-					i.at += i.repeat;
-				else
-					invokes.Remove(i);
+				invokes.Remove(i);
 				if (!i.owner.destroyed)
 					CallMessage(i.owner, i.methodName);
 			}

@@ -15,25 +15,13 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		public string tag = "Untagged";
-		public int layer;
 		bool activeFlag = true;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
 			this.name = name;
 			AttachComponent(typeof(Transform));
 			EngineLoop.gameObjects.Add(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		public Transform transform
@@ -76,11 +64,6 @@ namespace UnityEngine
 			activeFlag = value;
 			if (was != activeInHierarchy)
 				EngineLoop.ActiveChanged(this, !was);
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
 		}
 
 		// Creates and attaches a component without running any of its messages.
@@ -130,40 +113,29 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
+		internal T[] GetComponentsInChildren<T>()
 		{
 			var list = new List<T>();
 			foreach (Component c in components)
 				if (!c.destroyed && c is T)
 					list.Add((T)(object)c);
-			return list.ToArray();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			Component c = GetComponent(type);
-			if (c != null)
-				return c;
 			foreach (Transform child in transform.children)
-			{
-				c = child.gameObject.GetComponentInChildren(type);
-				if (c != null)
-					return c;
-			}
-			return null;
+				list.AddRange(child.gameObject.GetComponentsInChildren<T>());
+			return list.ToArray();
 		}
 
 		public T GetComponentInChildren<T>()
 		{
-			return (T)(object)GetComponentInChildren(typeof(T));
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			var list = new List<T>(GetComponents<T>());
+			T c = GetComponent<T>();
+			if (c != null)
+				return c;
 			foreach (Transform child in transform.children)
-				list.AddRange(child.gameObject.GetComponentsInChildren<T>());
-			return list.ToArray();
+			{
+				c = child.gameObject.GetComponentInChildren<T>();
+				if (c != null)
+					return c;
+			}
+			return default(T);
 		}
 
 		// Calls the named method (private ones too) on every behaviour of this object. With no

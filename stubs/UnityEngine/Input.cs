@@ -1,17 +1,12 @@
 // Stand-in for Unity's UnityEngine.Input and KeyCode: keys the host presses. PressKey(k) makes
-// GetKeyDown and GetKey true during the next frame, and GetKeyUp true the frame after.
+// GetKeyDown true during the next frame, and GetKeyUp true the frame after.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Menu = 319
+		Escape = 27
 	}
 
 	public static class Input
@@ -26,7 +21,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		// Called by EngineLoop at the start of each frame.

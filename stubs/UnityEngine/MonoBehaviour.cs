@@ -95,19 +95,6 @@ namespace UnityEngine
 					c.Stop();
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in EngineLoop.coroutines.ToArray())
-				if (ReferenceEquals(c.owner, this) && c.routine == routine)
-					c.Stop();
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.Stop();
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in EngineLoop.coroutines.ToArray())
@@ -118,15 +105,10 @@ namespace UnityEngine
 		// Calls the named method after delay seconds of game time.
 		public void Invoke(string methodName, float time)
 		{
-			EngineLoop.invokes.Add(new EngineLoop.PendingInvoke { owner = this, methodName = methodName, at = Time.time + time, repeat = -1 });
+			EngineLoop.invokes.Add(new EngineLoop.PendingInvoke { owner = this, methodName = methodName, at = Time.time + time });
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineLoop.invokes.Add(new EngineLoop.PendingInvoke { owner = this, methodName = methodName, at = Time.time + time, repeat = repeatRate });
-		}
-
-		public void CancelInvoke()
+		internal void CancelInvoke()
 		{
 			EngineLoop.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
 		}
@@ -136,23 +118,14 @@ namespace UnityEngine
 			EngineLoop.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.methodName == methodName);
 		}
 
-		public bool IsInvoking(string methodName)
-		{
-			return EngineLoop.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.methodName == methodName);
-		}
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
 		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
 	// Waits the given seconds of game time (Time.time).
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 
@@ -162,14 +135,10 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	// A running coroutine. Each step runs the routine to its next yield; what it yields says when
 	// the next step may run: null or anything else = next frame, WaitForSeconds = after that much
 	// game time, a Coroutine or IEnumerator = when that one ends, a WWW = when it is done.
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;

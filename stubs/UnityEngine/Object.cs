@@ -22,11 +22,6 @@ namespace UnityEngine
 		static int nextId = 1;
 		int id = nextId++;
 
-		public int GetInstanceID()
-		{
-			return id;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().Name + ")";
@@ -73,92 +68,33 @@ namespace UnityEngine
 			EngineLoop.ScheduleDestroy(obj, Time.time + delay);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj))
-				obj.DestroyNow();
-		}
-
-		// Scene loads are not modelled, so keeping an object alive needs nothing.
-		public static void DontDestroyOnLoad(Object obj)
-		{
-		}
-
 		internal virtual void DestroyNow()
 		{
 			destroyed = true;
 		}
 
+		// Only GameObjects are cloned: every prefab the game instantiates is one.
 		public static Object Instantiate(Object original)
 		{
-			return CloneObject(original, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = CloneObject(original, null);
-			Transform t = TransformOf(o);
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return o;
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return CloneObject(original, parent);
+			return CloneGameObject((GameObject)original);
 		}
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)CloneObject(original, null);
+			return (T)Instantiate((Object)original);
 		}
 
-		static Transform TransformOf(Object o)
+		// The clone is a root object where the original is, with copies of its components and
+		// children; fields are copied before any Awake runs.
+		static GameObject CloneGameObject(GameObject src)
 		{
-			if (o is GameObject)
-				return ((GameObject)o).transform;
-			if (o is Component)
-				return ((Component)o).transform;
-			return null;
-		}
-
-		// Cloning a component clones its whole GameObject and returns the matching component.
-		static Object CloneObject(Object original, Transform parent)
-		{
-			if (IsNull(original))
+			if (IsNull(src))
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			if (original is GameObject)
-				return CloneGameObject((GameObject)original, parent);
-			if (original is Component)
-			{
-				Component c = (Component)original;
-				int index = c.gameObject.components.IndexOf(c);
-				GameObject g = CloneGameObject(c.gameObject, parent);
-				return g.components[index];
-			}
-			Object copy = (Object)Activator.CreateInstance(original.GetType());
-			CopyFields(original, copy, null);
-			copy.name = original.name + "(Clone)";
-			return copy;
-		}
-
-		static GameObject CloneGameObject(GameObject src, Transform parent)
-		{
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CloneTree(src, map);
 			copy.name = src.name + "(Clone)";
-			// Without a parent the clone is a root object where the original is; with one it keeps
-			// the original's local values.
-			if (parent == null)
-			{
-				copy.transform.localPosition = src.transform.position;
-				copy.transform.localRotation = src.transform.rotation;
-			}
-			copy.transform.SetParent(parent, false);
-			// Fields first (references into the cloned tree point at the copies), then Awake.
+			copy.transform.localPosition = src.transform.position;
+			copy.transform.localRotation = src.transform.rotation;
 			foreach (var pair in map)
 				if (pair.Key is Component && !(pair.Key is Transform))
 					CopyFields(pair.Key, pair.Value, map);
@@ -175,8 +111,6 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.name);
 			g.activeSelf = src.activeSelf;
-			g.tag = src.tag;
-			g.layer = src.layer;
 			map[src] = g;
 			Transform st = src.transform, dt = g.transform;
 			dt.localPosition = st.localPosition;
@@ -200,19 +134,17 @@ namespace UnityEngine
 			return g;
 		}
 
-		// Copy rule (as Unity serializes): public instance fields and private ones marked
-		// [SerializeField], not static, readonly or [NonSerialized], declared below UnityEngine's own
-		// classes. Copies are shallow; references to objects in the cloned tree are re-pointed to
-		// their copies, as Unity does.
+		// Copy rule (as Unity serializes a script with no [SerializeField]): the public instance
+		// fields, not readonly or [NonSerialized], declared below UnityEngine's own classes. Copies
+		// are shallow; references to objects in the cloned tree are re-pointed to their copies, as
+		// Unity does.
 		static void CopyFields(object src, object dst, Dictionary<object, object> map)
 		{
 			for (Type t = src.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized)
-						continue;
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+					if (!f.IsPublic || f.IsInitOnly || f.IsNotSerialized)
 						continue;
 					object v = f.GetValue(src);
 					object mapped;

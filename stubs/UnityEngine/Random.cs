@@ -24,10 +24,5 @@ namespace UnityEngine
 			double t = rng.Next() / (double)(int.MaxValue - 1);
 			return (float)(min + t * (max - min));
 		}
-
-		public static float value
-		{
-			get { return Range(0f, 1f); }
-		}
 	}
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		public byte[] bytes;
+		internal byte[] bytes;
 
 		public string text
 		{
@@ -28,16 +28,6 @@ namespace UnityEngine
 				if (Path.GetFileNameWithoutExtension(f) == file)
 					return new TextAsset { name = file, bytes = File.ReadAllBytes(f) };
 			return null;
-		}
-
-		public static Object Load(string path, Type type)
-		{
-			return Load(path);
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path) as T;
 		}
 	}
 }

@@ -1,17 +1,8 @@
-// Stand-in for Unity's UnityEngine.SceneManagement.SceneManager: one scene, which the host
-// builds; loading a scene is not modelled.
+// Stand-in for Unity's UnityEngine.SceneManagement: the game imports it but calls nothing in it
+// (the host builds the one scene), so the class is empty; it lets the namespace exist.
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-	}
-
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene()
-		{
-			return new Scene { name = "Game" };
-		}
 	}
 }

@@ -6,11 +6,5 @@ namespace UnityEngine
 		public static float deltaTime = 1f / 60f;
 		public static float time;
 		public static int frameCount;
-		public static float timeScale = 1f;
-
-		public static float realtimeSinceStartup
-		{
-			get { return time; }
-		}
 	}
 }

@@ -19,13 +19,8 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
-		}
-
 		// worldPositionStays keeps position (world) by changing localPosition.
-		public void SetParent(Transform p, bool worldPositionStays)
+		internal void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, parentTransform))
 				return;
@@ -51,35 +46,12 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return ReferenceEquals(parentTransform, null) ? localRotation : parentTransform.rotation * localRotation; }
-			set { localRotation = ReferenceEquals(parentTransform, null) ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		// Rotates about an axis of the object's own space, as Unity's default Space.Self.
 		public void Rotate(Vector3 axis, float angle)
 		{
 			localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulers);
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
 		}
 
 		public int childCount
@@ -90,11 +62,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return children[index];
-		}
-
-		public Transform root
-		{
-			get { return ReferenceEquals(parentTransform, null) ? this : parentTransform.root; }
 		}
 
 		// A child by name, or a path of names split by '/'.
@@ -115,25 +82,6 @@ namespace UnityEngine
 				t = found;
 			}
 			return t;
-		}
-
-		public Transform FindChild(string n)
-		{
-			return Find(n);
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.parentTransform)
-				if (ReferenceEquals(t, p))
-					return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray())
-				c.SetParent(null, true);
 		}
 
 		public IEnumerator GetEnumerator()

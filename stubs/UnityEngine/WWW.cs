@@ -6,18 +6,16 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-		public readonly string url;
 		volatile bool done;
 		string errorText;
 		byte[] data;
 
 		public WWW(string url)
 		{
-			this.url = url;
 			Task.Run(async () =>
 			{
 				try
@@ -47,23 +45,9 @@ namespace UnityEngine
 			get { return done ? errorText : null; }
 		}
 
-		public byte[] bytes
-		{
-			get { return done && data != null ? data : new byte[0]; }
-		}
-
 		public string text
 		{
-			get { return System.Text.Encoding.UTF8.GetString(bytes); }
-		}
-
-		public float progress
-		{
-			get { return done ? 1f : 0f; }
-		}
-
-		public void Dispose()
-		{
+			get { return done && data != null ? System.Text.Encoding.UTF8.GetString(data) : ""; }
 		}
 	}
 }

@@ -1,7 +1,8 @@
 // Stand-in for the iTween tweening library: Hash builds the argument table (keys case-
-// insensitive); MoveTo/ScaleTo/... move or scale a transform over "time" (or from "speed"), after
-// "delay", in local or world space ("islocal"), then send "oncomplete" (with "oncompleteparams")
-// to "oncompletetarget" or to the tweened object. EngineLoop.RunFrame advances them.
+// insensitive); MoveTo ("position") and ScaleTo ("scale") move or scale a transform over "time"
+// (or from "speed"), after "delay", in local or world space ("islocal"; scale is always local),
+// then send "oncomplete" (with "oncompleteparams") to "oncompletetarget" or to the tweened
+// object. EngineLoop.RunFrame advances them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,25 +43,9 @@ public class iTween
 		Add(target, "move", args);
 	}
 
-	public static void MoveBy(GameObject target, Hashtable args)
-	{
-		Add(target, "moveby", args);
-	}
-
 	public static void ScaleTo(GameObject target, Hashtable args)
 	{
 		Add(target, "scale", args);
-	}
-
-	// Stops every tween on the object, without their oncomplete.
-	public static void Stop(GameObject target)
-	{
-		tweens.RemoveAll(t => ReferenceEquals(t.target, target));
-	}
-
-	public static void Stop()
-	{
-		tweens.Clear();
 	}
 
 	// A new tween replaces one of the same kind already running on the object.
@@ -74,31 +59,8 @@ public class iTween
 		tw.isLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
 		tw.delay = args.ContainsKey("delay") ? Convert.ToSingle(args["delay"]) : 0f;
 		tw.time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
-		tw.ease = args.ContainsKey("easetype") ? Ease(args["easetype"]) : EaseType.easeOutExpo;
+		tw.ease = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.easeOutExpo;
 		tweens.Add(tw);
-	}
-
-	static EaseType Ease(object o)
-	{
-		if (o is string)
-			return (EaseType)Enum.Parse(typeof(EaseType), (string)o, true);
-		return (EaseType)o;
-	}
-
-	// The end value: a Vector3 (or a Transform's) under the main key, else the current value with
-	// any of "x", "y", "z" replaced.
-	static Vector3 Target(Hashtable args, string key, Vector3 current, Vector3 fromTransform)
-	{
-		if (args.ContainsKey(key))
-			return args[key] is Transform ? fromTransform : (Vector3)args[key];
-		Vector3 v = current;
-		if (args.ContainsKey("x"))
-			v.x = Convert.ToSingle(args["x"]);
-		if (args.ContainsKey("y"))
-			v.y = Convert.ToSingle(args["y"]);
-		if (args.ContainsKey("z"))
-			v.z = Convert.ToSingle(args["z"]);
-		return v;
 	}
 
 	static Vector3 Current(Tween tw)
@@ -106,7 +68,7 @@ public class iTween
 		Transform t = tw.target.transform;
 		if (tw.kind == "scale")
 			return t.localScale;
-		return tw.isLocal || tw.kind == "moveby" ? t.localPosition : t.position;
+		return tw.isLocal ? t.localPosition : t.position;
 	}
 
 	static void Apply(Tween tw, Vector3 v)
@@ -114,7 +76,7 @@ public class iTween
 		Transform t = tw.target.transform;
 		if (tw.kind == "scale")
 			t.localScale = v;
-		else if (tw.isLocal || tw.kind == "moveby")
+		else if (tw.isLocal)
 			t.localPosition = v;
 		else
 			t.position = v;
@@ -126,18 +88,7 @@ public class iTween
 		tw.started = true;
 		tw.from = Current(tw);
 		Hashtable a = tw.args;
-		if (tw.kind == "move")
-		{
-			Transform other = a["position"] as Transform;
-			tw.to = Target(a, "position", tw.from, other == null ? Vector3.zero : (tw.isLocal ? other.localPosition : other.position));
-		}
-		else if (tw.kind == "moveby")
-			tw.to = tw.from + Target(a, "amount", Vector3.zero, Vector3.zero);
-		else
-		{
-			Transform other = a["scale"] as Transform;
-			tw.to = Target(a, "scale", tw.from, other == null ? Vector3.one : other.localScale);
-		}
+		tw.to = (Vector3)a[tw.kind == "move" ? "position" : "scale"];
 		if (a.ContainsKey("speed"))
 			tw.time = Vector3.Distance(tw.from, tw.to) / Convert.ToSingle(a["speed"]);
 	}
