@@ -14,6 +14,7 @@ namespace ProxGame {
         EGG = 32,               // eggs are 32 to 34; a gather-bird stage starts its birds as this one
         FLOWER = 36,            // every flower starts as this; FlowerCubeType tells them apart
         HAT = 64,               // the diamond that has to be brought down
+        PIG = 65,               // the pig of a pig stage
         JUNGLE_FIVE = 111,      // bomb 1
         APPLE_FIVE = 136,       // bomb 2
         KIWI_FIVE = 161,        // bomb 3

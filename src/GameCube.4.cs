@@ -5,12 +5,12 @@ using ProxGame;
 // reads under their own names.
 public partial class GameCube : MonoBehaviour {
 
-    // Types that no FruitType name carries: the pig the pig stage drops in, the walking eggs whose
-    // match the engine remembers, and the first UFO state a damaged UFO reverts to.
-    private const int PIG_TYPE = 65;
-    private const int EGG_TYPE_MIN = 32;
-    private const int EGG_TYPE_MAX = 34;
-    private const int UFO_TYPE_1 = 750;
+    // The pig the pig stage drops in, the walking eggs whose match the engine remembers, and the
+    // first UFO state a damaged UFO reverts to.
+    private const int PIG_TYPE = (int)FruitType.PIG;
+    private const int EGG_TYPE_MIN = (int)FruitType.EGG;
+    private const int EGG_TYPE_MAX = (int)FruitType.EGG + 2;
+    private const int UFO_TYPE_1 = (int)FruitType.UFO_1;
 
     /////////////////////////// type ///////////////////////////
 

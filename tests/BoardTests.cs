@@ -509,6 +509,21 @@ public class BoardTests
 	// ---------------------------------------------------------------- rules
 
 	[Fact]
+	public void CubeKinds_PredicatesFollowTheTypeCodes ()
+	{
+		GameScene s = Board.Play (1, 3);
+		GameCube cube = Board.Cube (s, 4, 4);
+		cube.SetCubeType ((int)ProxGame.FruitType.HAT, false);
+		Assert.True (cube.IsDiamondCube () && !cube.IsBombCube ());
+		cube.SetCubeType ((int)ProxGame.FruitType.APPLE_FIVE, false);
+		Assert.True (cube.IsBombCube () && cube.IsBombOfCubeType (2) && !cube.IsBombOfCubeType (1));
+		cube.SetCubeType ((int)ProxGame.FruitType.PIG, false);
+		Assert.True (cube.IsPigCube () && !cube.IsDiamondCube ());
+		cube.SetCubeType ((int)ProxGame.FruitType.UFO_1, false);
+		Assert.True (cube.IsUFOCube () && !cube.IsUFOCube2 ());
+	}
+
+	[Fact]
 	public void Drag_LinesAtEachBoardEdgeAreFound ()
 	{
 		Func<int, int, bool>[] edges = {
