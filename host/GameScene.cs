@@ -288,10 +288,20 @@ public class GameScene
 		}
 	}
 
+	// What a shown message or warning window says.
+	string Message ()
+	{
+		MessageWindow w = MessageWindow.GetInstance ();
+		if (!w.IsMessageWindowOn () || State != "playing") {
+			return "";
+		}
+		return "\nwindow: " + (w.warningLabel.text ?? "") + " " + (w.messageTitleLabel.text ?? "") + " " + (w.messageTextLabel.text ?? "");
+	}
+
 	public string Describe ()
 	{
 		string window = engine.row > 9 ? string.Format ("view window: rows {0} to {1}\n", engine.CurrentWindowStartRow, engine.CurrentWindowStartRow + 8) : "";
-		return DescribeBoard () + window + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\ncoins: " + UserManager.GetInstance ().Corns + "\nstate: " + State;
+		return DescribeBoard () + window + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\ncoins: " + UserManager.GetInstance ().Corns + "\nstate: " + State + Message ();
 	}
 
 	// ---------------------------------------------------------------- what a finger does
