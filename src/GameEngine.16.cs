@@ -643,7 +643,7 @@ public partial class GameEngine : MonoBehaviour
 						continue;
 					}
 				}
-				if(_backgroundBlockObjs[k,j] == null){
+				if(_backgroundBlock[k,j] == null){
 					continue;
 				}
 				GameObject mudBullet = (GameObject)GameObject.Instantiate(mudBulletPrefab);
@@ -654,7 +654,7 @@ public partial class GameEngine : MonoBehaviour
 				                                                mudBullet.transform.localPosition.z-10);
 				MudBulletScript bulletScript = mudBullet.GetComponent(typeof(MudBulletScript)) as MudBulletScript;
 				bulletScript.SetBulletType(6);
-				bulletScript.SetTargetCube(_backgroundBlockObjs[k,j]);
+				bulletScript.SetTargetCube(_backgroundBlock[k,j]);
 				bulletScript.SetTargetCo(k, j);
 			}
 		}
@@ -691,7 +691,7 @@ public partial class GameEngine : MonoBehaviour
                         continue;
                     }
                 }
-                if (_backgroundBlockObjs[k, j] == null)
+                if (_backgroundBlock[k, j] == null)
                 {
                     continue;
                 }
@@ -703,7 +703,7 @@ public partial class GameEngine : MonoBehaviour
                                                                 mudBullet.transform.localPosition.z - 10);
                 MudBulletScript bulletScript = mudBullet.GetComponent(typeof(MudBulletScript)) as MudBulletScript;
                 bulletScript.SetBulletType(6);
-                bulletScript.SetTargetCube(_backgroundBlockObjs[k, j]);
+                bulletScript.SetTargetCube(_backgroundBlock[k, j]);
                 bulletScript.SetTargetCo(k, j);
             }
         }

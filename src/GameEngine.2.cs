@@ -808,12 +808,12 @@ public partial class GameEngine : MonoBehaviour
 				xCo = cubeScript.GetCOX();
 				yCo = cubeScript.GetCOY();
 				
-				return _backgroundBlockObjs[xCo, yCo];
+				return _backgroundBlock[xCo, yCo];
 			}
 		}
 		else
 		{
-			return _backgroundBlockObjs[xCo, yCo];
+			return _backgroundBlock[xCo, yCo];
 		}		
 		
 		return null;
@@ -872,12 +872,12 @@ public partial class GameEngine : MonoBehaviour
 				xCo = cubeScript.GetCOX();
 				yCo = cubeScript.GetCOY();
 				
-				return _backgroundBlockObjs[xCo, yCo];
+				return _backgroundBlock[xCo, yCo];
 			}
 		}
 		else
 		{
-			return _backgroundBlockObjs[xCo, yCo];
+			return _backgroundBlock[xCo, yCo];
 		}		
 		return null;
 	}

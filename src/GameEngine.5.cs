@@ -548,7 +548,7 @@ public partial class GameEngine : MonoBehaviour
 			InvokeIceRowPowerAt(xCo + 1, yCo);
 			break;
 		}
-		PowerLast(0.1f);
+		StartCoroutine(PowerLast(0.1f));
 	}
 
 	/// <summary>
