@@ -190,8 +190,9 @@ public class GameScene
 		for (int i = 0; i < maxFrames; i++) {
 			EngineLoop.RunFrame ();
 			string now = Snapshot ();
-			// The stage's target banner goes by itself after a while; the board waits for it.
-			same = now == last && !MessageWindow.GetInstance ().IsShowStargetTargetBanner () ? same + 1 : 0;
+			// The stage's target banner goes by itself after a while; the board waits for it, as for
+			// a reshuffle or a cube still moving or breaking.
+			same = now == last && !MessageWindow.GetInstance ().IsShowStargetTargetBanner () && !engine.HaveMovingCubes () ? same + 1 : 0;
 			if (same == 0) {
 				changed = DateTime.Now;
 			}

@@ -384,6 +384,8 @@ public class BoardTests
 		for (int r = 0; r < 9; r++) {
 			for (int c = 0; c < 9; c++) {
 				GameCube cube = Board.Cube (s, r, c);
+				// A power fruit left by the opening cascades would be a move of its own.
+				cube.DisablePower ();
 				cube.SetCubeType (1 + r % 2 * 2 + c % 2, false);
 				s.engine.NotifyCubeTypeChangedNoCheck (r, c, cube.GetCubeType (), cube);
 			}
