@@ -180,19 +180,21 @@ public class GameScene
 
 	/// <summary>
 	/// Runs frames until nothing on the board has moved or changed for a second of game time and
-	/// half a second of clock time (the engine times some waits by the clock, DestroyingCubesEx).
+	/// half a second of clock time (the engine times some waits by the clock, DestroyingCubesEx),
+	/// and the stage's end sequence, if one began, has played out.
 	/// </summary>
 	public int RunUntilStill (int maxFrames = 6000)
 	{
 		string last = null;
 		int same = 0;
 		DateTime changed = DateTime.Now;
+		hinted = null;
 		for (int i = 0; i < maxFrames; i++) {
 			EngineLoop.RunFrame ();
 			string now = Snapshot ();
 			// The stage's target banner goes by itself after a while; the board waits for it, as for
 			// a reshuffle or a cube still moving or breaking.
-			same = now == last && !MessageWindow.GetInstance ().IsShowStargetTargetBanner () && !engine.HaveMovingCubes () ? same + 1 : 0;
+			same = now == last && !MessageWindow.GetInstance ().IsShowStargetTargetBanner () && !engine.HaveMovingCubes () && !Ending () ? same + 1 : 0;
 			if (same == 0) {
 				changed = DateTime.Now;
 			}
@@ -205,6 +207,14 @@ public class GameScene
 			}
 		}
 		return maxFrames;
+	}
+
+	// The victory or fail animation, the splash of moves left or the dialog after them is still on
+	// its way: the board rests, but the game has not yet shown how the stage ended.
+	bool Ending ()
+	{
+		return engine.GamePendingEnd () || engine.Splashing || State == "playing" &&
+			(StageManager.GetInstance ().CheckVictory () || !engine.GameTimePlaying () || MovesLeft <= 0);
 	}
 
 	string Snapshot ()
@@ -238,6 +248,10 @@ public class GameScene
 		return engine.GetCubeTypeEx (x, y);
 	}
 
+	// A power fruit's mark after its type code, by GameCube.GetPowerType: bomb, row, column, cross,
+	// this type, big bomb, light, butterfly, super (all).
+	const string PowerMarks = " brcxtBlfs";
+
 	/// <summary>
 	/// The board by rows, top row first; -1 is a cell with no cube (wall, blank or empty).
 	/// </summary>
@@ -248,7 +262,9 @@ public class GameScene
 			sb.Append (string.Format ("{0,2} |", x));
 			for (int y = 0; y < engine.colum; y++) {
 				int t = TypeAt (x, y);
-				sb.Append (t < 0 ? "    ." : string.Format ("{0,5}", t));
+				GameObject g = CubeAt (x, y);
+				int power = g == null ? 0 : g.GetComponent<GameCube> ().GetPowerType ();
+				sb.Append (t < 0 ? "    ." : power == 0 ? string.Format ("{0,5}", t) : string.Format ("{0,4}{1}", t, PowerMarks [power]));
 			}
 			sb.Append ('\n');
 		}
@@ -293,7 +309,7 @@ public class GameScene
 	string Message ()
 	{
 		MessageWindow w = MessageWindow.GetInstance ();
-		if (!w.IsMessageWindowOn () || State != "playing") {
+		if (!w.IsMessageWindowOn () || State != "playing" && State != "out of moves") {
 			return "";
 		}
 		return "\nwindow: " + (w.warningLabel.text ?? "") + " " + (w.messageTitleLabel.text ?? "") + " " + (w.messageTextLabel.text ?? "");
@@ -301,8 +317,12 @@ public class GameScene
 
 	public string Describe ()
 	{
-		string window = engine.row > 9 ? string.Format ("view window: rows {0} to {1}\n", engine.CurrentWindowStartRow, engine.CurrentWindowStartRow + 8) : "";
-		return DescribeBoard () + window + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\ncoins: " + UserManager.GetInstance ().Corns + "\nstate: " + State + Message ();
+		// Once a tall board has scrolled down, the engine's row ends at the window's top.
+		string window = StageData.GetInstance ().GetStageRow () > 9 ? string.Format ("view window: rows {0} to {1}\n", engine.CurrentWindowStartRow, engine.CurrentWindowStartRow + 8) : "";
+		int view = UIManager.GetInstance ().CurrentView ();
+		string shown = view == 2 ? "" : "\nview: " + (view == UIManager.VIEW_INDEX.SPLASH ? "splash" : view.ToString ());
+		string hint = hinted == null ? "" : string.Format ("\nhint: {0} {1} with {2} {3}", hinted [0].GetCOX (), hinted [0].GetCOY (), hinted [1].GetCOX (), hinted [1].GetCOY ());
+		return DescribeBoard () + window + "moves left: " + MovesLeft + "\ntargets left: " + DescribeTargets () + "\ncoins: " + UserManager.GetInstance ().Corns + "\nstate: " + State + Message () + hint + shown;
 	}
 
 	// ---------------------------------------------------------------- what a finger does
@@ -407,6 +427,54 @@ public class GameScene
 	{
 		IAPConnection.GetInstance ().Purchase (productId);
 		RunUntilStill ();
+	}
+
+	/// <summary>
+	/// The out-of-moves window's buy button (more moves for coins) or its give-up button; false
+	/// when that window is not up.
+	/// </summary>
+	public bool OutOfMovesButton (bool buy)
+	{
+		if (!MessageWindow.GetInstance ().IsShowOutMovesWindow ()) {
+			return false;
+		}
+		if (buy) {
+			MessageWindow.GetInstance ().OutMovesBuyMoves ();
+		} else {
+			MessageWindow.GetInstance ().OutMovesGiveUp ();
+		}
+		RunUntilStill ();
+		return true;
+	}
+
+	// The two fruits the game's hint (GameEngine.ShowHint2) nudged toward each other in the last
+	// wait; any other command that runs frames drops them.
+	GameCube[] hinted;
+
+	/// <summary>
+	/// No touch for that many seconds, of game and clock time alike: the engine times its hint by
+	/// the clock.
+	/// </summary>
+	public void Wait (int seconds)
+	{
+		hinted = null;
+		DateTime start = DateTime.Now;
+		for (int i = 1; i <= seconds * 60; i++) {
+			EngineLoop.RunFrame ();
+			List<GameCube> nudged = new List<GameCube> ();
+			foreach (GameObject g in AllCubes ()) {
+				if (g.transform.Find ("Background").localPosition != Vector3.zero) {
+					nudged.Add (g.GetComponent<GameCube> ());
+				}
+			}
+			if (nudged.Count == 2) {
+				hinted = nudged.ToArray ();
+			}
+			TimeSpan ahead = start.AddSeconds (i / 60.0) - DateTime.Now;
+			if (ahead > TimeSpan.Zero) {
+				System.Threading.Thread.Sleep (ahead);
+			}
+		}
 	}
 
 	public void Splash ()

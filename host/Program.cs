@@ -8,7 +8,8 @@ using UnityEngine;
 public static class Program
 {
 	const string Help = "commands: drag ROW COL left|right|up|down, tap ROW COL, hammer ROW COL, " +
-		"booster N ROW COL, buy PACK (dPack1 to dPack6, LPack), back, splash, board, heroes, ai, quit (rows count from 0 at the bottom)";
+		"booster N ROW COL, buy PACK (dPack1 to dPack6, LPack), buymoves, giveup, wait SECONDS, back, splash, board, heroes, ai, quit " +
+		"(rows count from 0 at the bottom)";
 
 	public static int Main (string[] args)
 	{
@@ -50,6 +51,16 @@ public static class Program
 					break;
 				case "booster":
 					scene.Booster (int.Parse (w [1]), int.Parse (w [2]), int.Parse (w [3]));
+					break;
+				case "buymoves":
+				case "giveup":
+					if (!scene.OutOfMovesButton (w [0] == "buymoves")) {
+						Console.WriteLine ("no out-of-moves window");
+						continue;
+					}
+					break;
+				case "wait":
+					scene.Wait (int.Parse (w [1]));
 					break;
 				case "back":
 					scene.Back ();

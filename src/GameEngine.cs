@@ -57,6 +57,8 @@ public partial class GameEngine : MonoBehaviour
 				// test this time. No other code here sets the flag again.
 				if (CheckDisappearAll() == true) {
 				} else {
+					// A tall board follows its targets down as they are cleared.
+					CheckViewWindowMoving ();
 					if (CheckIfCanSwitch () == false) {
 						GameReinit ();
 					}

@@ -243,6 +243,7 @@ public class BoardTests
 		Assert.NotNull (power);
 		int pt = power.GetPowerType ();
 		Assert.True (pt == GameCube.POWER_DESTROY_ROW || pt == GameCube.POWER_DESTROY_COLUM, "power " + pt);
+		Assert.Contains (power.GetCubeType () + (pt == GameCube.POWER_DESTROY_ROW ? "r" : "c"), s.DescribeBoard ());
 		int px = power.GetCOX (), py = power.GetCOY ();
 		List<GameObject> line = new List<GameObject> ();
 		for (int i = 0; i < 9; i++) {
@@ -317,8 +318,8 @@ public class BoardTests
 		string dir;
 		Assert.True (Board.FindSwap (s, (t, lx, ly) => Board.Line (t, lx, ly) >= 3 && t [lx, ly] == 2, out x, out y, out dir));
 
+		// The drag returns once the victory sequence has played out.
 		s.Drag (x, y, dir);
-		s.RunUntilStill ();
 
 		Assert.True (stage.CheckVictory ());
 		Assert.Equal ("victory", s.State);
@@ -339,9 +340,12 @@ public class BoardTests
 
 		Assert.Equal (0, s.MovesLeft);
 		Assert.Equal ("out of moves", s.State);
+		// Buying moves with no coins only warns.
+		Assert.True (s.OutOfMovesButton (true));
+		Assert.Equal ("out of moves", s.State);
+		Assert.Contains ("window: Not enough coins!", s.Describe ());
 		// Give up; the lose dialog comes after the fail animation.
-		MessageWindow.GetInstance ().OutMovesGiveUp ();
-		s.RunFrames (240);
+		Assert.True (s.OutOfMovesButton (false));
 		Assert.Equal ("lose", s.State);
 		Assert.False (MessageWindow.GetInstance ().IsShowOutMovesWindow ());
 		Assert.Empty (EngineLoop.errors);
@@ -353,27 +357,17 @@ public class BoardTests
 		GameScene s = Board.Play (1, 7);
 
 		// The engine times idleness by the clock: after 4 s the hinted pair nudges its fruit sprites.
-		List<GameObject> nudged = new List<GameObject> ();
-		DateTime until = DateTime.Now.AddSeconds (6);
-		while (DateTime.Now < until && nudged.Count < 2) {
-			EngineLoop.RunFrame ();
-			System.Threading.Thread.Sleep (5);
-			for (int r = 0; r < 9; r++) {
-				for (int c = 0; c < 9; c++) {
-					GameObject g = s.CubeAt (r, c);
-					if (g.transform.Find ("Background").localPosition != Vector3.zero && !nudged.Contains (g)) {
-						nudged.Add (g);
-					}
-				}
-			}
-		}
-		Assert.True (nudged.Count == 2, nudged.Count + " fruits nudged");
-		GameCube a = nudged [0].GetComponent<GameCube> (), b = nudged [1].GetComponent<GameCube> ();
-		Assert.Equal (1, Math.Abs (a.GetCOX () - b.GetCOX ()) + Math.Abs (a.GetCOY () - b.GetCOY ()));
+		s.Wait (5);
+
+		System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match (s.Describe (), @"hint: (\d) (\d) with (\d) (\d)");
+		Assert.True (m.Success, s.Describe ());
+		int ax = int.Parse (m.Groups [1].Value), ay = int.Parse (m.Groups [2].Value);
+		int bx = int.Parse (m.Groups [3].Value), by = int.Parse (m.Groups [4].Value);
+		Assert.Equal (1, Math.Abs (ax - bx) + Math.Abs (ay - by));
 		int[,] t = Board.Types (s);
-		t [a.GetCOX (), a.GetCOY ()] = b.GetCubeType ();
-		t [b.GetCOX (), b.GetCOY ()] = a.GetCubeType ();
-		Assert.True (Board.Line (t, a.GetCOX (), a.GetCOY ()) >= 3 || Board.Line (t, b.GetCOX (), b.GetCOY ()) >= 3);
+		t [ax, ay] = s.TypeAt (bx, by);
+		t [bx, by] = s.TypeAt (ax, ay);
+		Assert.True (Board.Line (t, ax, ay) >= 3 || Board.Line (t, bx, by) >= 3);
 	}
 
 	[Fact]
@@ -457,7 +451,7 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void TallStage_ViewWindowScrollsToItsTop ()
+	public void TallStage_ViewWindowScrollsToItsTop_ThenDownAsTheMudThereClears ()
 	{
 		// Twelve rows: the nine-row window moves up to rows 3 to 11 once the board is built.
 		GameScene s = Board.Play (5, 1);
@@ -466,6 +460,17 @@ public class BoardTests
 		for (int y = 1; y < 8; y++) {
 			Assert.True (s.CubeAt (11, y) != null);
 		}
+
+		// With the mud of row 10 gone the highest mud left is in row 1, under the window.
+		UserManager.GetInstance ().AddCorns (1000);
+		for (int y = 2; y <= 6; y++) {
+			s.Hammer (10, y);
+		}
+		Assert.Equal (0, s.engine.CurrentWindowStartRow);
+		Assert.Equal (0, s.engine._gamePanel.transform.localPosition.y);
+		Assert.Contains ("view window: rows 0 to 8", s.Describe ());
+		Assert.True (s.CubeAt (0, 4) != null);
+		Assert.Empty (EngineLoop.errors);
 	}
 
 	[Fact]
