@@ -257,6 +257,8 @@ public partial class GameCube : MonoBehaviour
                 // on the cube.
                 if (_powerLightingEffectPrefab != null)
                     Destroy(_powerLightingEffectPrefab.gameObject);
+                if (_powerCubeLight != null)
+                    Destroy(_powerCubeLight.gameObject);
 
                 GameObject cubeLight = (GameObject)GameObject.Instantiate(kingRowPowerDisplayPrefab);
                 cubeLight.name = "cubeLight";

@@ -689,11 +689,11 @@ public partial class GameEngine : MonoBehaviour
 		for (int i = (xCo - 1); i <= (xCo + 1); i++) {
 			for (int j = (yCo - 1); j <= (yCo + 1); j++) {
 				if (i < _currentWindowStartRow || i >= _currentWindowStartRow + 9) {
-					return;
+					continue;
 				}
 				
 				if (j < 0 || j >= colum) {
-					return;
+					continue;
 				}
 				
 				// 重設
@@ -717,7 +717,7 @@ public partial class GameEngine : MonoBehaviour
 					case 136: {
 						// Chains are added only to untrapped tiles, whatever their type.
 						if (cubesScriptReflection [i, j].Trapped != true) {
-							newType = Random.Range (1, 2);
+							newType = Random.Range (1, 6);
 
 							switch (newType) {
 							case 1: {
@@ -746,7 +746,7 @@ public partial class GameEngine : MonoBehaviour
 					}
 					case 161: {
 						if (cubesScriptReflection [i, j].Trapped != true) {
-							newType = Random.Range (1, 2);
+							newType = Random.Range (1, 4);
 
 							switch (newType) {
 							case 1: {
@@ -771,7 +771,7 @@ public partial class GameEngine : MonoBehaviour
 							cubesScriptReflection [i, j].GetCubeType () <= 7 &&
 							cubesScriptReflection [i, j].GetCubeType () != 6 &&
 							cubesScriptReflection [i, j].Trapped != true) {
-							newType = Random.Range (1, 2);
+							newType = Random.Range (1, 6);
 
 							switch (newType) {
 							case 1: {

@@ -187,11 +187,11 @@ public partial class GameEngine : MonoBehaviour
         {
             int startRow = Random.Range(0, 9);
 
-            // targetRow is reduced modulo 9, so it always falls in 0..8 whatever the window start.
-            // For example, with window start 3 and startRow 5 the rows visited are 8, 0, 1, …, 7.
+            // targetRow wraps inside the nine window rows. For example, with window start 3 and
+            // startRow 5 the rows visited are 11, 3, 4, …, 10.
             for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + 9; ++r)
             {
-                int targetRow = (r + startRow) % 9;
+                int targetRow = CurrentWindowStartRow + (r + startRow) % 9;
 
                 for (int c = 0; c < colum; ++c)
                 {
@@ -223,7 +223,7 @@ public partial class GameEngine : MonoBehaviour
 
             for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + 9; ++r)
             {
-                int targetRow = (r + startRow) % 9;
+                int targetRow = CurrentWindowStartRow + (r + startRow) % 9;
 
                 for (int c = 0; c < colum; ++c)
                 {
@@ -738,19 +738,19 @@ public partial class GameEngine : MonoBehaviour
 
 
     /// <summary>
-    /// Reports false while cubes are being destroyed or the board is reiniting, and in every other
-    /// stage mode. This keeps CheckPigDuplicate from spawning pigs mid-cascade.
+    /// Reports true while cubes are being destroyed or the board is reiniting, and otherwise false
+    /// in every other stage mode. This keeps CheckPigDuplicate from spawning pigs mid-cascade.
     /// </summary>
     public bool HavePigs()
     {
         if (DestroyingCubes)
         {
-            return false;
+            return true;
         }
 
         if (IsGameReiniting())
         {
-            return false;
+            return true;
         }
 
         if (StageManager.GetInstance().StageMode != BLOCKS_POWER_COLUM)

@@ -126,11 +126,11 @@ public partial class GameEngine : MonoBehaviour
 
 		// Out-of-range last coordinates fall back to the cube's own cell. Both are replaced
 		// together, so the pair always names one cell.
-		if(lastX<0||lastX>row){
+		if(lastX<0||lastX>=row){
 			lastX = xCo;
 			lastY = yCo;
 		}
-		if(lastY<0||lastY>colum){
+		if(lastY<0||lastY>=colum){
 			lastX = xCo;
 			lastY = yCo;
 		}
@@ -626,12 +626,15 @@ public partial class GameEngine : MonoBehaviour
         }
     }
 	/// <summary>
-	/// Covers the 3x3 block around (xCo, yCo), the centre included. Single walls, cubes reporting
-	/// IsNonMudTargetCube and tiles without a background block are skipped.
+	/// Covers the 3x3 block around (xCo, yCo), the centre included. Cells off the board, single
+	/// walls, cubes reporting IsNonMudTargetCube and tiles without a background block are skipped.
 	/// </summary>
 	public void BirthMudAround(int xCo, int yCo){
 		for(int k = xCo - 1; k<=xCo+1; k++){
 			for(int j = yCo-1 ; j<=yCo+1; j++){
+				if(k<0 || k>=row || j<0 || j>=colum){
+					continue;
+				}
 				if(StageManager.GetInstance().BackgroundWallSingle(k, j)){
 					continue;
 				}

@@ -645,7 +645,7 @@ public partial class GameEngine : MonoBehaviour
 			}
 		}
 		
-		return null;
+		return targetOk ? _cubeData[xCo, yCo] : null;
 	}
 	
 	public GameObject GetARandomFruitForBall(out int xCo, out int yCo)
@@ -696,7 +696,7 @@ public partial class GameEngine : MonoBehaviour
 			}
 		}
 		
-		return null;
+		return targetOk ? _cubeData[xCo, yCo] : null;
 	}
 	
 	public GameObject GetARandomFruitForEggy(out int xCo, out int yCo)

@@ -40,7 +40,7 @@ public partial class GameEngine : MonoBehaviour {
 				return go;	
 			}
 		}
-		return null;
+		return found ? _cubeData[xCo,yCo] : null;
 	}
 
 	public GameObject GetARandomFruitForBoss(out int xCo,out int yCo){
@@ -73,7 +73,7 @@ public partial class GameEngine : MonoBehaviour {
 				return go;	
 			}
 		}
-		return null;
+		return found ? _cubeData[xCo,yCo] : null;
 	}
 
 	public GameObject GetARandomFruitForPumpkin(out int xCo,out int yCo){
@@ -107,7 +107,7 @@ public partial class GameEngine : MonoBehaviour {
 				return go;	
 			}
 		}
-		return null;
+		return found ? _cubeData[xCo,yCo] : null;
 	}
 
 	public GameObject GetARandomFruit(out int xCo,out int yCo){

@@ -139,7 +139,7 @@ public partial class GameEngine : MonoBehaviour
                 int posY = cubeScript.GetCOY();
                 // Super bombs, tiles already being destroyed and tiles outside the visible window
                 // are skipped; only tiles matching the stored type are hit.
-                if (((this.IsTheSameType(cubeScript.GetCubeType(), this._5PowerCubeType) && !cubeScript.IsPowerSuperBomb()) && ((posY >= this._currentWindowStartRow) && (posY < (this._currentWindowStartRow + 9)))) && !cubeScript.IsDestroying())
+                if (((this.IsTheSameType(cubeScript.GetCubeType(), this._5PowerCubeType) && !cubeScript.IsPowerSuperBomb()) && ((posX >= this._currentWindowStartRow) && (posX < (this._currentWindowStartRow + 9)))) && !cubeScript.IsDestroying())
                 {
                     this.SuperPowerPieceFlyFromTo1(this._5PowerX, this._5PowerY, posX, posY, cubeScript);
                 }

@@ -637,7 +637,7 @@ public partial class GameEngine : MonoBehaviour {
 				totalScore += DestroyCubeByMatch (xCo, yCo, matchIndex++, _lastEggScript, false, powerFlag == 1);
 			}
 
-			for (int c = xCo - 1; c >= 0; c--) {
+			for (int c = xCo - 1; c >= _currentWindowStartRow; c--) {
 				if (IsCubeOfTypeExDestroying(c, yCo, hori)) {
 					if (havingEgg && _data[xCo, yCo] != 4) {
 						InvokeSkillMagic (c, yCo, _data[xCo, yCo]);

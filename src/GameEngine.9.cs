@@ -373,11 +373,11 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     public bool IsEmptyCube(int xCo, int yCo)
     {
-        if (xCo < 0 || xCo > row)
+        if (xCo < 0 || xCo >= row)
         {
             return false;
         }
-        if (yCo < 0 || yCo > colum)
+        if (yCo < 0 || yCo >= colum)
         {
             return false;
         }

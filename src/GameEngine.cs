@@ -217,11 +217,11 @@ public partial class GameEngine : MonoBehaviour
 							int targetY = Random.Range (0, colum);
 							bool exchangeable = false;
 							
-							// Scan at most 9 * colum - 1 cells, starting just after a random cell
-							// in the window and wrapping at the last column and last window row.
-							// This visits every other window cell once, so a free partner is found
-							// if one exists.
-							for (int loopCount = 0; loopCount < 9 * colum - 1; loopCount ++) {
+							// Scan at most 9 * colum cells, starting just after a random cell in
+							// the window and wrapping at the last column and last window row.
+							// This visits every window cell once, the random one last, so a free
+							// partner is found if one exists.
+							for (int loopCount = 0; loopCount < 9 * colum; loopCount ++) {
 								
 								targetY++;
 								if (targetY >= colum) {

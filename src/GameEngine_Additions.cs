@@ -717,7 +717,7 @@ public partial class GameEngine : MonoBehaviour {
 			color = new Color(1, 0.5f, 0, 0.8f);
 		}
 
-		if(disCubeType>7){
+		if(disCubeType>7 && (disCubeType<32 || disCubeType>35)){
 			color = new Color(1, 1, 1, 0.8f);
 		}
 		

@@ -62,7 +62,8 @@ public class GameHint : MonoBehaviour
 	
 	private void TweenToNext()
 	{
-		if(!display)
+		// A single point leaves the marker where Show placed it.
+		if(!display || points.Length < 4)
 		{
 			return;
 		}

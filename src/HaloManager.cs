@@ -77,6 +77,7 @@ public class HaloManager
 		dodgeAmt = 0;
 		attackPlusAmt = 0;
 		attackSuperimposedAmt = 0;
+		attackSuperimposedAmtCurrent = 0;
 		protectionAmt = 0;
 	}
 	
@@ -88,6 +89,7 @@ public class HaloManager
 		aiDodgeAmt = 0;
 		aiAttackPlusAmt = 0;
 		aiAttackSuperimposedAmt = 0;
+		aiAttackSuperimposedAmtCurrent = 0;
 		aiProtectionAmt = 0;
 	}
 	

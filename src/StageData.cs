@@ -410,7 +410,7 @@ public partial class StageData {
         // Unlike the other counters, this one indexes _data directly, so it needs its own null
         // guard.
         if(_data == null) return 0;
-        for(int i = 0; i < BACKGROUND_MUSHROOM_4; i++) {
+        for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < 9; j++) {
                 // Values 1, 8 and 9, mushrooms 3 to 5, and BACKGROUND_SUN all count as walls.
                 if(_data[i,j] == 1

@@ -621,4 +621,49 @@ public class BoardTests
 		}
 		Assert.Empty (EngineLoop.errors);
 	}
+
+	[Fact]
+	public void Pickers_ReturnTheCubeAtTheCellTheyName_ButterflyAimsInsideTheTallWindow ()
+	{
+		GameScene s = Board.Play (1, 3);
+		int x = 0, y = 0;
+		Func<GameObject>[] pickers = {
+			() => s.engine.GetARandomFruitForHoney (out x, out y), () => s.engine.GetARandomFruitForBoss (out x, out y),
+			() => s.engine.GetARandomFruitForPumpkin (out x, out y), () => s.engine.GetARandomFruitForBeans (out x, out y),
+			() => s.engine.GetARandomFruitForBall (out x, out y),
+		};
+		foreach (Func<GameObject> pick in pickers) {
+			GameObject g = pick ();
+			Assert.True (g != null && g == s.CubeAt (x, y));
+		}
+
+		// Stage 5's window starts at row 3: its mud in row 10 is the butterfly's, not that of row 1.
+		s = Board.Play (5, 1);
+		GameObject target = s.engine.GetARandomUnfinishedNonCubeTargetForButtonFly (out x, out y, 1);
+		Assert.True (target != null);
+		Assert.Equal (10, x);
+		Assert.True (StageManager.GetInstance ().BackgroundMudAll (x, y));
+	}
+
+	[Fact]
+	public void BoardEdges_BombAndMudSpreadAtAnEdgeKeepToTheBoard_NoEmptyCellPastIt ()
+	{
+		GameScene s = Board.Play (1, 5);
+		// A bomb in the bottom row: the row below is off the board, the rows 0 and 1 convert.
+		s.engine.NotifyBombAt (0, 4, 111, null);
+		for (int x = 0; x <= 1; x++) {
+			for (int y = 3; y <= 5; y++) {
+				Assert.Equal (27, s.TypeAt (x, y));
+			}
+		}
+		Assert.False (s.engine.IsEmptyCube (9, 4));
+		Assert.False (s.engine.IsEmptyCube (4, 9));
+
+		// Stage 2: mud spread from the left edge flies to the two mud cells of the board around it.
+		s = Board.Play (2, 1);
+		s.engine.BirthMudAround (1, 0);
+		s.RunFrames (1);
+		Assert.Equal (2, s.engine.FlyingMudNum);
+		Assert.Empty (EngineLoop.errors);
+	}
 }

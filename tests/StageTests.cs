@@ -45,6 +45,8 @@ public class StageTests
 		Assert.True (m.BackgroundBlockWall (0, 0) && m.BackgroundBlockWall (8, 8));
 		Assert.True (m.BackgroundBlankNoCubeMud1 (4, 3) && m.BackgroundBlockBlankNoCube (5, 4));
 		Assert.True (m.BackgroundFrameMud1 (7, 0) && m.BackgroundFrameMud2 (1, 1));
+		// Its four corner walls, counted over the board's nine rows.
+		Assert.Equal (4, StageData.GetInstance ().GetStageWallNum ());
 
 		// Stage 8: a belt whose ends link to each other, a volution pair, borders and colour frames.
 		m = Load (8);
