@@ -368,7 +368,7 @@ public partial class GameCube : MonoBehaviour {
     /// Trapped in other methods.
     /// </summary>
     public bool IsTrappedInMudCube() {
-        if ((this._trapped) && (this._trappedType == 2)) {
+        if ((this._trapped) && (this._trappedType == TRAPPED_TYPE_IN_MUD)) {
             return true;
         }
 
@@ -669,7 +669,7 @@ public partial class GameCube : MonoBehaviour {
         // This branch and the three after it all accept sub-type 6, so each of these power types
         // hits the same flower. Only a value not listed here falls through to the plain equality
         // test.
-        if (targetType == POWER_ROW_ARROW_START_POS) {
+        if (targetType == 32) {
             if (this.FlowerCubeType == 6) {
                 return true;
             }
