@@ -95,16 +95,16 @@ public class ButterFlyBulletScript : MonoBehaviour {
                         case 1:
                             gameCube.DisplayBombPowerParticle();
 
-                            GameEngine.GetInstance().InvokePowerGemEx(gameCube.GetCOX(), gameCube.GetCOY(), 1, gameCube, -1);
+                            GameEngine.GetInstance().InvokePowerGemEx(gameCube.GetCOX(), gameCube.GetCOY(), GameCube.POWER_BOMB, gameCube, -1);
                             break;
                         case 2:
                         case 3:
                             // The upper bound is exclusive, so this is a 50/50 pick between power
                             // 3 and power 2.
                             if (UnityEngine.Random.Range(1, 3) == 1) {
-                                GameEngine.GetInstance().InvokePowerGemEx(gameCube.GetCOX(), gameCube.GetCOY(), 3, gameCube, -1);
+                                GameEngine.GetInstance().InvokePowerGemEx(gameCube.GetCOX(), gameCube.GetCOY(), GameCube.POWER_DESTROY_COLUM, gameCube, -1);
                             } else {
-                                GameEngine.GetInstance().InvokePowerGemEx(gameCube.GetCOX(), gameCube.GetCOY(), 2, gameCube, -1);
+                                GameEngine.GetInstance().InvokePowerGemEx(gameCube.GetCOX(), gameCube.GetCOY(), GameCube.POWER_DESTROY_ROW, gameCube, -1);
                             }
                             break;
                        

@@ -24,19 +24,19 @@ public partial class GameCube : MonoBehaviour
             // Marks this cube as a butterfly target so a later call reaches the notification
             // above.
             ButterflyTargeted = true;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 8, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_BUTTERFLY, this, -1);
         }
 
         if (_powerLight)
         {
             _powerLight = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 7, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_LIGHT, this, -1);
         }
 
         if (_powerBomb)
         {
             _powerBomb = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 1, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_BOMB, this, -1);
 
             // The star burst uses world position pulled 0.1 toward the camera so it draws in front
             // of the cube.
@@ -64,7 +64,7 @@ public partial class GameCube : MonoBehaviour
             GameEngine.GetInstance().BirthABomb5BulletRandom(_xCo, _yCo, transform.position);
 
             _powerBomb5 = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 6, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_BOMB5, this, -1);
             Debug.Log("++++++++++++++++++++++++++++++++++");
 
             GameObject a = (GameObject)GameObject.Instantiate(bombPowerStarBurstPrefab);
@@ -84,19 +84,19 @@ public partial class GameCube : MonoBehaviour
         if (_powerDestroyColum)
         {
             _powerDestroyColum = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 3, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_DESTROY_COLUM, this, -1);
         }
 
         if (_powerDestroyCross)
         {
             _powerDestroyCross = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 4, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_DESTROY_CROSS, this, -1);
         }
 
         if (_powerDestroyRow)
         {
             _powerDestroyRow = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 2, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_DESTROY_ROW, this, -1);
         }
 
         if (_powerDestroyThisType)
@@ -105,13 +105,13 @@ public partial class GameCube : MonoBehaviour
             GameEngine.GetInstance().BirthASuperBlockBulletRandom(_xCo, _yCo, transform.position);
 
             _powerDestroyThisType = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 5, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_DESTROY_THIS_TYPE, this, -1);
         }
 
         if (_powerDestroyAll)
         {
             _powerDestroyAll = false;
-            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, 9, this, -1);
+            GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_DESTROY_ALL, this, -1);
         }
     }
 
@@ -473,25 +473,25 @@ public partial class GameCube : MonoBehaviour
                 colorSprite.transform.parent = transform;
                 _powerTipsSprite = colorSprite.GetComponent(typeof(UISprite)) as UISprite;
                 _powerTipsSprite.depth = 16;
-                _powerTipsSprite.transform.localScale = new Vector3(50, 50, 1);
+                _powerTipsSprite.transform.localScale = new Vector3(POWER_TIPES_SPRITE_SIZE, POWER_TIPES_SPRITE_SIZE, 1);
             }
 
             switch (_powerTipsType)
             {
-                case 1:
+                case POWER_BOMB:
                     _powerTipsSprite.spriteName = "CubePowerTips_Bomb3";
                     break;
-                case 6:
+                case POWER_BOMB5:
                     _powerTipsSprite.spriteName = "CubePowerTips_Bomb5";
                     break;
-                case 3:
+                case POWER_DESTROY_COLUM:
                     _powerTipsSprite.spriteName = "CubePowerTips_RocketColum";
                     break;
-                case 2:
+                case POWER_DESTROY_ROW:
                     _powerTipsSprite.spriteName = "CubePowerTips_RocketRow";
 
                     break;
-                case 5:
+                case POWER_DESTROY_THIS_TYPE:
                     _powerTipsSprite.spriteName = "CubePowerTips_SuperBlock";
                     break;
 
@@ -499,27 +499,27 @@ public partial class GameCube : MonoBehaviour
 
             _powerTipsAlphaIncreaseFlag = true;
             // Moves the overlay by 5 units per step of the random index, so index 3 sits at x 0.
-            _powerTipsSprite.transform.localPosition = new Vector3(5 * (_cubeRandomIndex - 3), -5, 0);
+            _powerTipsSprite.transform.localPosition = new Vector3(POWER_TIPS_SPRITE_POS_X_GAP * (_cubeRandomIndex - 3), POWER_TIPS_SPRITE_POS_Y, 0);
         }
         else
         {
             switch (_powerTipsType)
             {
-                case 1:
+                case POWER_BOMB:
                     // Example: type 2, index 1 gives "Fruit2-1-Bomb3". Row and column share the
                     // "-Rocket" variant.
                     _cubeBackgroundSprite.spriteName = "Fruit" + _type + "-" + _cubeRandomIndex + "-Bomb3";
                     break;
-                case 6:
+                case POWER_BOMB5:
                     _cubeBackgroundSprite.spriteName = "Fruit" + _type + "-" + _cubeRandomIndex + "-Bomb5";
                     break;
-                case 3:
+                case POWER_DESTROY_COLUM:
                     _cubeBackgroundSprite.spriteName = "Fruit" + _type + "-" + _cubeRandomIndex + "-Rocket";
                     break;
-                case 2:
+                case POWER_DESTROY_ROW:
                     _cubeBackgroundSprite.spriteName = "Fruit" + _type + "-" + _cubeRandomIndex + "-Rocket";
                     break;
-                case 5:
+                case POWER_DESTROY_THIS_TYPE:
                     _cubeBackgroundSprite.spriteName = "Fruit" + _type + "-" + _cubeRandomIndex + "-SuperBlock";
                     break;
             }
@@ -549,7 +549,7 @@ public partial class GameCube : MonoBehaviour
 
             float alphaSpeed = 0.011f;
 
-            _powerTipsSprite.alpha = 0.6f - Mathf.Abs(GameEngine.GetInstance().PowerTipsFrameIndex - 50) * alphaSpeed;
+            _powerTipsSprite.alpha = POWER_TIPS_SHOW_ALPHA_MAX - Mathf.Abs(GameEngine.GetInstance().PowerTipsFrameIndex - POWER_TIPS_FRAME_COUNT / 2) * alphaSpeed;
         }
     }
 
