@@ -40,19 +40,19 @@ public partial class GameCube : MonoBehaviour
 
             // The star burst uses world position pulled 0.1 toward the camera so it draws in front
             // of the cube.
-            GameObject a = (GameObject)GameObject.Instantiate(bombPowerStarBurstPrefab);
-            a.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
-            a.transform.localScale = new Vector3(1, 1, 1);
+            GameObject effect = (GameObject)GameObject.Instantiate(bombPowerStarBurstPrefab);
+            effect.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
+            effect.transform.localScale = new Vector3(1, 1, 1);
 
-            a = (GameObject)GameObject.Instantiate(bombSplashPrefab);
+            effect = (GameObject)GameObject.Instantiate(bombSplashPrefab);
             // The splash is parented to the board rather than this cube, so it outlives the cube
             // being destroyed.
-            a.transform.parent = transform.parent;
-            a.transform.localScale = new Vector3(1, 1, 1);
-            a.name = "powerTag";
-            a.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+            effect.transform.parent = transform.parent;
+            effect.transform.localScale = new Vector3(1, 1, 1);
+            effect.name = "powerTag";
+            effect.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
 
-            BombPowerScript bombPowerScript = a.GetComponent(typeof(BombPowerScript)) as BombPowerScript;
+            BombPowerScript bombPowerScript = effect.GetComponent(typeof(BombPowerScript)) as BombPowerScript;
             // Bomb3 passes 3 here and bomb5 passes 5 below; the splash effect reads this value.
             bombPowerScript.TargetMatrix = 3;
         }
@@ -67,17 +67,17 @@ public partial class GameCube : MonoBehaviour
             GameEngine.GetInstance().InvokePowerGemEx(_lastCOX, _lastCOY, POWER_BOMB5, this, -1);
             Debug.Log("++++++++++++++++++++++++++++++++++");
 
-            GameObject a = (GameObject)GameObject.Instantiate(bombPowerStarBurstPrefab);
-            a.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
-            a.transform.localScale = new Vector3(1, 1, 1);
+            GameObject effect = (GameObject)GameObject.Instantiate(bombPowerStarBurstPrefab);
+            effect.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.1f);
+            effect.transform.localScale = new Vector3(1, 1, 1);
 
-            a = (GameObject)GameObject.Instantiate(bombSplashPrefab);
-            a.transform.parent = transform.parent;
-            a.transform.localScale = new Vector3(1, 1, 1);
-            a.name = "powerTag";
-            a.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+            effect = (GameObject)GameObject.Instantiate(bombSplashPrefab);
+            effect.transform.parent = transform.parent;
+            effect.transform.localScale = new Vector3(1, 1, 1);
+            effect.name = "powerTag";
+            effect.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
 
-            BombPowerScript bombPowerScript = a.GetComponent(typeof(BombPowerScript)) as BombPowerScript;
+            BombPowerScript bombPowerScript = effect.GetComponent(typeof(BombPowerScript)) as BombPowerScript;
             bombPowerScript.TargetMatrix = 5;
         }
 
@@ -255,8 +255,8 @@ public partial class GameCube : MonoBehaviour
 
                 // Drops any earlier lighting effect so repeated conversions do not stack effects
                 // on the cube.
-                if (_powerLightingEffectPrefab != null)
-                    Destroy(_powerLightingEffectPrefab.gameObject);
+                if (_powerLightingEffect != null)
+                    Destroy(_powerLightingEffect.gameObject);
                 if (_powerCubeLight != null)
                     Destroy(_powerCubeLight.gameObject);
 
@@ -271,11 +271,11 @@ public partial class GameCube : MonoBehaviour
                 _powerCubeLight.MakePixelPerfect();
                 _powerCubeLight.depth = 16;
 
-                _powerLightingEffectPrefab = (GameObject)GameObject.Instantiate(lightingEffectPrefab);
-                _powerLightingEffectPrefab.name = "rowArrow1";
-                _powerLightingEffectPrefab.transform.parent = transform;
-                _powerLightingEffectPrefab.transform.localPosition = new Vector3(0, 0, -20);
-                _powerLightingEffectPrefab.transform.localScale = new Vector3(1, 1, 1);
+                _powerLightingEffect = (GameObject)GameObject.Instantiate(lightingEffectPrefab);
+                _powerLightingEffect.name = "rowArrow1";
+                _powerLightingEffect.transform.parent = transform;
+                _powerLightingEffect.transform.localPosition = new Vector3(0, 0, -20);
+                _powerLightingEffect.transform.localScale = new Vector3(1, 1, 1);
                 break;
             case 1:
             case 13:

@@ -1065,7 +1065,7 @@ public partial class GameCube : MonoBehaviour {
 
     private UISprite _powerCubeLight;
 
-    private GameObject _powerLightingEffectPrefab;
+    private GameObject _powerLightingEffect;
 
     public const int POWER_TIPS_FRAME_COUNT = 100;
 
