@@ -671,8 +671,7 @@ public partial class GameCube : MonoBehaviour {
         set {
             _covered = value;
 
-            GameObject obj = transform.Find("Background").gameObject;
-            UISprite bg = obj.GetComponent(typeof(UISprite)) as UISprite;
+            UISprite bg = transform.Find("Background").GetComponent(typeof(UISprite)) as UISprite;
 
             if (_covered)
             {
