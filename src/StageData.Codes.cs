@@ -24,7 +24,6 @@ public partial class StageData {
     public const int BACKGROUND_HONEY = 12;
     public const int BACKGROUND_PUMPKIN_2 = 13;
 
-    // 14 to 16 are written as numbers in GetStageTargetMud
     public const int BACKGROUND_BLANK_NO_CUBE_MUD_1 = 14;
     public const int BACKGROUND_BLANK_NO_CUBE_MUD_2 = 15;
     public const int BACKGROUND_BLANK_NO_CUBE_MUD_3 = 16;

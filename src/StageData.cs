@@ -14,14 +14,14 @@ public partial class StageData {
                 // _dataMud layer. Both sources are checked, so a new combined mud code must be
                 // added here or it will not count toward the goal.
                 if(
-                    _data[i,j] == 18 ||
-                    _data[i,j] == 19 ||
-                    _data[i,j] == 20 ||
-                    _data[i,j] == 21 ||
+                    _data[i,j] == BACKGROUND_MUD_1 ||
+                    _data[i,j] == BACKGROUND_MUD_2 ||
+                    _data[i,j] == BACKGROUND_MUD_3 ||
+                    _data[i,j] == BACKGROUND_MUD_4 ||
 
-                    _data[i,j] == 14 ||
-                    _data[i,j] == 15 ||
-                    _data[i,j] == 16 ||
+                    _data[i,j] == BACKGROUND_BLANK_NO_CUBE_MUD_1 ||
+                    _data[i,j] == BACKGROUND_BLANK_NO_CUBE_MUD_2 ||
+                    _data[i,j] == BACKGROUND_BLANK_NO_CUBE_MUD_3 ||
                     _data[i,j] == BACKGROUND_BLANK_NO_CUBE_MUD_4 ||
 
                     _data[i,j] == BACKGROUND_BUG_MUD_1 ||
@@ -130,10 +130,10 @@ public partial class StageData {
 
                     ||
 
-                    _dataMud[i, j] == 18 ||
-                    _dataMud[i, j] == 19 ||
-                    _dataMud[i, j] == 20 ||
-                    _dataMud[i, j] == 21
+                    _dataMud[i, j] == BACKGROUND_MUD_1 ||
+                    _dataMud[i, j] == BACKGROUND_MUD_2 ||
+                    _dataMud[i, j] == BACKGROUND_MUD_3 ||
+                    _dataMud[i, j] == BACKGROUND_MUD_4
                     ) {
                     // Each cell adds at most one to the total. A cell whose _data entry is a mud
                     // value and whose _dataMud entry is also 18 to 21 still counts once, because
@@ -249,10 +249,10 @@ public partial class StageData {
                 // count toward this goal.
                 if(
 
-                    _dataPao[i,j] == 18 ||
-                    _dataPao[i,j] == 19 ||
-                    _dataPao[i,j] == 20 ||
-                    _dataPao[i,j] == 21
+                    _dataPao[i,j] == BACKGROUND_MUD_1 ||
+                    _dataPao[i,j] == BACKGROUND_MUD_2 ||
+                    _dataPao[i,j] == BACKGROUND_MUD_3 ||
+                    _dataPao[i,j] == BACKGROUND_MUD_4
                     ) {
                     tmp++;
                 }
@@ -413,7 +413,7 @@ public partial class StageData {
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < 9; j++) {
                 // Values 1, 8 and 9, mushrooms 3 to 5, and BACKGROUND_SUN all count as walls.
-                if(_data[i,j] == 1
+                if(_data[i,j] == BACKGROUND_BLOCK_WALL
                     || _data[i,j] == 8
                     || _data[i,j] == 9
                     || _data[i,j] == BACKGROUND_MUSHROOM_3
@@ -433,7 +433,7 @@ public partial class StageData {
         // board's extent.
         for(int i = GetStageRow() - 1; i >= 0; i--) {
             for(int j = 0; j < GetStageColum(); j++) {
-                if(_data[i,j] != 1 && _data[i,j] != BACKGROUND_SUN) {
+                if(_data[i,j] != BACKGROUND_BLOCK_WALL && _data[i,j] != BACKGROUND_SUN) {
                     return i;
                 }
             }
@@ -448,7 +448,7 @@ public partial class StageData {
           // values to mean empty.
           for(int i = 0; i < GetStageRow(); i++) {
               for(int j = 0; j < GetStageColum(); j++) {
-                  if(_data[i,j] != 1 && _data[i,j] != BACKGROUND_SUN) {
+                  if(_data[i,j] != BACKGROUND_BLOCK_WALL && _data[i,j] != BACKGROUND_SUN) {
                       return i;
                   }
               }
