@@ -4,7 +4,7 @@ public partial class StageData {
 
     //田里這個stage一共有幾個目標
     public int GetStageTargetMud() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             // Column bounds come from the engine's column count rather than from the array width.
             // Every counter in this class assumes the two agree.
@@ -138,11 +138,11 @@ public partial class StageData {
                     // Each cell adds at most one to the total. A cell whose _data entry is a mud
                     // value and whose _dataMud entry is also 18 to 21 still counts once, because
                     // of the single OR condition.
-                    tmp++;
+                    count++;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     /// <summary>
@@ -216,18 +216,18 @@ public partial class StageData {
     }
 
     public int GetCandyPotNum() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < GameEngine.GetInstance().colum; j++) {
                 // This is a range test, so it relies on every candy pot code lying between
                 // BACKGROUND_CANDY_POT_1_1 and BACKGROUND_CANDY_POT_6_4 and on nothing else being
                 // numbered in that span.
                 if(_data[i,j] >= BACKGROUND_CANDY_POT_1_1 && _data[i,j] <= BACKGROUND_CANDY_POT_6_4) {
-                    tmp += 1;
+                    count += 1;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public bool HaveEggyPot() {
@@ -242,7 +242,7 @@ public partial class StageData {
     }
 
     public int GetStageTargetPao() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < GameEngine.GetInstance().colum; j++) {
                 // Only the _dataPao layer is read here, so bubble codes placed in _data do not
@@ -254,15 +254,15 @@ public partial class StageData {
                     _dataPao[i,j] == BACKGROUND_MUD_3 ||
                     _dataPao[i,j] == BACKGROUND_MUD_4
                     ) {
-                    tmp++;
+                    count++;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public int GetStageTargetFoam() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < GameEngine.GetInstance().colum; j++) {
                 // The coloured foam codes for groups 1 to 6 and the Normal codes are listed one by
@@ -317,15 +317,15 @@ public partial class StageData {
                     _data[i,j] == BACKGROUND_FOAMBLOCK_Normal_5 ||
                     _data[i,j] == BACKGROUND_FOAMBLOCK_Normal_6
                     ) {
-                    tmp++;
+                    count++;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public int GetStageTargetEggy() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < GameEngine.GetInstance().colum; j++) {
                 if(
@@ -333,15 +333,15 @@ public partial class StageData {
                     _data[i,j] == BACKGROUND_EGGY_2 ||
                     _data[i,j] == BACKGROUND_EGGY_3 ||
                     _data[i,j] == BACKGROUND_EGGY_4) {
-                    tmp++;
+                    count++;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public int GetStageTargetFoamFix() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < GameEngine.GetInstance().colum; j++) {
                 if(
@@ -352,15 +352,15 @@ public partial class StageData {
                     _data[i,j] == BACKGROUND_FOAMBLOCK_FIX_5 ||
                     _data[i,j] == BACKGROUND_FOAMBLOCK_FIX_6
                     ) {
-                    tmp++;
+                    count++;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public int GetStageFoamColorNum() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < GameEngine.GetInstance().colum; j++) {
                 // This is a range test, so it counts any code between BACKGROUND_FOAMBLOCK_1_1 and
@@ -369,15 +369,15 @@ public partial class StageData {
                 if(
                         _data[i,j] >= BACKGROUND_FOAMBLOCK_1_1 && _data[i,j] <= BACKGROUND_FOAMBLOCK_6_6
                     ) {
-                    tmp += 1;
+                    count += 1;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public int GetStageKeyNum() {
-        int tmp = 0;
+        int count = 0;
         for(int i = 0; i < GetStageRow(); i++) {
             for(int j = 0; j < GameEngine.GetInstance().colum; j++) {
                 // A key counts whether it is plain, held in a cloud chain, or held in a cloud
@@ -398,15 +398,15 @@ public partial class StageData {
                     || _data[i,j] == BACKGROUND_KEY_CLOUD_CHAIN_3_MUD_2
                     || _data[i,j] == BACKGROUND_KEY_CLOUD_CHAIN_3_MUD_3
                     || _data[i,j] == BACKGROUND_KEY_CLOUD_CHAIN_3_MUD_4) {
-                    tmp += 1;
+                    count += 1;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public int GetStageWallNum() {
-        int tmp = 0;
+        int count = 0;
         // Unlike the other counters, this one indexes _data directly, so it needs its own null
         // guard.
         if(_data == null) return 0;
@@ -420,11 +420,11 @@ public partial class StageData {
                     || _data[i,j] == BACKGROUND_MUSHROOM_4
                     || _data[i,j] == BACKGROUND_MUSHROOM_5
                     || _data[i,j] == BACKGROUND_SUN) {
-                    tmp += 1;
+                    count += 1;
                 }
             }
         }
-        return tmp;
+        return count;
     }
 
     public int GetToppestRow() {
