@@ -618,10 +618,10 @@ public class AdBannerManager : MonoBehaviour {
 
 	/// <summary>
 	/// Maps the remote config to a fixed network type. INTERSTITIAL_ALL, or any unknown value,
-	/// returns ccType, so the rotation runs freely. INTERSTITIAL_NONE returns
+	/// returns rotationType, so the rotation runs freely. INTERSTITIAL_NONE returns
 	/// INTERSTITIAL_TYPE_NONE, which matches no case in the show loop.
 	/// </summary>
-	int GetNextInterstitialType(int ccType)
+	int GetNextInterstitialType(int rotationType)
 	{
 		if (interstitialConfig == INTERSTITIAL_CHARTBOOST) {
 			return INTERSTITIAL_TYPE_CB;
@@ -634,7 +634,7 @@ public class AdBannerManager : MonoBehaviour {
 		} else if (interstitialConfig == INTERSTITIAL_NONE) {
 			return INTERSTITIAL_TYPE_NONE;
 		} else {
-			return ccType;
+			return rotationType;
 		}
 	}
 
