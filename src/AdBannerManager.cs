@@ -135,31 +135,31 @@ public class AdBannerManager : MonoBehaviour {
 			yield break;
 		}
 
-		string text1 = wwwDataInterstitial.text.Trim ();
+		string interstitialText = wwwDataInterstitial.text.Trim ();
 		// Unlike the Facebook flag, interstitialConfig is also set in memory, so the new network
 		// choice applies this session. Any reply other than "0" to "5" leaves both the field and
 		// the stored value unchanged.
-		if (text1.Equals ("1")) {
+		if (interstitialText.Equals ("1")) {
 			interstitialConfig = INTERSTITIAL_CHARTBOOST;
 			PlayerPrefs.SetInt (INTERSTITIAL_CONFIG_RECORD, interstitialConfig);
 			PlayerPrefs.Save ();
-		} else if (text1.Equals ("2")) {
+		} else if (interstitialText.Equals ("2")) {
 			interstitialConfig = INTERSTITIAL_ADMOB;
 			PlayerPrefs.SetInt (INTERSTITIAL_CONFIG_RECORD, interstitialConfig);
 			PlayerPrefs.Save ();
-		} else if (text1.Equals ("3")) {
+		} else if (interstitialText.Equals ("3")) {
 			interstitialConfig = INTERSTITIAL_UNITYADS;
 			PlayerPrefs.SetInt (INTERSTITIAL_CONFIG_RECORD, interstitialConfig);
 			PlayerPrefs.Save ();
-		} else if (text1.Equals ("4")) {
+		} else if (interstitialText.Equals ("4")) {
 			interstitialConfig = INTERSTITIAL_NONE;
 			PlayerPrefs.SetInt (INTERSTITIAL_CONFIG_RECORD, interstitialConfig);
 			PlayerPrefs.Save ();
-		} else if (text1.Equals ("5")) {
+		} else if (interstitialText.Equals ("5")) {
 			interstitialConfig = INTERSTITIAL_FACEBOOK;
 			PlayerPrefs.SetInt (INTERSTITIAL_CONFIG_RECORD, interstitialConfig);
 			PlayerPrefs.Save ();
-		} else if (text1.Equals ("0")) {
+		} else if (interstitialText.Equals ("0")) {
 			interstitialConfig = INTERSTITIAL_ALL;
 			PlayerPrefs.SetInt (INTERSTITIAL_CONFIG_RECORD, interstitialConfig);
 			PlayerPrefs.Save ();
