@@ -26,7 +26,7 @@ public partial class GameEngine : MonoBehaviour
 		// tileWidth of 80 moves it 40 units on x.
 		_tempCube.transform.localPosition = new Vector3(_tempCube.transform.localPosition.x + tileWidth/2, _tempCube.transform.localPosition.y + tileHeight/2, _tempCube.transform.localPosition.z);
 		
-		MusicManager.GetInstance().PlaySE(5, VIEW_WINDOW_MOVE_INIT_SPEED, 2);
+		MusicManager.GetInstance().PlaySE(5, 100, 2);
 	}
 
 	public void PlayStarEffect(Vector3 worldPos)
@@ -130,7 +130,7 @@ public partial class GameEngine : MonoBehaviour
 			break;
 		}
 
-		MusicManager.GetInstance().PlaySE(52, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(52, 100, 4);
 	}
 
 	public void PlayFlowerDowngradeEffect(Vector3 worldPos)
@@ -143,7 +143,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(45, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(45, 100, 4);
 	}
 
 	public void PlaySpreadIceBreakEffect(Vector3 worldPos)
@@ -420,7 +420,7 @@ public partial class GameEngine : MonoBehaviour
 		// set.
 		_tempCube.transform.localPosition = new Vector3(_tempCube.transform.localPosition.x + tileWidth/2, _tempCube.transform.localPosition.y + tileHeight/2, _tempCube.transform.localPosition.z);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_MUSHROOM, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_MUSHROOM, 100, 4);
 	}
 
 	public void PlayBowlingBallDropEffect(Vector3 worldPos)
@@ -433,7 +433,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	public void PlayBowlingBreakEffect(Vector3 worldPos)
@@ -446,7 +446,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	public void PlayPanDropEffect(Vector3 worldPos, int lv)
@@ -513,7 +513,7 @@ public partial class GameEngine : MonoBehaviour
 			break;
 		}
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	public void PlayPanBreakEffect(Vector3 worldPos)
@@ -526,7 +526,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	public void PlayBearDropEffect(Vector3 worldPos)
@@ -539,7 +539,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(52, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(52, 100, 4);
 	}
 
 	public void PlayEggyDowngradeEffect(Vector3 worldPos)
@@ -552,7 +552,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	public void PlayEggDowngradeEffect(Vector3 worldPos)
@@ -565,7 +565,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	public void PlayEnemyDowngradeEffect(Vector3 worldPos)
@@ -578,7 +578,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	public void PlayPiggyDowngradeEffect(Vector3 worldPos, int magicIndex)
@@ -606,7 +606,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		_tempCube.transform.position = new Vector3 (worldPos.x, worldPos.y, worldPos.z - 0.1f);
 		
-		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+		MusicManager.GetInstance().PlaySE(MusicManager.SE_DOWNGRADE_ENEMY, 100, 4);
 	}
 
 	/// <summary>

@@ -660,9 +660,8 @@ public partial class GameEngine : MonoBehaviour {
 
 	///////  Fruit Clearance Windows
 	public int GetCubeDamage() {
-		// Random.Range(int, int) excludes its upper bound, so this gives BLOCKS_POWER_COLUM
-		// through BLOCKS_POWER_COLUM + 5.
-		return UnityEngine.Random.Range(BLOCKS_POWER_COLUM, BLOCKS_POWER_COLUM + 6);
+		// Random.Range(int, int) excludes its upper bound, so this gives 12 through 17.
+		return UnityEngine.Random.Range(12, 18);
 	}
 	
 	///////////////////////  Windows  //////////////////////////

@@ -9,9 +9,9 @@ public partial class GameEngine : MonoBehaviour
 	private static GameEngine _instance;
 
 	// ---- constants ----
-	// Frames of stillness before the stuck check; above 1 so a golden cube can be drawn.
+	// Frames of stillness before the stuck check.
 	private const int PENDING_CHECK_FRAME_GAP = 10;
-	// Start speed of the view window scroll; also the power tips pulse length (0 to 100).
+	// Start speed of the view window scroll.
 	private const int VIEW_WINDOW_MOVE_INIT_SPEED = 100;
 	private const int VIEW_WINDOW_MOVE_SPEED_MAX = 240;
 	private const int MAX_DRAG_OFF = 40;

@@ -105,8 +105,8 @@ public partial class GameEngine : MonoBehaviour
 			UISprite dirSprite = (candyBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 			// For example, cType 3 gives the sprite "CandyBullet3".
 			dirSprite.spriteName = "CandyBullet" + cType.ToString();
-			// GAME_CLEAR_FRAME_COUNTS sets this sprite's draw order among NGUI widgets.
-			dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+			// The sprite's draw order among NGUI widgets.
+			dirSprite.depth = 150;
 		}
 	}
 
@@ -164,7 +164,7 @@ public partial class GameEngine : MonoBehaviour
 		}else {
 			dirSprite.spriteName = "CubeHat_" + cType.ToString() + "Gather";
 		}
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -215,7 +215,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = "CubeBowling-Gather";
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -264,7 +264,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = "CubePanGather";
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -313,7 +313,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = "CubeBearGather";
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -363,7 +363,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = "CubeWindmill-full";
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -415,7 +415,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = "CubePiggyGather";
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -464,7 +464,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = "CubeSpreadIce";
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -520,7 +520,7 @@ public partial class GameEngine : MonoBehaviour
 		} else {
 			dirSprite.spriteName = ("CubeFoam_" + cubeType + "_1");
 		}
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -569,7 +569,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = ("CubeFoam_Fix");
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -618,7 +618,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = ("CubeSuperPower");
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -667,7 +667,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = ("CubePowerBomb5");
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -719,6 +719,6 @@ public partial class GameEngine : MonoBehaviour
 		}
 		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		dirSprite.spriteName = ("CubeUFOGather");
-		dirSprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		dirSprite.depth = 150;
 	}
 }

@@ -55,7 +55,7 @@ public partial class GameEngine : MonoBehaviour
 		UISprite sprite = bulletObj.transform.Find ("s").GetComponent (typeof(UISprite)) as UISprite;
 		sprite.spriteName = "CubeEggy-4";
 		sprite.MakePixelPerfect ();
-		sprite.depth = GAME_CLEAR_FRAME_COUNTS;
+		sprite.depth = 150;
 	}
 
 	/// <summary>
@@ -103,7 +103,7 @@ public partial class GameEngine : MonoBehaviour
 			// This sprite keeps its prefab size, since MakePixelPerfect is not called as it is for
 			// the eggy piece.
 			sprite.spriteName = "CubeBallGather";
-			sprite.depth = GAME_CLEAR_FRAME_COUNTS;
+			sprite.depth = 150;
 		}
 	}
 
