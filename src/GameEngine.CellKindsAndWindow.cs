@@ -720,7 +720,7 @@ public partial class GameEngine : MonoBehaviour
 	{
 		get
 		{
-			return _currentWindowStartRow + 9;
+			return _currentWindowStartRow + WINDOW_HEIGHT;
 		}
 	}
 
@@ -1179,7 +1179,7 @@ public partial class GameEngine : MonoBehaviour
 
 	public void StartupViewWindowMove()
 	{
-		if (row <= 9)
+		if (row <= WINDOW_HEIGHT)
 		{
 			gameInitFinished = true;
 			CheckPigDuplicate();
@@ -1190,13 +1190,13 @@ public partial class GameEngine : MonoBehaviour
 		}
 		else
 		{
-			MoveViewWindowTo(row - 9);
+			MoveViewWindowTo(row - WINDOW_HEIGHT);
 		}
 	}
 
 	public void InitViewWindow()
 	{
-		if (row <= 9)
+		if (row <= WINDOW_HEIGHT)
 		{
 			SetViewWindowByY(0f);
 			_currentWindowStartRow = 0;
@@ -1215,7 +1215,7 @@ public partial class GameEngine : MonoBehaviour
 		{
 			return;
 		}
-		if (row <= 9)
+		if (row <= WINDOW_HEIGHT)
 		{
 			SetViewWindowByY(0f);
 			Debug.Log("MoveViewWindowTo 1 _currentWindowStartRow=" + _currentWindowStartRow);
@@ -1227,14 +1227,14 @@ public partial class GameEngine : MonoBehaviour
 		{
 			if (startIndex < 0)
 			{
-				_currentWindowStartRow = row - 9;
+				_currentWindowStartRow = row - WINDOW_HEIGHT;
 			}
 			else
 			{
 				_currentWindowStartRow = startIndex;
 			}
 			_viewWindowSlipping = true;
-			viewWindowSpeed = 100f;
+			viewWindowSpeed = VIEW_WINDOW_MOVE_INIT_SPEED;
 		}
 	}
 }

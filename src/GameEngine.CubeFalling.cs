@@ -253,7 +253,7 @@ public partial class GameEngine : MonoBehaviour {
 			FallOneLevel(giveCubeCOX, giveCubeCOY);
 			
 			return;
-		} else if (!InState(1) && slideFlag == true && DoNotHaveCubesAbove(xCo, yCo)) {				//右前方 允许滑动时
+		} else if (!InState(GAME_STATE_INIT) && slideFlag == true && DoNotHaveCubesAbove(xCo, yCo)) {				//右前方 允许滑动时
 			if(debugFlag)
 				Debug.Log("FallOneLevel   Check slide");
 			MC = xCo;

@@ -194,7 +194,7 @@ public partial class GameEngine : MonoBehaviour {
 
 	public void ResetAllCubesPowerTipsFlag(){
 		GameCube cube;
-		for(int i=_currentWindowStartRow+9-1 ; i >= _currentWindowStartRow ; i--){
+		for(int i=_currentWindowStartRow+WINDOW_HEIGHT-1 ; i >= _currentWindowStartRow ; i--){
 			for(int j=0;j<colum;j++){
 				if(_cubeData[i,j]==null){
 					continue;
@@ -209,7 +209,7 @@ public partial class GameEngine : MonoBehaviour {
 
 	public void HideAllCubesPowerTips(){
 		GameCube cube;
-		for(int i=_currentWindowStartRow+9-1 ; i >= _currentWindowStartRow ; i--){
+		for(int i=_currentWindowStartRow+WINDOW_HEIGHT-1 ; i >= _currentWindowStartRow ; i--){
 			for(int j=0;j<colum;j++){
 				if(_cubeData[i,j]==null){
 					continue;
@@ -229,7 +229,7 @@ public partial class GameEngine : MonoBehaviour {
 		int targetBlocksNum;
 		// Rows run from the top of the window downwards. The first unclaimed cube of a group
 		// starts the fill and becomes the target for all the others.
-		for(int i=_currentWindowStartRow+9-1 ; i >= _currentWindowStartRow ; i--){
+		for(int i=_currentWindowStartRow+WINDOW_HEIGHT-1 ; i >= _currentWindowStartRow ; i--){
 			for(int j=0;j<colum;j++){
 				if(_cubeData[i,j]==null){
 					continue;
@@ -303,7 +303,7 @@ public partial class GameEngine : MonoBehaviour {
 
 		// Only the 9-row visible window starting at _currentWindowStartRow is searched, so a group
 		// reaching past the window is counted only up to its edge.
-		if(xCo<_currentWindowStartRow||xCo>=(_currentWindowStartRow+9)){
+		if(xCo<_currentWindowStartRow||xCo>=(_currentWindowStartRow+WINDOW_HEIGHT)){
 			return blocksNum;
 		}
 		
