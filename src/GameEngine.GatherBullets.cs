@@ -102,11 +102,11 @@ public partial class GameEngine : MonoBehaviour
 			
 			// The prefab needs a child named "s" with a UISprite. Otherwise Find or the cast
 			// returns null and the next line throws.
-			UISprite dirSprite = (candyBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+			UISprite iconSprite = (candyBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 			// For example, cType 3 gives the sprite "CandyBullet3".
-			dirSprite.spriteName = "CandyBullet" + cType.ToString();
+			iconSprite.spriteName = "CandyBullet" + cType.ToString();
 			// The sprite's draw order among NGUI widgets.
-			dirSprite.depth = 150;
+			iconSprite.depth = 150;
 		}
 	}
 
@@ -155,16 +155,16 @@ public partial class GameEngine : MonoBehaviour
 			}
 		}
 		
-		UISprite dirSprite = (hatBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		UISprite iconSprite = (hatBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		// cType 0 selects the universal hat sprite. Any other value, e.g. 5, gives
 		// "CubeHat_5Gather".
 		if (cType == 0)
 		{
-			dirSprite.spriteName = "CubeHat_universal_Gather";
+			iconSprite.spriteName = "CubeHat_universal_Gather";
 		}else {
-			dirSprite.spriteName = "CubeHat_" + cType.ToString() + "Gather";
+			iconSprite.spriteName = "CubeHat_" + cType.ToString() + "Gather";
 		}
-		dirSprite.depth = 150;
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -213,9 +213,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = "CubeBowling-Gather";
-		dirSprite.depth = 150;
+		UISprite iconSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = "CubeBowling-Gather";
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -226,17 +226,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherPan()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "CubePanGather";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject panBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		panBullet.transform.parent = _gamePanel.transform.parent;
+		panBullet.name = "CubePanGather";
+		panBullet.transform.position = cubePos;
+		panBullet.transform.localPosition = new Vector3(
+			panBullet.transform.localPosition.x, 
+			panBullet.transform.localPosition.y, 
+			panBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		panBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = panBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 769)
 		{
@@ -262,9 +262,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = "CubePanGather";
-		dirSprite.depth = 150;
+		UISprite iconSprite = (panBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = "CubePanGather";
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -275,17 +275,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherBear()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "CubePanGather";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject bearBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		bearBullet.transform.parent = _gamePanel.transform.parent;
+		bearBullet.name = "CubePanGather";
+		bearBullet.transform.position = cubePos;
+		bearBullet.transform.localPosition = new Vector3(
+			bearBullet.transform.localPosition.x, 
+			bearBullet.transform.localPosition.y, 
+			bearBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		bearBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = bearBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 773)
 		{
@@ -311,9 +311,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = "CubeBearGather";
-		dirSprite.depth = 150;
+		UISprite iconSprite = (bearBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = "CubeBearGather";
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -324,17 +324,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherWindmill()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherWindmillBullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject windmillBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		windmillBullet.transform.parent = _gamePanel.transform.parent;
+		windmillBullet.name = "GatherWindmillBullet";
+		windmillBullet.transform.position = cubePos;
+		windmillBullet.transform.localPosition = new Vector3(
+			windmillBullet.transform.localPosition.x, 
+			windmillBullet.transform.localPosition.y, 
+			windmillBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		windmillBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = windmillBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 759)
 		{
@@ -361,9 +361,9 @@ public partial class GameEngine : MonoBehaviour
 			}
 		}
 		
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = "CubeWindmill-full";
-		dirSprite.depth = 150;
+		UISprite iconSprite = (windmillBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = "CubeWindmill-full";
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -377,17 +377,17 @@ public partial class GameEngine : MonoBehaviour
 			PlayPiggyDestroyEffect(cubePos);
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherPiggyBullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject piggyBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		piggyBullet.transform.parent = _gamePanel.transform.parent;
+		piggyBullet.name = "GatherPiggyBullet";
+		piggyBullet.transform.position = cubePos;
+		piggyBullet.transform.localPosition = new Vector3(
+			piggyBullet.transform.localPosition.x, 
+			piggyBullet.transform.localPosition.y, 
+			piggyBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		piggyBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = piggyBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 747)
 		{
@@ -413,9 +413,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = "CubePiggyGather";
-		dirSprite.depth = 150;
+		UISprite iconSprite = (piggyBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = "CubePiggyGather";
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -426,17 +426,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherSpreadIce()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherSpreadIceBullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject spreadIceBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		spreadIceBullet.transform.parent = _gamePanel.transform.parent;
+		spreadIceBullet.name = "GatherSpreadIceBullet";
+		spreadIceBullet.transform.position = cubePos;
+		spreadIceBullet.transform.localPosition = new Vector3(
+			spreadIceBullet.transform.localPosition.x, 
+			spreadIceBullet.transform.localPosition.y, 
+			spreadIceBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		spreadIceBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = spreadIceBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 787)
 		{
@@ -462,9 +462,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = "CubeSpreadIce";
-		dirSprite.depth = 150;
+		UISprite iconSprite = (spreadIceBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = "CubeSpreadIce";
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -476,17 +476,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherFoam()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherFoamBullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject foamBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		foamBullet.transform.parent = _gamePanel.transform.parent;
+		foamBullet.name = "GatherFoamBullet";
+		foamBullet.transform.position = cubePos;
+		foamBullet.transform.localPosition = new Vector3(
+			foamBullet.transform.localPosition.x, 
+			foamBullet.transform.localPosition.y, 
+			foamBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		foamBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = foamBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 666)
 		{
@@ -512,15 +512,15 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		UISprite iconSprite = (foamBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
 		// cubeType 0 selects the normal foam sprite. Any other value, e.g. 2, gives
 		// "CubeFoam_2_1".
 		if (cubeType == 0) {
-			dirSprite.spriteName = ("CubeFoam_normal_1");
+			iconSprite.spriteName = ("CubeFoam_normal_1");
 		} else {
-			dirSprite.spriteName = ("CubeFoam_" + cubeType + "_1");
+			iconSprite.spriteName = ("CubeFoam_" + cubeType + "_1");
 		}
-		dirSprite.depth = 150;
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -531,17 +531,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherFoamFix()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherFoamFixBullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject foamFixBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		foamFixBullet.transform.parent = _gamePanel.transform.parent;
+		foamFixBullet.name = "GatherFoamFixBullet";
+		foamFixBullet.transform.position = cubePos;
+		foamFixBullet.transform.localPosition = new Vector3(
+			foamFixBullet.transform.localPosition.x, 
+			foamFixBullet.transform.localPosition.y, 
+			foamFixBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		foamFixBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = foamFixBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 702)
 		{
@@ -567,9 +567,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = ("CubeFoam_Fix");
-		dirSprite.depth = 150;
+		UISprite iconSprite = (foamFixBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = ("CubeFoam_Fix");
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -580,17 +580,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherSuperBlock()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherSuperBlockBullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject superBlockBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		superBlockBullet.transform.parent = _gamePanel.transform.parent;
+		superBlockBullet.name = "GatherSuperBlockBullet";
+		superBlockBullet.transform.position = cubePos;
+		superBlockBullet.transform.localPosition = new Vector3(
+			superBlockBullet.transform.localPosition.x, 
+			superBlockBullet.transform.localPosition.y, 
+			superBlockBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		superBlockBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = superBlockBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 663)
 		{
@@ -616,9 +616,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = ("CubeSuperPower");
-		dirSprite.depth = 150;
+		UISprite iconSprite = (superBlockBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = ("CubeSuperPower");
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -629,17 +629,17 @@ public partial class GameEngine : MonoBehaviour
 		if (!StageManager.GetInstance ().IsGatherBomb5()) {
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherBomb5Bullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject bomb5Bullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		bomb5Bullet.transform.parent = _gamePanel.transform.parent;
+		bomb5Bullet.name = "GatherBomb5Bullet";
+		bomb5Bullet.transform.position = cubePos;
+		bomb5Bullet.transform.localPosition = new Vector3(
+			bomb5Bullet.transform.localPosition.x, 
+			bomb5Bullet.transform.localPosition.y, 
+			bomb5Bullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		bomb5Bullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = bomb5Bullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 786)
 		{
@@ -665,9 +665,9 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = ("CubePowerBomb5");
-		dirSprite.depth = 150;
+		UISprite iconSprite = (bomb5Bullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = ("CubePowerBomb5");
+		iconSprite.depth = 150;
 	}
 
 	/// <summary>
@@ -681,17 +681,17 @@ public partial class GameEngine : MonoBehaviour
 			PlayUFODestroyEffect(cubePos);
 			return;
 		}
-		GameObject bowlingBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
-		bowlingBullet.transform.parent = _gamePanel.transform.parent;
-		bowlingBullet.name = "GatherUFOBullet";
-		bowlingBullet.transform.position = cubePos;
-		bowlingBullet.transform.localPosition = new Vector3(
-			bowlingBullet.transform.localPosition.x, 
-			bowlingBullet.transform.localPosition.y, 
-			bowlingBullet.transform.localPosition.z - 10
+		GameObject ufoBullet = Instantiate(gatherCandyBulletPrefab) as GameObject;
+		ufoBullet.transform.parent = _gamePanel.transform.parent;
+		ufoBullet.name = "GatherUFOBullet";
+		ufoBullet.transform.position = cubePos;
+		ufoBullet.transform.localPosition = new Vector3(
+			ufoBullet.transform.localPosition.x, 
+			ufoBullet.transform.localPosition.y, 
+			ufoBullet.transform.localPosition.z - 10
 			);
-		bowlingBullet.transform.localScale = new Vector3(1f, 1f, 1f);
-		GatherCandyBulletScript cScript = bowlingBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
+		ufoBullet.transform.localScale = new Vector3(1f, 1f, 1f);
+		GatherCandyBulletScript cScript = ufoBullet.GetComponent(typeof(GatherCandyBulletScript)) as GatherCandyBulletScript;
 		
 		if (StageManager.GetInstance().GetGatherType(1) == 751)
 		{
@@ -717,8 +717,8 @@ public partial class GameEngine : MonoBehaviour
 				cScript.LeftFlag = true;
 			}
 		}
-		UISprite dirSprite = (bowlingBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
-		dirSprite.spriteName = ("CubeUFOGather");
-		dirSprite.depth = 150;
+		UISprite iconSprite = (ufoBullet.transform.Find ("s").GetComponent(typeof(UISprite)) as UISprite);
+		iconSprite.spriteName = ("CubeUFOGather");
+		iconSprite.depth = 150;
 	}
 }
