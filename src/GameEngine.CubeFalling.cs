@@ -123,8 +123,7 @@ public partial class GameEngine : MonoBehaviour {
 		if(yCo < 0 || yCo >= colum)		return null;
 		
 		if(_cubeData[xCo,yCo] == null)		return null;
-		GameCube script = _cubeData[xCo,yCo].GetComponent(typeof(GameCube)) as GameCube;
-		return script;
+		return _cubeData[xCo,yCo].GetComponent(typeof(GameCube)) as GameCube;
 	}
 	
 	public GameCube ResetRotateCubeScriptWithTarget(int xCo, int yCo) {		//地图坐标
@@ -132,8 +131,7 @@ public partial class GameEngine : MonoBehaviour {
 		if(yCo < 0 || yCo >= colum)		return null;
 		
 		if(_cubeData[xCo,yCo] == null)		return null;
-		GameCube script = _cubeData[xCo,yCo].GetComponent(typeof(GameCube)) as GameCube;
-		return script;
+		return _cubeData[xCo,yCo].GetComponent(typeof(GameCube)) as GameCube;
 	}
 	
 	private bool CubeValid(int xCo, int yCo) {
@@ -338,25 +336,24 @@ public partial class GameEngine : MonoBehaviour {
 					}
 					
 				} else {
-					GameObject focusCube = cubesScriptReflection[i,yCo].gameObject;
 					mC = cubesScriptReflection[i,yCo];
 					if(mC.GetCOY() == yCo && mC.GetCOX() > xCo && mC.GetCOX() < row) {
 						if(mC.IsFixedCube())	continue;
 						if (slideFlag == false)		{
 							_data[mC.GetCOX(),mC.GetCOY()] = 0;
            					_cubeData[mC.GetCOX(),mC.GetCOY()] = null;
-							int sizeck = 1;
-							int llck;
+							int fallLevels = 1;
+							int belowX;
 							// Drop distance is 1, plus 1 for each cell below until IsEmptyCube is
 							// true. For example, if the first cell below is empty, the piece falls
 							// 1 level.
-							for(llck = mC.GetCOX()-1; llck >= 0; llck --) {
-								if(IsEmptyCube(llck, mC.GetCOY())) {
+							for(belowX = mC.GetCOX()-1; belowX >= 0; belowX --) {
+								if(IsEmptyCube(belowX, mC.GetCOY())) {
 									break;
 								}
-								sizeck ++;
+								fallLevels ++;
 							}
-							mC.FallNLevel(sizeck);
+							mC.FallNLevel(fallLevels);
 						} else if (findWall == true) {
 							// Only pieces at or below the first wall (stopX) fall, and chained or
 							// masked pieces stay put.
@@ -633,12 +630,12 @@ public partial class GameEngine : MonoBehaviour {
 		
 		// The child count is read once before the loop, and every child with a GameCube is
 		// destroyed.
-		int countff = _gamePanel.transform.childCount;
-		for(int m = 0; m < countff; m++) {
-			GameObject trans = _gamePanel.transform.GetChild(m).gameObject;
-			if(trans == null)	continue;
+		int childCount = _gamePanel.transform.childCount;
+		for(int m = 0; m < childCount; m++) {
+			GameObject child = _gamePanel.transform.GetChild(m).gameObject;
+			if(child == null)	continue;
 			
-			GameCube tCube = trans.GetComponent(typeof(GameCube)) as GameCube;
+			GameCube tCube = child.GetComponent(typeof(GameCube)) as GameCube;
 			if(tCube != null) {
 				tCube.DestroyMeIm();
 			}
