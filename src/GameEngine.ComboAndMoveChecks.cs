@@ -247,7 +247,7 @@ public partial class GameEngine : MonoBehaviour
 		_boostAttackingFlag = true;
 		
 		Debug.Log( "InvokeBossAttackCo  enter  " );
-		yield return new WaitForSeconds( GAME_TILE_BACKGROUND_POWER_ALPHA );
+		yield return new WaitForSeconds( 0.8f );
 		_boostAttackingFlag = false;
 		Debug.Log( "InvokeBossAttackCo  leave  " );
 	}
@@ -294,10 +294,10 @@ public partial class GameEngine : MonoBehaviour
 			tmpGo = (GameObject)GameObject.Instantiate( bossBulletPrefab );
 			tmpGo.transform.parent = _powerPanel.transform;			
 			// The world position is taken from the anchor first. The local offset below is then
-			// applied in _powerPanel space, shifting down by MAX_DRAG_OFF and 30 toward the camera
+			// applied in _powerPanel space, shifting down by 40 and 30 toward the camera
 			// on z.
 			tmpGo.transform.position = GameTopBannerView.GetInstance().bossCubeTargetAnchor.transform.position; 
-			tmpGo.transform.localPosition = new Vector3( tmpGo.transform.localPosition.x, tmpGo.transform.localPosition.y - MAX_DRAG_OFF, tmpGo.transform.localPosition.z-30 ); 
+			tmpGo.transform.localPosition = new Vector3( tmpGo.transform.localPosition.x, tmpGo.transform.localPosition.y - 40, tmpGo.transform.localPosition.z-30 ); 
 			BossAttackBulletScript bulletScript = (BossAttackBulletScript)tmpGo.GetComponent( typeof( BossAttackBulletScript ) );
 			
 			// Random.Range with int bounds excludes the upper bound, so bullet types run from 1 to
@@ -310,7 +310,7 @@ public partial class GameEngine : MonoBehaviour
 		if ( targetNum > 0 )
 		{
 			// The coroutine is started by name, so the same string can stop it. It holds
-			// _boostAttackingFlag true for GAME_TILE_BACKGROUND_POWER_ALPHA seconds.
+			// _boostAttackingFlag true for 0.8 seconds.
 			StartCoroutine( "InvokeBossAttackCo" );
 		}
 	}

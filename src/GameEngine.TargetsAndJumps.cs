@@ -753,7 +753,7 @@ public partial class GameEngine : MonoBehaviour
             return true;
         }
 
-        if (StageManager.GetInstance().StageMode != BLOCKS_POWER_COLUM)
+        if (StageManager.GetInstance().StageMode != 12)
             return false;
 
         // The scan runs from the window start down to the last row, not just across the 9 visible
@@ -820,7 +820,7 @@ public partial class GameEngine : MonoBehaviour
 
     public void DestoryAllPigs()
     {
-        if (StageManager.GetInstance().StageMode != BLOCKS_POWER_COLUM)
+        if (StageManager.GetInstance().StageMode != 12)
             return;
 
         for (int i = _currentWindowStartRow; i < row; i++)
@@ -928,11 +928,11 @@ public partial class GameEngine : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns new pigs only in BLOCKS_POWER_COLUM mode and only once none are left on the board.
+    /// Spawns new pigs only in stage mode 12 and only once none are left on the board.
     /// </summary>
     public void CheckPigDuplicate()
     {
-        if (StageManager.GetInstance().StageMode != BLOCKS_POWER_COLUM)
+        if (StageManager.GetInstance().StageMode != 12)
             return;
 
         if (HavePigs())
@@ -1086,8 +1086,8 @@ public partial class GameEngine : MonoBehaviour
         CheckSunOutput();
         CheckBombCounter();
         
-        // In BLOCKS_POWER_BOMB3 mode the trapped pieces never move.
-        if (StageManager.GetInstance().StageMode == BLOCKS_POWER_BOMB3)
+        // In stage mode 13 the trapped pieces never move.
+        if (StageManager.GetInstance().StageMode == 13)
             return;
 
         GameCube tmpScript;
