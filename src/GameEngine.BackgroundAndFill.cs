@@ -688,7 +688,7 @@ public partial class GameEngine : MonoBehaviour
 		// Covers the 3x3 block centred on (xCo, yCo).
 		for (int i = (xCo - 1); i <= (xCo + 1); i++) {
 			for (int j = (yCo - 1); j <= (yCo + 1); j++) {
-				if (i < _currentWindowStartRow || i >= _currentWindowStartRow + 9) {
+				if (i < _currentWindowStartRow || i >= _currentWindowStartRow + WINDOW_HEIGHT) {
 					continue;
 				}
 				

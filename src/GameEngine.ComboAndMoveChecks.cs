@@ -329,7 +329,7 @@ public partial class GameEngine : MonoBehaviour
 			// Column 0 has nowhere to slide, so the scan starts at column 1.
 			for ( int curJ=1; curJ<colum; curJ++ )
 			{
-				for ( int curI=_currentWindowStartRow; curI<_currentWindowStartRow+9; curI++ )
+				for ( int curI=_currentWindowStartRow; curI<_currentWindowStartRow+WINDOW_HEIGHT; curI++ )
 				{
 					if ( IsValidStar( curI, curJ ) )
 					{
@@ -378,7 +378,7 @@ public partial class GameEngine : MonoBehaviour
 		bool ret = false;
 		
 		// Cells outside the nine-row window or outside the columns never count as a match.
-		if ( xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow+9 )
+		if ( xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow+WINDOW_HEIGHT )
 		{
 			return ret;
 		}
@@ -414,7 +414,7 @@ public partial class GameEngine : MonoBehaviour
 		}
 		
 		i = xCo + 1;
-		for ( ; i<_currentWindowStartRow+9; i++ )
+		for ( ; i<_currentWindowStartRow+WINDOW_HEIGHT; i++ )
 		{
 			if ( IsCubeOfType( i, yCo, type ) )
 			{
@@ -813,7 +813,7 @@ public partial class GameEngine : MonoBehaviour
 		GameCube tmpCs;
 		// Only the nine rows of the view window starting at _currentWindowStartRow are scanned.
 		// The first swap found wins and is stored as the hint.
-		for ( i=_currentWindowStartRow; i<_currentWindowStartRow+9; i++ )
+		for ( i=_currentWindowStartRow; i<_currentWindowStartRow+WINDOW_HEIGHT; i++ )
 		{
 			for ( j=0; j<colum; j++ )
 			{

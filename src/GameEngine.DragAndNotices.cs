@@ -28,7 +28,7 @@ public partial class GameEngine : MonoBehaviour {
 		}
 
 		//当前拖拽的元素必须保证在窗口range里面，否则忽略该条消息。
-		if (xCo < this._currentWindowStartRow || xCo >= this._currentWindowStartRow + 9) {
+		if (xCo < this._currentWindowStartRow || xCo >= this._currentWindowStartRow + WINDOW_HEIGHT) {
 			if (isDebug) {
 				UnityEngine.Debug.Log ("GameEngine NotifyCubeDragged out ViewWindow");
 			}
@@ -138,7 +138,7 @@ public partial class GameEngine : MonoBehaviour {
 			break;
 		}
 		//xco,yco为按下方块的左边，tx，ty为目标的坐标。
-		if (tx < this._currentWindowStartRow || tx >= this._currentWindowStartRow + 9) {
+		if (tx < this._currentWindowStartRow || tx >= this._currentWindowStartRow + WINDOW_HEIGHT) {
 			if (isDebug) {
 				UnityEngine.Debug.Log ("GameEngine NotifyCubeDragged tx=" + tx + ",_currentWindowStartRow");
 			}

@@ -670,7 +670,7 @@ public partial class GameEngine : MonoBehaviour
             {
 				// Only rows inside the current 9-row window are considered (start row 4 gives rows
 				// 4 to 12), and only columns 0 to colum-1.
-				if(k<_currentWindowStartRow || k>= _currentWindowStartRow + 9){
+				if(k<_currentWindowStartRow || k>= _currentWindowStartRow + WINDOW_HEIGHT){
 					continue;
 				}
 				if(j < 0 || j>=colum){

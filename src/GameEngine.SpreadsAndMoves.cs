@@ -231,7 +231,7 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     public void UpdateUFOLives()
     {
-        for (int i = _currentWindowStartRow + 9 - 1; i >= _currentWindowStartRow; --i)
+        for (int i = _currentWindowStartRow + WINDOW_HEIGHT - 1; i >= _currentWindowStartRow; --i)
         {
             for (int j = 0; j < colum; ++j)
             {
@@ -257,7 +257,7 @@ public partial class GameEngine : MonoBehaviour
     {
         ArrayList ufos = new ArrayList();
 
-        for (int i = _currentWindowStartRow + 9 - 1; i >= _currentWindowStartRow; --i)
+        for (int i = _currentWindowStartRow + WINDOW_HEIGHT - 1; i >= _currentWindowStartRow; --i)
         {
             for (int j = 0; j < colum; ++j)
             {
@@ -724,7 +724,7 @@ public partial class GameEngine : MonoBehaviour
         ArrayList tGameCubes = new ArrayList();
 
         // Rows are scanned from the top of the window (start + 8) down to the start row.
-        for (int i = _currentWindowStartRow + 9 - 1; i >= _currentWindowStartRow; --i)
+        for (int i = _currentWindowStartRow + WINDOW_HEIGHT - 1; i >= _currentWindowStartRow; --i)
         {
             for (int j = 0; j < colum; ++j)
             {
@@ -818,7 +818,7 @@ public partial class GameEngine : MonoBehaviour
     {
         ArrayList tGameCubes = new ArrayList();
 
-        for (int i = _currentWindowStartRow + 9 - 1; i >= _currentWindowStartRow; --i)
+        for (int i = _currentWindowStartRow + WINDOW_HEIGHT - 1; i >= _currentWindowStartRow; --i)
         {
             for (int j = 0; j < colum; ++j)
             {
@@ -908,7 +908,7 @@ public partial class GameEngine : MonoBehaviour
         while (times < 1000)
         {
             ++times;
-            xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + 9);
+            xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
             yCo = UnityEngine.Random.Range(0, colum);
 
             // Empty cells and blocked tile types are just retried. The probe count bounds the loop

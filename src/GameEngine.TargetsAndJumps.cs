@@ -185,13 +185,13 @@ public partial class GameEngine : MonoBehaviour
         // only if it has mud and also holds a cube.
         if (StageManager.GetInstance().IsGatherMud())
         {
-            int startRow = Random.Range(0, 9);
+            int startRow = Random.Range(0, WINDOW_HEIGHT);
 
             // targetRow wraps inside the nine window rows. For example, with window start 3 and
             // startRow 5 the rows visited are 11, 3, 4, …, 10.
-            for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + 9; ++r)
+            for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + WINDOW_HEIGHT; ++r)
             {
-                int targetRow = CurrentWindowStartRow + (r + startRow) % 9;
+                int targetRow = CurrentWindowStartRow + (r + startRow) % WINDOW_HEIGHT;
 
                 for (int c = 0; c < colum; ++c)
                 {
@@ -219,11 +219,11 @@ public partial class GameEngine : MonoBehaviour
         if (StageManager.GetInstance().IsGatherPao()
             && StageManager.GetInstance().GetGatherPaoNum() < StageManager.GetInstance().GetGatherPaoTarget())
         {
-            int startRow = Random.Range(0, 9);
+            int startRow = Random.Range(0, WINDOW_HEIGHT);
 
-            for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + 9; ++r)
+            for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + WINDOW_HEIGHT; ++r)
             {
-                int targetRow = CurrentWindowStartRow + (r + startRow) % 9;
+                int targetRow = CurrentWindowStartRow + (r + startRow) % WINDOW_HEIGHT;
 
                 for (int c = 0; c < colum; ++c)
                 {
@@ -453,7 +453,7 @@ public partial class GameEngine : MonoBehaviour
         while (count < 1000)
         {
             count++;
-            xCo = Random.Range(_currentWindowStartRow,_currentWindowStartRow+9);
+            xCo = Random.Range(_currentWindowStartRow,_currentWindowStartRow+WINDOW_HEIGHT);
             yCo = Random.Range(0, colum);
 
             if (_cubeData[xCo, yCo] == null)
@@ -521,7 +521,7 @@ public partial class GameEngine : MonoBehaviour
         while (count < 1000)
         {
             count++;
-            xCo = Random.Range(_currentWindowStartRow, _currentWindowStartRow + 9);
+            xCo = Random.Range(_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
             yCo = Random.Range(0, colum);
 
             if (_cubeData[xCo, yCo] == null)
@@ -881,10 +881,10 @@ public partial class GameEngine : MonoBehaviour
 
         // Both ends of the range must lie inside the visible 9-row window. The range is inclusive
         // at both ends.
-        if (startX < _currentWindowStartRow || startX >= _currentWindowStartRow+9)
+        if (startX < _currentWindowStartRow || startX >= _currentWindowStartRow+WINDOW_HEIGHT)
             return false;
 
-        if (endX < _currentWindowStartRow || endX >= _currentWindowStartRow+9)
+        if (endX < _currentWindowStartRow || endX >= _currentWindowStartRow+WINDOW_HEIGHT)
             return false;
 
         for (int i = startX; i <= endX; i++)
@@ -1221,7 +1221,7 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     private void ChangeToPowerCubeAndInvoke(int xCo, int yCo)
     {
-        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow+9))
+        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow+WINDOW_HEIGHT))
         {
             return;
         }

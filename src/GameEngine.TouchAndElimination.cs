@@ -252,7 +252,7 @@ public partial class GameEngine : MonoBehaviour
         }
 
         // Presses outside the 9 visible rows from _currentWindowStartRow are ignored.
-        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
             return;
 
         if (victoryAnimingFlag || _victoryDialogAniming)
@@ -499,7 +499,7 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     bool IsMostTopCube(GameCube cubeScript)
     {
-        for (int i = _currentWindowStartRow; i <= _currentWindowStartRow + 9 - 1; i++)
+        for (int i = _currentWindowStartRow; i <= _currentWindowStartRow + WINDOW_HEIGHT - 1; i++)
         {
             GameCube script = GetCubeScriptWithTarget(i, cubeScript.GetCOY());
             if (script == null)
@@ -520,7 +520,7 @@ public partial class GameEngine : MonoBehaviour
 
     bool IsMostBottomCube(GameCube cubeScript)
     {
-        for (int i = _currentWindowStartRow; i <= _currentWindowStartRow + 9 - 1; i++)
+        for (int i = _currentWindowStartRow; i <= _currentWindowStartRow + WINDOW_HEIGHT - 1; i++)
         {
             GameCube script = GetCubeScriptWithTarget(i, cubeScript.GetCOY());
             if (script == null)
@@ -612,7 +612,7 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     public bool CheckFrameBorderColum(int c)
     {
-        for (int i = _currentWindowStartRow; i <= _currentWindowStartRow + 9 - 1; i++)
+        for (int i = _currentWindowStartRow; i <= _currentWindowStartRow + WINDOW_HEIGHT - 1; i++)
         {
             if (StageManager.GetInstance().BackgroundFrameBorderBottom1(i, c) ||
                 StageManager.GetInstance().BackgroundFrameBorderBottom2(i, c) ||
@@ -737,7 +737,7 @@ public partial class GameEngine : MonoBehaviour
     int CheckCanEliminate(int xCo, int yCo, int type)
     {
         int cannum = 0;
-        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
             return cannum;
         if (yCo < 0 || yCo >= colum)
             return cannum;
@@ -813,7 +813,7 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     bool CubeOfType1(int xCo, int yCo, int type)
     {
-        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
             return false;
         if (yCo < 0 || yCo >= colum)
             return false;
@@ -942,7 +942,7 @@ public partial class GameEngine : MonoBehaviour
             return;
         if (yCo < 0 || yCo >= colum)
             return;
-        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
             return;
         if (_cubeData[xCo, yCo] == null)
         {
@@ -973,7 +973,7 @@ public partial class GameEngine : MonoBehaviour
             return 0;
         if (yCo < 0 || yCo >= colum)
             return 0;
-        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
             return 0;
 
         if (_cubeData[xCo, yCo] == null)
@@ -1042,7 +1042,7 @@ public partial class GameEngine : MonoBehaviour
             return;
         if (yCo < 0 || yCo >= colum)
             return;
-        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+        if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
             return;
         
         if( _cubeData[xCo,yCo] == null )
