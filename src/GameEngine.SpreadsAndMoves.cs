@@ -318,7 +318,7 @@ public partial class GameEngine : MonoBehaviour
 
         foreach (GameObject tCube in allCubes)
         {
-            GameCube srcGamecube = (tCube as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            GameCube srcGamecube = tCube.GetComponent(typeof(GameCube)) as GameCube;
             if (srcGamecube.IsMuskSpreadIce())
             {
                 tGameCubes.Add(tCube);
@@ -486,7 +486,7 @@ public partial class GameEngine : MonoBehaviour
 
         foreach (GameObject tCube in allCubes)
         {
-            GameCube srcGamecube = (tCube as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            GameCube srcGamecube = tCube.GetComponent(typeof(GameCube)) as GameCube;
             if (srcGamecube.IsBugCube())
             {
                 tGameCubes.Add(tCube);
@@ -932,7 +932,7 @@ public partial class GameEngine : MonoBehaviour
         {
             foreach (GameObject tCube in allCubes)
             {
-                GameCube tSrcGamecube = (tCube as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+                GameCube tSrcGamecube = tCube.GetComponent(typeof(GameCube)) as GameCube;
                 if (tSrcGamecube.IsNonMuskCanMoveCube())
                 {
                     continue;
@@ -974,7 +974,7 @@ public partial class GameEngine : MonoBehaviour
 
         foreach (GameObject tCube in allCubes)
         {
-            GameCube srcGamecube = (tCube as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            GameCube srcGamecube = tCube.GetComponent(typeof(GameCube)) as GameCube;
             if (!srcGamecube.IsPowerButterFly())
             {
                 continue;

@@ -460,8 +460,8 @@ public partial class GameEngine : MonoBehaviour
             {
                 continue;
             }
-            scriptTmp = (_cubeData[xCo, yCo] as
-                        GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            scriptTmp = _cubeData[xCo, yCo]
+                        .GetComponent(typeof(GameCube)) as GameCube;
 
             if (scriptTmp.IsNonButterFlyCanTargetCube())
             {
@@ -480,7 +480,7 @@ public partial class GameEngine : MonoBehaviour
         {
             foreach (GameObject obj in allCubes)
             {
-                scriptTmp = (obj as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+                scriptTmp = obj.GetComponent(typeof(GameCube)) as GameCube;
                 if (scriptTmp.IsNonButterFlyCanTargetCube())
                 {
                     continue;
@@ -529,8 +529,8 @@ public partial class GameEngine : MonoBehaviour
                 continue;
             }
 
-            scriptTmp = (_cubeData[xCo, yCo] as
-                        GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            scriptTmp = _cubeData[xCo, yCo]
+                        .GetComponent(typeof(GameCube)) as GameCube;
 
             if (scriptTmp.IsNonPiggyCanMoveCube())
             {
@@ -545,7 +545,7 @@ public partial class GameEngine : MonoBehaviour
         {
             foreach (GameObject obj in allCubes)
             {
-                scriptTmp = (obj as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+                scriptTmp = obj.GetComponent(typeof(GameCube)) as GameCube;
                 if (scriptTmp.IsNonPiggyCanMoveCube())
                 {
                     continue;
@@ -584,8 +584,8 @@ public partial class GameEngine : MonoBehaviour
 
         if (_cubeData[tX, tY] == null)
             return false;
-        GameCube scriptTmp = (_cubeData[tX, tY] as
-                        GameObject).GetComponent(typeof(GameCube)) as GameCube;
+        GameCube scriptTmp = _cubeData[tX, tY]
+                        .GetComponent(typeof(GameCube)) as GameCube;
 
         if (scriptTmp.IsNonPiggyCanMoveCube())
             return false;
@@ -617,8 +617,8 @@ public partial class GameEngine : MonoBehaviour
 
         if (_cubeData[tX, tY] == null)
             return false;
-        GameCube scriptTmp = (_cubeData[tX, tY] as
-                        GameObject).GetComponent(typeof(GameCube)) as GameCube;
+        GameCube scriptTmp = _cubeData[tX, tY]
+                        .GetComponent(typeof(GameCube)) as GameCube;
 
         if (scriptTmp.IsNonMuskCanMoveCube())
             return false;
@@ -645,7 +645,7 @@ public partial class GameEngine : MonoBehaviour
 
         foreach (GameObject tmpObj in allCubes)
         {
-            scriptTmp = (tmpObj as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            scriptTmp = tmpObj.GetComponent(typeof(GameCube)) as GameCube;
             if (scriptTmp.IsDMusk())
             {
                 tmpList.Add(tmpObj);
@@ -684,7 +684,7 @@ public partial class GameEngine : MonoBehaviour
 
         foreach (GameObject tmpObj in allCubes)
         {
-            scriptTmp = (tmpObj as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            scriptTmp = tmpObj.GetComponent(typeof(GameCube)) as GameCube;
             if (scriptTmp.IsPiggyCube3())
             {
                 tmpList.Add(tmpObj);
@@ -844,7 +844,7 @@ public partial class GameEngine : MonoBehaviour
             if (_cubeData[i, srcCol] == null)
                 continue;
 
-            GameCube script = (_cubeData[i, srcCol] as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            GameCube script = _cubeData[i, srcCol].GetComponent(typeof(GameCube)) as GameCube;
             script.SetGameCoordinate(i, destCol);
             script.StartMove(1.0f);
 
@@ -961,7 +961,7 @@ public partial class GameEngine : MonoBehaviour
         for (int i = 0; i < pigCount; i++)
         {
             temp = GetARandomFruit(out x, out y);
-            scriptTmp = (temp as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            scriptTmp = temp.GetComponent(typeof(GameCube)) as GameCube;
 
             // The cube is lowered by 20 units before StartMoveSlow, so it visibly slides back into
             // its cell when it becomes type 65.
@@ -1044,7 +1044,7 @@ public partial class GameEngine : MonoBehaviour
 
         foreach (GameObject tmpObj in allCubes)
         {
-            scriptTmp = (tmpObj as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            scriptTmp = tmpObj.GetComponent(typeof(GameCube)) as GameCube;
             if (scriptTmp.IsBombCube())
             {
                 tmpList.Add(tmpObj);
@@ -1095,7 +1095,7 @@ public partial class GameEngine : MonoBehaviour
 
         if (_trappedFruit1 != null)
         {
-            tmpScript = (_trappedFruit1 as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            tmpScript = _trappedFruit1.GetComponent(typeof(GameCube)) as GameCube;
 
             // Picks a random start direction from 1 to 4 (the upper bound 5 is exclusive) and then
             // tries all four in turn, wrapping from 4 back to 1. Direction 1 is y-1, 2 is x+1, 3
@@ -1157,7 +1157,7 @@ public partial class GameEngine : MonoBehaviour
         // trapped piece.
         if (_trappedFruit2 != null)
         {
-            tmpScript = (_trappedFruit2 as GameObject).GetComponent(typeof(GameCube)) as GameCube;
+            tmpScript = _trappedFruit2.GetComponent(typeof(GameCube)) as GameCube;
 
             randomN = Random.Range(1, 5);
 
@@ -1235,8 +1235,8 @@ public partial class GameEngine : MonoBehaviour
         {
             return;
         }
-        GameCube scriptTmp = (_cubeData[xCo, yCo] as
-                        GameObject).GetComponent(typeof(GameCube)) as GameCube;
+        GameCube scriptTmp = _cubeData[xCo, yCo]
+                        .GetComponent(typeof(GameCube)) as GameCube;
         if (scriptTmp.GetCubeType() > 7)
         {
             return;
