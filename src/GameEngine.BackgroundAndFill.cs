@@ -385,17 +385,17 @@ public partial class GameEngine : MonoBehaviour
 					if (_cubeData [i, j] == null &&
 						StageManager.GetInstance ().BackgroundBlockWall (i + 1, j) == true) {
 
-						bool angle = false;
+						bool leftFirst = false;
 						// Random.Range with int bounds excludes the upper bound, so this is 1 or
 						// 2, giving an even chance of trying the upper-left source before the
 						// upper-right one.
 						if (Random.Range (1, 3) == 1) {
-							angle = true;
+							leftFirst = true;
 						} else {
-							angle = false;
+							leftFirst = false;
 						}
 
-						if (angle == true) {
+						if (leftFirst == true) {
 							if (CubeValid (i + 1, j - 1)) {
 								GameCube tmpCubeScript = _cubeData [i + 1, j - 1].GetComponent (typeof(GameCube)) as GameCube;
 								tmpCubeScript.SetGameCoordinate (i, j);

@@ -1026,7 +1026,7 @@ public partial class GameEngine : MonoBehaviour
 		// at the window top or at the first cell that holds a type, a wall, a fixed cube or a
 		// targeted cube.
 		_data[xCo,yCo] = 0;
-		int iii=0;
+		int fallCount=0;
 		for ( int i=xCo-1; i>=_currentWindowStartRow; i-- )
 		{
 			if ( _data[i,yCo] != 0 )
@@ -1049,7 +1049,7 @@ public partial class GameEngine : MonoBehaviour
 				break;
 			}
 		
-			iii ++;
+			fallCount ++;
 			FallOneLevel( i, yCo ); 
 		}
 
@@ -1074,7 +1074,7 @@ public partial class GameEngine : MonoBehaviour
 			&& _data[xCo-1,yCo] == 0 )
 		{
 			_data[xCo,yCo] = 0;
-			int iii=0;
+			int fallCount=0;
 			for ( int i=xCo-1; i>=_currentWindowStartRow; i-- )
 			{
 				if ( _data[i,yCo] != 0 )
@@ -1097,7 +1097,7 @@ public partial class GameEngine : MonoBehaviour
 					break;
 				}
 				
-				iii ++;
+				fallCount ++;
 				FallOneLevel( i, yCo ); 
 			}	
 			return;

@@ -333,10 +333,10 @@ public partial class GameEngine : MonoBehaviour {
 		if (xCo > this._currentWindowStartRow && !StageManager.GetInstance ().BackgroundBlockWall (xCo - 1, yCo) && !IsCubeFixed(xCo - 1, yCo) && !HaveCubeWithTarget(xCo - 1, yCo) && _data[xCo - 1, yCo] == 0) {
 			_data[xCo, yCo] = 0;
 			FallOneLevel(xCo, yCo);
-			int tmp = 0;
+			int fallCount = 0;
 			for(int i = xCo - 1; i >= this._currentWindowStartRow; i--) {
 				if (_data[i, yCo] == 0 && !StageManager.GetInstance ().BackgroundBlockWall (i, yCo) && !IsCubeFixed(i, yCo) && !HaveCubeWithTarget(i, yCo)) {
-					tmp++;
+					fallCount++;
 					FallOneLevel(i, yCo);
 				} else {
 					break;
@@ -352,10 +352,10 @@ public partial class GameEngine : MonoBehaviour {
 		if (xCo > this._currentWindowStartRow && !StageManager.GetInstance ().BackgroundBlockWall (xCo - 1, yCo) && !IsCubeFixed(xCo - 1, yCo) && !HaveCubeWithTarget(xCo - 1, yCo) && _data[xCo - 1, yCo] == 0) {
 			_data[xCo, yCo] = 0;
 			FallOneLevel(xCo, yCo);
-			int tmp = 0;
+			int fallCount = 0;
 			for(int i = xCo - 1; i >= this._currentWindowStartRow; i--) {
 				if (_data[i, yCo] == 0 && !StageManager.GetInstance ().BackgroundBlockWall (i, yCo) && !IsCubeFixed(i, yCo) && !HaveCubeWithTarget(i, yCo)) {
-					tmp++;
+					fallCount++;
 					FallOneLevel(i, yCo);
 				} else {
 					break;
@@ -698,10 +698,10 @@ public partial class GameEngine : MonoBehaviour {
 		if (xCo > this._currentWindowStartRow && !StageManager.GetInstance ().BackgroundBlockWall (xCo - 1, yCo) && !IsCubeFixed(xCo - 1, yCo) && !HaveCubeWithTarget(xCo - 1, yCo) && _data[xCo - 1, yCo] == 0) {
 			_data[xCo, yCo] = 0;
 			FallOneLevel(xCo, yCo);
-			int tmp = 0;
+			int fallCount = 0;
 			for(int i = xCo - 1; i >= this._currentWindowStartRow; i--) {
 				if (_data[i, yCo] == 0 && !StageManager.GetInstance ().BackgroundBlockWall (i, yCo) && !IsCubeFixed(i, yCo) && !HaveCubeWithTarget(i, yCo)) {
-					tmp++;
+					fallCount++;
 					FallOneLevel(i, yCo);
 				} else {
 					break;
@@ -719,10 +719,10 @@ public partial class GameEngine : MonoBehaviour {
 		if (xCo > this._currentWindowStartRow && !StageManager.GetInstance ().BackgroundBlockWall (xCo - 1, yCo) && !IsCubeFixed(xCo - 1, yCo) && !HaveCubeWithTarget(xCo - 1, yCo) && _data[xCo - 1, yCo] == 0) {
 			_data[xCo, yCo] = 0;
 			FallOneLevel(xCo, yCo);
-			int tmp = 0;
+			int fallCount = 0;
 			for(int i = xCo - 1; i >= this._currentWindowStartRow; i--) {
 				if (_data[i, yCo] == 0 && !StageManager.GetInstance ().BackgroundBlockWall (i, yCo) && !IsCubeFixed(i, yCo) && !HaveCubeWithTarget(i, yCo)) {
-					tmp++;
+					fallCount++;
 					FallOneLevel(i, yCo);
 				} else {
 					break;
@@ -802,8 +802,8 @@ public partial class GameEngine : MonoBehaviour {
 		if (!NotifyMudDestroyed (lastX, lastY)) {
 			StageManager.GetInstance ().SetBackgroundGold (lastX, lastY);
 			if (this._backgroundBlock[lastX, lastY] != null) {
-				UISprite train = this._backgroundBlock [lastX, lastY].GetComponent (typeof(UISprite)) as UISprite;
-				train.MarkAsChanged ();
+				UISprite background = this._backgroundBlock [lastX, lastY].GetComponent (typeof(UISprite)) as UISprite;
+				background.MarkAsChanged ();
 			}
 		}
 		
@@ -841,8 +841,8 @@ public partial class GameEngine : MonoBehaviour {
 		if (StageManager.GetInstance ().BackgroundFrameBorderBottom1 (xCo, yCo)) {
 			StageManager.GetInstance()
 				.SetBackgroundFrameBorderBottom0 (xCo, yCo);
-			UISprite train = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			UISprite border = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			this.PlayBorderDowngradeEffect(border.transform.position);
 			UnityEngine.Object.Destroy (this._backgroundFrameBorderBottom [xCo, yCo].gameObject);
 			
 			return;
@@ -850,19 +850,19 @@ public partial class GameEngine : MonoBehaviour {
 		if (StageManager.GetInstance ().BackgroundFrameBorderBottom2 (xCo, yCo)) {
 			StageManager.GetInstance()
 				.SetBackgroundFrameBorderBottom1(xCo, yCo);
-			UISprite train = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			UISprite border = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
 			// Bottom borders use the "-A" sprite names, while right borders use the plain names.
-			train.spriteName = "CubeBlockBorder1-A";
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			border.spriteName = "CubeBlockBorder1-A";
+			this.PlayBorderDowngradeEffect(border.transform.position);
 			
 			return;
 		}
 		if (StageManager.GetInstance ().BackgroundFrameBorderBottom3 (xCo, yCo)) {
 			StageManager.GetInstance()
 				.SetBackgroundFrameBorderBottom2(xCo, yCo);
-			UISprite train = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
-			train.spriteName = "CubeBlockBorder2-A";
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			UISprite border = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			border.spriteName = "CubeBlockBorder2-A";
+			this.PlayBorderDowngradeEffect(border.transform.position);
 			
 			return;
 		}
@@ -870,9 +870,9 @@ public partial class GameEngine : MonoBehaviour {
 			StageManager.GetInstance()
 				.SetBackgroundFrameBorderBottom3(xCo, yCo);
 			
-			UISprite train = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
-			train.spriteName = "CubeBlockBorder3-A";
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			UISprite border = this._backgroundFrameBorderBottom [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			border.spriteName = "CubeBlockBorder3-A";
+			this.PlayBorderDowngradeEffect(border.transform.position);
 			
 			return;
 		}
@@ -896,8 +896,8 @@ public partial class GameEngine : MonoBehaviour {
 		if (StageManager.GetInstance().BackgroundFrameBorderRight1 (xCo, yCo)) {
 			StageManager.GetInstance().SetBackgroundFrameBorderRight0 (xCo, yCo);
 			
-			UISprite train = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			UISprite border = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			this.PlayBorderDowngradeEffect(border.transform.position);
 			UnityEngine.Object.Destroy (this._backgroundFrameBorderRight [xCo, yCo].gameObject);
 
 			return;
@@ -905,27 +905,27 @@ public partial class GameEngine : MonoBehaviour {
 		if (StageManager.GetInstance().BackgroundFrameBorderRight2 (xCo, yCo)) {
 			StageManager.GetInstance().SetBackgroundFrameBorderRight1(xCo, yCo);
 
-			UISprite train = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
-			train.spriteName = "CubeBlockBorder1";
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			UISprite border = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			border.spriteName = "CubeBlockBorder1";
+			this.PlayBorderDowngradeEffect(border.transform.position);
 
 			return;
 		}
 		if (StageManager.GetInstance().BackgroundFrameBorderRight3 (xCo, yCo)) {
 			StageManager.GetInstance().SetBackgroundFrameBorderRight2(xCo, yCo);
 
-			UISprite train = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
-			train.spriteName = "CubeBlockBorder2";
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			UISprite border = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			border.spriteName = "CubeBlockBorder2";
+			this.PlayBorderDowngradeEffect(border.transform.position);
 		
 			return;
 		}
 		if (StageManager.GetInstance().BackgroundFrameBorderRight4 (xCo, yCo)) {
 			StageManager.GetInstance().SetBackgroundFrameBorderRight3(xCo, yCo);
 			
-			UISprite train = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
-			train.spriteName = "CubeBlockBorder3";
-			this.PlayBorderDowngradeEffect(train.transform.position);
+			UISprite border = this._backgroundFrameBorderRight [xCo, yCo].GetComponent (typeof(UISprite)) as UISprite;
+			border.spriteName = "CubeBlockBorder3";
+			this.PlayBorderDowngradeEffect(border.transform.position);
 	
 			return;
 		}

@@ -61,9 +61,9 @@ public partial class GameEngine : MonoBehaviour {
 								cubeBackgroundFrameObject.transform.localPosition = new Vector3 (y * tileWidth, x * tileHeight - tileHeight/2, 1);	
 								cubeBackgroundFrameObject.name = "Frame_Border_" + x + "_" + y;
 								
-								UISprite cubeSand = (cubeBackgroundFrameObject.GetComponent(typeof(UISprite)) as UISprite);
-								cubeSand.spriteName = "CubeBlockBorder2-A";
-								cubeSand.depth = 82;
+								UISprite cubeBg = (cubeBackgroundFrameObject.GetComponent(typeof(UISprite)) as UISprite);
+								cubeBg.spriteName = "CubeBlockBorder2-A";
+								cubeBg.depth = 82;
 						}
 
 						if(StageManager.GetInstance().BackgroundFrameBorderBottom3(x,y))

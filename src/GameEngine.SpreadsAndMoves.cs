@@ -436,22 +436,22 @@ public partial class GameEngine : MonoBehaviour
             return false;
         }
 
-        GameCube tSrcGamecube = _cubeData[tX, tY].GetComponent(typeof(GameCube)) as GameCube;
-        if (tSrcGamecube.IsNonSpreadIceCanSpreadCube())
+        GameCube targetCube = _cubeData[tX, tY].GetComponent(typeof(GameCube)) as GameCube;
+        if (targetCube.IsNonSpreadIceCanSpreadCube())
         {
             return false;
         }
 
         // Tiles that are moving, being destroyed or falling are skipped, so the ice effect cannot
         // attach to a tile that is leaving its cell.
-        if (tSrcGamecube.IsMoving() || tSrcGamecube.IsDestroying() || tSrcGamecube.IsFalling())
+        if (targetCube.IsMoving() || targetCube.IsDestroying() || targetCube.IsFalling())
         {
             return false;
         }
 
         // The target is marked first. The banner refresh and the power-tip update below then see
         // the new ice count.
-        tSrcGamecube.EnableMuskSpreadIce();
+        targetCube.EnableMuskSpreadIce();
 
         GameTopBannerView.GetInstance().UpdateTargetObj();
 
@@ -462,7 +462,7 @@ public partial class GameEngine : MonoBehaviour
         // animates toward the target; the state has already changed above.
         tBullatObj.transform.position = new Vector3(srcCube.transform.position.x, srcCube.transform.position.y, srcCube.transform.position.z - 0.1f);
         SpreadIceBulletScript srcBullet = tBullatObj.GetComponent(typeof(SpreadIceBulletScript)) as SpreadIceBulletScript;
-        srcBullet.TargetPos = tSrcGamecube.transform.position;
+        srcBullet.TargetPos = targetCube.transform.position;
 
 
         UpdateAllCubesPowerTips();
@@ -630,18 +630,18 @@ public partial class GameEngine : MonoBehaviour
             return false;
         }
 
-        GameCube tSrcGamecube = _cubeData[tX, tY].GetComponent(typeof(GameCube)) as GameCube;
-        if (tSrcGamecube.IsNonMuskCanMoveCube())
+        GameCube targetCube = _cubeData[tX, tY].GetComponent(typeof(GameCube)) as GameCube;
+        if (targetCube.IsNonMuskCanMoveCube())
         {
             return false;
         }
 
-        if (tSrcGamecube.IsMoving() || tSrcGamecube.IsDestroying() || tSrcGamecube.IsFalling())
+        if (targetCube.IsMoving() || targetCube.IsDestroying() || targetCube.IsFalling())
         {
             return false;
         }
 
-        srcScript.MoveMuskToCube(tSrcGamecube);
+        srcScript.MoveMuskToCube(targetCube);
 
         return true;
     }
@@ -902,7 +902,7 @@ public partial class GameEngine : MonoBehaviour
     /// </summary>
     public GameObject GetARandomFruitForMusk(out int xCo, out int yCo)
     {
-        bool tf = false;
+        bool found = false;
         int times = 0;
         xCo = yCo = 0;
         while (times < 1000)
@@ -918,28 +918,28 @@ public partial class GameEngine : MonoBehaviour
                 continue;
             }
 
-            GameCube tSrcGamecube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
-            if (tSrcGamecube.IsNonMuskCanMoveCube())
+            GameCube targetCube = _cubeData[xCo, yCo].GetComponent(typeof(GameCube)) as GameCube;
+            if (targetCube.IsNonMuskCanMoveCube())
             {
                 continue;
             }
 
-            tf = true;
+            found = true;
             break;
         }
 
-        if (!tf)
+        if (!found)
         {
             foreach (GameObject tCube in allCubes)
             {
-                GameCube tSrcGamecube = tCube.GetComponent(typeof(GameCube)) as GameCube;
-                if (tSrcGamecube.IsNonMuskCanMoveCube())
+                GameCube targetCube = tCube.GetComponent(typeof(GameCube)) as GameCube;
+                if (targetCube.IsNonMuskCanMoveCube())
                 {
                     continue;
                 }
 
-                xCo = tSrcGamecube.GetCOX();
-                yCo = tSrcGamecube.GetCOY();
+                xCo = targetCube.GetCOX();
+                yCo = targetCube.GetCOY();
                 return tCube;
             }
         }

@@ -398,7 +398,7 @@ public partial class GameEngine : MonoBehaviour
     public GameObject GetARandomFruitForButterFly(out int xCo, out int yCo, int cubeType)
     {
         GameCube scriptTmp;
-        bool tmpFlag = false;
+        bool found = false;
 
         int count=0;
         xCo = yCo = 0;
@@ -470,13 +470,13 @@ public partial class GameEngine : MonoBehaviour
             if (scriptTmp.ButterflyTargeted)
                 continue;
 
-            // tmpFlag records that xCo and yCo now point at an eligible cell, and the else branch
+            // found records that xCo and yCo now point at an eligible cell, and the else branch
             // returns that cell.
-            tmpFlag = true;
+            found = true;
             break; //找到了就结束
         }
 
-        if (!tmpFlag)
+        if (!found)
         {
             foreach (GameObject obj in allCubes)
             {
@@ -513,7 +513,7 @@ public partial class GameEngine : MonoBehaviour
     public GameObject GetARandomFruitForPiggy(out int xCo, out int yCo)
     {
         GameCube scriptTmp;
-        bool tmpFlag = false;
+        bool found = false;
 
         int count = 0;
         xCo = yCo = 0;
@@ -537,11 +537,11 @@ public partial class GameEngine : MonoBehaviour
                 continue;
             }
 
-            tmpFlag = true;
+            found = true;
             break; //找到了就结束
         }
 
-        if (!tmpFlag)
+        if (!found)
         {
             foreach (GameObject obj in allCubes)
             {

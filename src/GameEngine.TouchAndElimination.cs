@@ -632,15 +632,15 @@ public partial class GameEngine : MonoBehaviour
         // granted. The cube is destroyed either way.
         if (resPower > 0 && !cubeScript.Equals(clickedCubeScript))
         {
-            GameObject cube = (GameObject)Instantiate(cubePowerGenBulletPrefab);
-            cube.transform.parent = _gamePanel.transform;
-            cube.transform.localPosition = cubeScript.transform.localPosition;
-            cube.transform.localScale = new Vector3(tileWidth, tileHeight, 1);
+            GameObject bullet = (GameObject)Instantiate(cubePowerGenBulletPrefab);
+            bullet.transform.parent = _gamePanel.transform;
+            bullet.transform.localPosition = cubeScript.transform.localPosition;
+            bullet.transform.localScale = new Vector3(tileWidth, tileHeight, 1);
 
-            UISprite pannelSprite = (UISprite)cube.GetComponent(typeof(UISprite));
-            pannelSprite.alpha = 0.7f;
+            UISprite bulletSprite = (UISprite)bullet.GetComponent(typeof(UISprite));
+            bulletSprite.alpha = 0.7f;
 
-            CubePowerGenBulletScript script = (CubePowerGenBulletScript)cube.GetComponent(typeof(CubePowerGenBulletScript));
+            CubePowerGenBulletScript script = (CubePowerGenBulletScript)bullet.GetComponent(typeof(CubePowerGenBulletScript));
             script.TargetCubeScript = clickedCubeScript;
             script.PowerType = resPower;
         }
