@@ -21,23 +21,23 @@ public partial class GameEngine : MonoBehaviour
 			cmbObj.transform.parent = _powerPanel.transform;
 			cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 			cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-			SpriteUpInDownOut1 speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-			speedUIDO.SpriteName = "ComboTextBg";
-			speedUIDO.Depth = depth;
-			speedUIDO.InYOffsetPos = 1;
-			speedUIDO.InTime = 0.4f;
-			speedUIDO.LastTime = 0.4f;
+			SpriteUpInDownOut1 comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+			comboUIDO.SpriteName = "ComboTextBg";
+			comboUIDO.Depth = depth;
+			comboUIDO.InYOffsetPos = 1;
+			comboUIDO.InTime = 0.4f;
+			comboUIDO.LastTime = 0.4f;
 			
 			cmbObj = (GameObject)GameObject.Instantiate( victorySpritePrefab ); 
 			cmbObj.transform.parent = _powerPanel.transform;
 			cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 			cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-			speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-			speedUIDO.SpriteName = "ComboTextUnblievable";
-			speedUIDO.Depth = depth+1;
-			speedUIDO.InYOffsetPos = 80;
-			speedUIDO.InTime = 0.4f;
-			speedUIDO.LastTime = 0.55f;
+			comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+			comboUIDO.SpriteName = "ComboTextUnblievable";
+			comboUIDO.Depth = depth+1;
+			comboUIDO.InYOffsetPos = 80;
+			comboUIDO.InTime = 0.4f;
+			comboUIDO.LastTime = 0.55f;
 			
 			// The counter is reset once praise is shown. A combo of 1 shows nothing and keeps its
 			// count.
@@ -57,23 +57,23 @@ public partial class GameEngine : MonoBehaviour
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					SpriteUpInDownOut1 speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextBg";
-					speedUIDO.Depth = depth;
-					speedUIDO.InYOffsetPos = 1;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.4f;
+					SpriteUpInDownOut1 comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextBg";
+					comboUIDO.Depth = depth;
+					comboUIDO.InYOffsetPos = 1;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.4f;
 
 					cmbObj = (GameObject)GameObject.Instantiate( victorySpritePrefab ); 
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextGood";
-					speedUIDO.Depth = depth+1;
-					speedUIDO.InYOffsetPos = 80;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.55f;
+					comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextGood";
+					comboUIDO.Depth = depth+1;
+					comboUIDO.InYOffsetPos = 80;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.55f;
 					
 					matchCombo = 0;
 				}					
@@ -86,23 +86,23 @@ public partial class GameEngine : MonoBehaviour
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					SpriteUpInDownOut1 speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextBg";
-					speedUIDO.Depth = depth;
-					speedUIDO.InYOffsetPos = 1;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.4f;
+					SpriteUpInDownOut1 comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextBg";
+					comboUIDO.Depth = depth;
+					comboUIDO.InYOffsetPos = 1;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.4f;
 					
 					cmbObj = (GameObject)GameObject.Instantiate( victorySpritePrefab ); 
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextGreat";
-					speedUIDO.Depth = depth+1;
-					speedUIDO.InYOffsetPos = 80;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.55f;
+					comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextGreat";
+					comboUIDO.Depth = depth+1;
+					comboUIDO.InYOffsetPos = 80;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.55f;
 
 					matchCombo = 0;
 				}					
@@ -115,23 +115,23 @@ public partial class GameEngine : MonoBehaviour
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					SpriteUpInDownOut1 speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextBg";
-					speedUIDO.Depth = depth;
-					speedUIDO.InYOffsetPos = 1;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.4f;
+					SpriteUpInDownOut1 comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextBg";
+					comboUIDO.Depth = depth;
+					comboUIDO.InYOffsetPos = 1;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.4f;
 
 					cmbObj = (GameObject)GameObject.Instantiate( victorySpritePrefab ); 
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextExcellent";
-					speedUIDO.Depth = depth+1;
-					speedUIDO.InYOffsetPos = 80;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.55f;
+					comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextExcellent";
+					comboUIDO.Depth = depth+1;
+					comboUIDO.InYOffsetPos = 80;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.55f;
 					
 					matchCombo = 0;
 				}					
@@ -144,23 +144,23 @@ public partial class GameEngine : MonoBehaviour
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					SpriteUpInDownOut1 speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextBg";
-					speedUIDO.Depth = depth;
-					speedUIDO.InYOffsetPos = 1;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.4f;
+					SpriteUpInDownOut1 comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextBg";
+					comboUIDO.Depth = depth;
+					comboUIDO.InYOffsetPos = 1;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.4f;
 					
 					cmbObj = (GameObject)GameObject.Instantiate( victorySpritePrefab ); 
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextAmazing";
-					speedUIDO.Depth = depth+1;
-					speedUIDO.InYOffsetPos = 80;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.55f;
+					comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextAmazing";
+					comboUIDO.Depth = depth+1;
+					comboUIDO.InYOffsetPos = 80;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.55f;
 					
 					matchCombo = 0;
 				}					
@@ -173,23 +173,23 @@ public partial class GameEngine : MonoBehaviour
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					SpriteUpInDownOut1 speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextBg";
-					speedUIDO.Depth = depth;
-					speedUIDO.InYOffsetPos = 1;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.4f;
+					SpriteUpInDownOut1 comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextBg";
+					comboUIDO.Depth = depth;
+					comboUIDO.InYOffsetPos = 1;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.4f;
 
 					cmbObj = (GameObject)GameObject.Instantiate( victorySpritePrefab ); 
 					cmbObj.transform.parent = _powerPanel.transform;
 					cmbObj.transform.localScale = new Vector3( 0, 0, 0 );
 					cmbObj.transform.localPosition = new Vector3(320-_powerPanel.transform.localPosition.x, 420-_powerPanel.transform.localPosition.y, -10);
-					speedUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
-					speedUIDO.SpriteName = "ComboTextUnblievable";
-					speedUIDO.Depth = depth+1;
-					speedUIDO.InYOffsetPos = 80;
-					speedUIDO.InTime = 0.4f;
-					speedUIDO.LastTime = 0.55f;
+					comboUIDO = (SpriteUpInDownOut1)cmbObj.GetComponent( typeof( SpriteUpInDownOut1 ) ); 
+					comboUIDO.SpriteName = "ComboTextUnblievable";
+					comboUIDO.Depth = depth+1;
+					comboUIDO.InYOffsetPos = 80;
+					comboUIDO.InTime = 0.4f;
+					comboUIDO.LastTime = 0.55f;
 					
 					matchCombo = 0;
 				}					

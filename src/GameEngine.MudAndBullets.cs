@@ -717,106 +717,106 @@ public partial class GameEngine : MonoBehaviour
 	/// </summary>
 	public void GrowPumpkingRandom(int xCo, int yCo){
 		for(int k =0 ; k<4; k++){
-			int randomMudCo = 0;
-			int randomMudRow = 0;
-			GetARandomFruitForBeans(out randomMudRow, out randomMudCo);
-			if(cubesScriptReflection[randomMudRow, randomMudCo] == null){
+			int targetCo = 0;
+			int targetRow = 0;
+			GetARandomFruitForBeans(out targetRow, out targetCo);
+			if(cubesScriptReflection[targetRow, targetCo] == null){
 				continue;
 			}
-			GameObject mudBullet = (GameObject)GameObject.Instantiate(pumpkinBulletPrefab);
-			mudBullet.transform.parent = _gamePanel.transform;
-			mudBullet.transform.localPosition = GetCubePosition(xCo, yCo);
-			mudBullet.transform.localPosition = new Vector3(mudBullet.transform.localPosition.x, 
-			                                                mudBullet.transform.localPosition.y, 
-			                                                mudBullet.transform.localPosition.z-10);
-			PumpkinBulletScript bulletScript = mudBullet.GetComponent(typeof(PumpkinBulletScript)) as PumpkinBulletScript;
+			GameObject bullet = (GameObject)GameObject.Instantiate(pumpkinBulletPrefab);
+			bullet.transform.parent = _gamePanel.transform;
+			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
+			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
+			                                                bullet.transform.localPosition.y, 
+			                                                bullet.transform.localPosition.z-10);
+			PumpkinBulletScript bulletScript = bullet.GetComponent(typeof(PumpkinBulletScript)) as PumpkinBulletScript;
 			bulletScript.SetBulletType(6);
-			bulletScript.SetTargetCube(cubesScriptReflection[randomMudRow, randomMudCo]);
+			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
 			GetInstance().FlyingBeansNum++;
 		}
 	}
 	public void GrowOnePumpkingRandom(int xCo, int yCo){
 		for(int k =0 ; k<1; k++){
-			int randomMudCo = 0;
-			int randomMudRow = 0;
-			GetARandomFruitForBeans(out randomMudRow, out randomMudCo);
-			if(cubesScriptReflection[randomMudRow, randomMudCo] == null){
+			int targetCo = 0;
+			int targetRow = 0;
+			GetARandomFruitForBeans(out targetRow, out targetCo);
+			if(cubesScriptReflection[targetRow, targetCo] == null){
 				continue;
 			}
-			GameObject mudBullet = (GameObject)GameObject.Instantiate(pumpkinBulletPrefab);
-			mudBullet.transform.parent = _gamePanel.transform;
-			mudBullet.transform.localPosition = GetCubePosition(xCo, yCo);
-			mudBullet.transform.localPosition = new Vector3(mudBullet.transform.localPosition.x, 
-			                                                mudBullet.transform.localPosition.y, 
-			                                                mudBullet.transform.localPosition.z-10);
-			PumpkinBulletScript bulletScript = mudBullet.GetComponent(typeof(PumpkinBulletScript)) as PumpkinBulletScript;
+			GameObject bullet = (GameObject)GameObject.Instantiate(pumpkinBulletPrefab);
+			bullet.transform.parent = _gamePanel.transform;
+			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
+			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
+			                                                bullet.transform.localPosition.y, 
+			                                                bullet.transform.localPosition.z-10);
+			PumpkinBulletScript bulletScript = bullet.GetComponent(typeof(PumpkinBulletScript)) as PumpkinBulletScript;
 			bulletScript.SetBulletType(6);
-			bulletScript.SetTargetCube(cubesScriptReflection[randomMudRow, randomMudCo]);
+			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
 			GetInstance().FlyingBeansNum++;
 		}
 	}
 	public bool BirthPiggyRandom(int xCo, int yCo){
-		int randomMudCo = 0;
-		int randomMudRow = 0;
-		GetARandomFruitForPiggy(out randomMudRow, out randomMudCo);
+		int targetCo = 0;
+		int targetRow = 0;
+		GetARandomFruitForPiggy(out targetRow, out targetCo);
 		// A single try that fails when the picked cell is empty or already targeted by a piggy.
-		if(cubesScriptReflection[randomMudRow, randomMudCo] == null || cubesScriptReflection[randomMudRow, randomMudCo].PiggyTarget){
+		if(cubesScriptReflection[targetRow, targetCo] == null || cubesScriptReflection[targetRow, targetCo].PiggyTarget){
 			return false;
 		}
-		GameObject mudBullet = (GameObject)GameObject.Instantiate(piggyBulletPrefab);
-		mudBullet.transform.parent = _gamePanel.transform;
-		mudBullet.transform.localPosition = GetCubePosition(xCo, yCo);
-		mudBullet.transform.localPosition = new Vector3(mudBullet.transform.localPosition.x, 
-		                                                mudBullet.transform.localPosition.y, 
-		                                                mudBullet.transform.localPosition.z-10);
-		PiggyBulletScript bulletScript = mudBullet.GetComponent(typeof(PiggyBulletScript)) as PiggyBulletScript;
+		GameObject bullet = (GameObject)GameObject.Instantiate(piggyBulletPrefab);
+		bullet.transform.parent = _gamePanel.transform;
+		bullet.transform.localPosition = GetCubePosition(xCo, yCo);
+		bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
+		                                                bullet.transform.localPosition.y, 
+		                                                bullet.transform.localPosition.z-10);
+		PiggyBulletScript bulletScript = bullet.GetComponent(typeof(PiggyBulletScript)) as PiggyBulletScript;
 		bulletScript.SetBulletType(749);
-		bulletScript.SetTargetCube(cubesScriptReflection[randomMudRow, randomMudCo]);
+		bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
 		// Marked at launch, so later calls turn this cube down while the bullet is still flying.
-		cubesScriptReflection[randomMudRow, randomMudCo].PiggyTarget = true;
+		cubesScriptReflection[targetRow, targetCo].PiggyTarget = true;
 		GetInstance().FlyingBeansNum++;
 		return true;
 	}
 	public void GrowBallRandom(int xCo, int yCo){
 		for(int k =0 ; k<3; k++){
-			int randomMudCo = 0;
-			int randomMudRow = 0;
-			GetARandomFruitForBall(out randomMudRow, out randomMudCo);
-			if(cubesScriptReflection[randomMudRow, randomMudCo] == null){
+			int targetCo = 0;
+			int targetRow = 0;
+			GetARandomFruitForBall(out targetRow, out targetCo);
+			if(cubesScriptReflection[targetRow, targetCo] == null){
 				continue;
 			}
-			GameObject mudBullet = (GameObject)GameObject.Instantiate(ballBulletPrefab);
-			mudBullet.transform.parent = _gamePanel.transform;
-			mudBullet.transform.localPosition = GetCubePosition(xCo, yCo);
-			mudBullet.transform.localPosition = new Vector3(mudBullet.transform.localPosition.x, 
-			                                                mudBullet.transform.localPosition.y, 
-			                                                mudBullet.transform.localPosition.z-10);
-			BallBulletScript bulletScript = mudBullet.GetComponent(typeof(BallBulletScript)) as BallBulletScript;
+			GameObject bullet = (GameObject)GameObject.Instantiate(ballBulletPrefab);
+			bullet.transform.parent = _gamePanel.transform;
+			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
+			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
+			                                                bullet.transform.localPosition.y, 
+			                                                bullet.transform.localPosition.z-10);
+			BallBulletScript bulletScript = bullet.GetComponent(typeof(BallBulletScript)) as BallBulletScript;
 			bulletScript.SetBulletType(745);
-			bulletScript.SetTargetCube(cubesScriptReflection[randomMudRow, randomMudCo]);
+			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
 			// Marked BallTargetd when the bullet launches, not when it lands.
-			cubesScriptReflection[randomMudRow, randomMudCo].BallTargetd = true;
+			cubesScriptReflection[targetRow, targetCo].BallTargetd = true;
 			GetInstance().FlyingBeansNum++;
 		}
 	}
 	public void GrowOneBallRandom(int xCo, int yCo){
 		for(int k =0 ; k<1; k++){
-			int randomMudCo = 0;
-			int randomMudRow = 0;
-			GetARandomFruitForBall(out randomMudRow, out randomMudCo);
-			if(cubesScriptReflection[randomMudRow, randomMudCo] == null){
+			int targetCo = 0;
+			int targetRow = 0;
+			GetARandomFruitForBall(out targetRow, out targetCo);
+			if(cubesScriptReflection[targetRow, targetCo] == null){
 				continue;
 			}
-			GameObject mudBullet = (GameObject)GameObject.Instantiate(ballBulletPrefab);
-			mudBullet.transform.parent = _gamePanel.transform;
-			mudBullet.transform.localPosition = GetCubePosition(xCo, yCo);
-			mudBullet.transform.localPosition = new Vector3(   mudBullet.transform.localPosition.x, 
-			                                                mudBullet.transform.localPosition.y, 
-			                                                mudBullet.transform.localPosition.z-10);
-			BallBulletScript bulletScript = mudBullet.GetComponent(typeof(BallBulletScript)) as BallBulletScript;
+			GameObject bullet = (GameObject)GameObject.Instantiate(ballBulletPrefab);
+			bullet.transform.parent = _gamePanel.transform;
+			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
+			bullet.transform.localPosition = new Vector3(   bullet.transform.localPosition.x, 
+			                                                bullet.transform.localPosition.y, 
+			                                                bullet.transform.localPosition.z-10);
+			BallBulletScript bulletScript = bullet.GetComponent(typeof(BallBulletScript)) as BallBulletScript;
 			bulletScript.SetBulletType(745);
-			bulletScript.SetTargetCube(cubesScriptReflection[randomMudRow, randomMudCo]);
-			cubesScriptReflection[randomMudRow, randomMudCo].BallTargetd = true;
+			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
+			cubesScriptReflection[targetRow, targetCo].BallTargetd = true;
 			GetInstance().FlyingBeansNum++;
 		}
 	}
@@ -826,21 +826,21 @@ public partial class GameEngine : MonoBehaviour
 	/// </summary>
 	public void GrowEggyRandom(int xCo, int yCo){
 		for(int k =0 ; k<3; k++){
-			int randomMudCo = 0;
-			int randomMudRow = 0;
-			GetARandomFruitForEggy(out randomMudRow, out randomMudCo);
-			if(cubesScriptReflection[randomMudRow, randomMudCo] == null){
+			int targetCo = 0;
+			int targetRow = 0;
+			GetARandomFruitForEggy(out targetRow, out targetCo);
+			if(cubesScriptReflection[targetRow, targetCo] == null){
 				continue;
 			}
-			GameObject mudBullet = (GameObject)GameObject.Instantiate(eggyBulletPrefab);
-			mudBullet.transform.parent = _gamePanel.transform;
-			mudBullet.transform.localPosition = GetCubePosition(xCo, yCo);
-			mudBullet.transform.localPosition = new Vector3(mudBullet.transform.localPosition.x, 
-			                                                mudBullet.transform.localPosition.y, 
-			                                                mudBullet.transform.localPosition.z-10);
-			EggyBulletScript bulletScript = mudBullet.GetComponent(typeof(EggyBulletScript)) as EggyBulletScript;
+			GameObject bullet = (GameObject)GameObject.Instantiate(eggyBulletPrefab);
+			bullet.transform.parent = _gamePanel.transform;
+			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
+			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
+			                                                bullet.transform.localPosition.y, 
+			                                                bullet.transform.localPosition.z-10);
+			EggyBulletScript bulletScript = bullet.GetComponent(typeof(EggyBulletScript)) as EggyBulletScript;
 			bulletScript.SetBulletType(760);
-			bulletScript.SetTargetCube(cubesScriptReflection[randomMudRow, randomMudCo]);
+			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
 			GetInstance().FlyingBeansNum++;
 		}
 	}
