@@ -139,11 +139,11 @@ public partial class GameEngine : MonoBehaviour
 		go51.transform.localPosition = GetCubePosition (x1, y1);
 		// All twelve sticks share the start size, alpha step and phase frames, and differ in start
 		// rotation. The first four use end size 180 and 260. The other eight pass
-		// GAME_CLEAR_FRAME_COUNTS as the first end size.
+		// 150 as the first end size.
 		FishPower_4_5 stickScript = go51.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
 		// These setters run in the same frame as Instantiate, before the component's Start or
 		// first Update.
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
 		stickScript.SetEndSize (180, 260);
@@ -153,7 +153,7 @@ public partial class GameEngine : MonoBehaviour
 		go52.transform.parent = _powerPanel.transform;
 		go52.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go52.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
 		stickScript.SetEndSize (180, 260);
@@ -163,7 +163,7 @@ public partial class GameEngine : MonoBehaviour
 		go53.transform.parent = _powerPanel.transform;
 		go53.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go53.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
 		stickScript.SetEndSize (180, 260);
@@ -173,7 +173,7 @@ public partial class GameEngine : MonoBehaviour
 		go54.transform.parent = _powerPanel.transform;
 		go54.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go54.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
 		stickScript.SetEndSize (180, 260);
@@ -183,80 +183,80 @@ public partial class GameEngine : MonoBehaviour
 		go55.transform.parent = _powerPanel.transform;
 		go55.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go55.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
+		stickScript.SetEndSize (150, 260);
 		stickScript.SetStartRotation (30);
 
 		GameObject go56 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_5);
 		go56.transform.parent = _powerPanel.transform;
 		go56.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go56.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
+		stickScript.SetEndSize (150, 260);
 		stickScript.SetStartRotation (60);
 
 		GameObject go57 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_5);
 		go57.transform.parent = _powerPanel.transform;
 		go57.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go57.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
+		stickScript.SetEndSize (150, 260);
 		stickScript.SetStartRotation (120);
 
 		GameObject go58 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_5);
 		go58.transform.parent = _powerPanel.transform;
 		go58.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go58.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
-		stickScript.SetStartRotation (SPEED_DE_Y_POS_LEVEL_MAGIC);
+		stickScript.SetEndSize (150, 260);
+		stickScript.SetStartRotation (150);
 
 		GameObject go59 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_5);
 		go59.transform.parent = _powerPanel.transform;
 		go59.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go59.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
+		stickScript.SetEndSize (150, 260);
 		stickScript.SetStartRotation (210);
 
 		GameObject go5a = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_5);
 		go5a.transform.parent = _powerPanel.transform;
 		go5a.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go5a.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
-		stickScript.SetStartRotation (VIEW_WINDOW_MOVE_SPEED_MAX);
+		stickScript.SetEndSize (150, 260);
+		stickScript.SetStartRotation (240);
 
 		GameObject go41 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_5);
 		go41.transform.parent = _powerPanel.transform;
 		go41.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go41.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
+		stickScript.SetEndSize (150, 260);
 		stickScript.SetStartRotation (300);
 
 		GameObject go42 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_5);
 		go42.transform.parent = _powerPanel.transform;
 		go42.transform.localPosition = GetCubePosition (x1, y1);
 		stickScript = go42.GetComponent(typeof(FishPower_4_5)) as FishPower_4_5;
-		stickScript.SetStartSize (DIMAOND_TIPS_FRAME_GAP_TOTAL, 5);
+		stickScript.SetStartSize (60, 5);
 		stickScript.SetAlphaStep (0.04f);
 		stickScript.SetPhaseFrame (15, 20);
-		stickScript.SetEndSize (GAME_CLEAR_FRAME_COUNTS, 260);
+		stickScript.SetEndSize (150, 260);
 		stickScript.SetStartRotation (330);
 
 		//拉伸圆
@@ -270,7 +270,7 @@ public partial class GameEngine : MonoBehaviour
 		circleScript.SetSize (20, 80);
 		circleScript.SetRotate (0);
 		circleScript.SetSpriteName ("fishPower_4_4");
-		circleScript.SetFrameCount (BLOCKS_POWER_COLUM, 15);
+		circleScript.SetFrameCount (12, 15);
 		
 		GameObject go62 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
 		go62.transform.parent = _powerPanel.transform;
@@ -279,7 +279,7 @@ public partial class GameEngine : MonoBehaviour
 		circleScript.SetSize (30, 120);
 		circleScript.SetRotate (0);
 		circleScript.SetSpriteName ("fishPower_4_4");
-		circleScript.SetFrameCount (BLOCKS_POWER_COLUM, 15);
+		circleScript.SetFrameCount (12, 15);
 
 		// The rings then come out in waves 0.08 s apart. Most rings start at the size an earlier
 		// ring ended on: 90 to 120, 120 onward, then 160, 250, and 250 to 300. The last two run
@@ -293,17 +293,17 @@ public partial class GameEngine : MonoBehaviour
 		circleScript1.SetSize (90, 120);
 		circleScript1.SetRotate (0);
 		circleScript1.SetSpriteName ("fishPower_4_3_33");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a4 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
 		go6a4.transform.parent = _powerPanel.transform;
 		go6a4.transform.localPosition = GetCubePosition (x1, y1);
 		FishPower_4_4 circleScript4 = go6a4.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript4.SetSize (120, SPEED_DE_Y_POS_LEVEL_MAGIC);
+		circleScript4.SetSize (120, 150);
 		circleScript4.SetRotate (90);
 		circleScript4.SetSpriteName ("fishPower_4_3_33");
-		circleScript4.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript4.SetFrameCount (12, 20);
 		circleScript4.SetPhase2ScaleFactor (1.01f);
 		
 		yield return new WaitForSeconds (0.08f);
@@ -312,10 +312,10 @@ public partial class GameEngine : MonoBehaviour
 		go6a2.transform.parent = _powerPanel.transform;
 		go6a2.transform.localPosition = GetCubePosition (x1, y1);
 		FishPower_4_4 circleScript2 = go6a2.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript2.SetSize (SPEED_DE_Y_POS_LEVEL_MAGIC, 160);
+		circleScript2.SetSize (150, 160);
 		circleScript2.SetRotate (0);
 		circleScript2.SetSpriteName ("fishPower_4_3_35");
-		circleScript2.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript2.SetFrameCount (12, 20);
 		circleScript2.SetPhase2ScaleFactor (1.01f);
 
 
@@ -324,10 +324,10 @@ public partial class GameEngine : MonoBehaviour
 		go6a3.transform.parent = _powerPanel.transform;
 		go6a3.transform.localPosition = GetCubePosition (x1, y1);
 		FishPower_4_4 circleScript3 = go6a3.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript3.SetSize (160, GAME_CLEAR_FRAME_COUNTS);
-		circleScript3.SetRotate (DIMAOND_TIPS_FRAME_GAP_TOTAL);
+		circleScript3.SetSize (160, 150);
+		circleScript3.SetRotate (60);
 		circleScript3.SetSpriteName ("fishPower_4_3_34");
-		circleScript3.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript3.SetFrameCount (12, 20);
 		circleScript3.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a5 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
@@ -336,20 +336,20 @@ public partial class GameEngine : MonoBehaviour
 		// The script variables are reused here. Each call goes to the component just fetched from
 		// the new instance, not to the earlier ring.
 		circleScript1 = go6a5.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript1.SetSize (160, GAME_CLEAR_FRAME_COUNTS);
+		circleScript1.SetSize (160, 150);
 		circleScript1.SetRotate (90);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a6 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
 		go6a6.transform.parent = _powerPanel.transform;
 		go6a6.transform.localPosition = GetCubePosition (x1, y1);
 		circleScript2 = go6a6.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript2.SetSize (160, GAME_CLEAR_FRAME_COUNTS);
-		circleScript2.SetRotate (SPEED_DE_Y_POS_LEVEL_MAGIC);
+		circleScript2.SetSize (160, 150);
+		circleScript2.SetRotate (150);
 		circleScript2.SetSpriteName ("fishPower_4_3_34");
-		circleScript2.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript2.SetFrameCount (12, 20);
 		circleScript2.SetPhase2ScaleFactor (1.01f);
 
 		// About 0.6 s in: the widest waves, with several copies of the same size at different
@@ -360,50 +360,50 @@ public partial class GameEngine : MonoBehaviour
 		go6a7.transform.parent = _powerPanel.transform;
 		go6a7.transform.localPosition = GetCubePosition (x1, y1);
 		circleScript1 = go6a7.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript1.SetSize (GAME_CLEAR_FRAME_COUNTS, 250);
+		circleScript1.SetSize (150, 250);
 		circleScript1.SetRotate (0);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a17 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
 		go6a17.transform.parent = _powerPanel.transform;
 		go6a17.transform.localPosition = GetCubePosition (x1, y1);
 		circleScript1 = go6a17.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript1.SetSize (GAME_CLEAR_FRAME_COUNTS, 250);
-		circleScript1.SetRotate (DIMAOND_TIPS_FRAME_GAP_TOTAL);
+		circleScript1.SetSize (150, 250);
+		circleScript1.SetRotate (60);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a8 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
 		go6a8.transform.parent = _powerPanel.transform;
 		go6a8.transform.localPosition = GetCubePosition (x1, y1);
 		circleScript1 = go6a8.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript1.SetSize (GAME_CLEAR_FRAME_COUNTS, 250);
+		circleScript1.SetSize (150, 250);
 		circleScript1.SetRotate (90);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 		
 		GameObject go6a9 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
 		go6a9.transform.parent = _powerPanel.transform;
 		go6a9.transform.localPosition = GetCubePosition (x1, y1);
 		circleScript1 = go6a9.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript1.SetSize (GAME_CLEAR_FRAME_COUNTS, 250);
+		circleScript1.SetSize (150, 250);
 		circleScript1.SetRotate (120);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a10 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
 		go6a10.transform.parent = _powerPanel.transform;
 		go6a10.transform.localPosition = GetCubePosition (x1, y1);
 		circleScript1 = go6a10.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
-		circleScript1.SetSize (GAME_CLEAR_FRAME_COUNTS, 250);
-		circleScript1.SetRotate (GAME_CLEAR_FRAME_COUNTS);
+		circleScript1.SetSize (150, 250);
+		circleScript1.SetRotate (150);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 
@@ -414,7 +414,7 @@ public partial class GameEngine : MonoBehaviour
 		circleScript1.SetSize (250, 300);
 		circleScript1.SetRotate (0);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 		
 		GameObject go6a12 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
@@ -424,7 +424,7 @@ public partial class GameEngine : MonoBehaviour
 		circleScript1.SetSize (250, 300);
 		circleScript1.SetRotate (30);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 		
 		GameObject go6a13 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
@@ -432,9 +432,9 @@ public partial class GameEngine : MonoBehaviour
 		go6a13.transform.localPosition = GetCubePosition (x1, y1);
 		circleScript1 = go6a13.GetComponent(typeof(FishPower_4_4)) as FishPower_4_4;
 		circleScript1.SetSize (250, 300);
-		circleScript1.SetRotate (DIMAOND_TIPS_FRAME_GAP_TOTAL);
+		circleScript1.SetRotate (60);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a14 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
@@ -444,7 +444,7 @@ public partial class GameEngine : MonoBehaviour
 		circleScript1.SetSize (250, 300);
 		circleScript1.SetRotate (80);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 		
 		GameObject go6a15 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
@@ -454,7 +454,7 @@ public partial class GameEngine : MonoBehaviour
 		circleScript1.SetSize (280, 360);
 		circleScript1.SetRotate (120);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		GameObject go6a16 = (GameObject)GameObject.Instantiate(fishPowerPrefab_4_4);
@@ -464,7 +464,7 @@ public partial class GameEngine : MonoBehaviour
 		circleScript1.SetSize (280, 360);
 		circleScript1.SetRotate (0);
 		circleScript1.SetSpriteName ("fishPower_4_3_34");
-		circleScript1.SetFrameCount (BLOCKS_POWER_COLUM, 20);
+		circleScript1.SetFrameCount (12, 20);
 		circleScript1.SetPhase2ScaleFactor (1.01f);
 
 		// Neighbours are marked 0.7 s after the start, the sum of the waits so far: 0.1 + 0.08 +
@@ -786,9 +786,9 @@ public partial class GameEngine : MonoBehaviour
 			}									
 		}
 
-		// fishPowerDisplayCount stays raised for a further FRAME_ARROW_ALPHA_MIN seconds after
+		// fishPowerDisplayCount stays raised for a further 0.3 seconds after
 		// marking, so the run ends that long after the neighbours were raised.
-		yield return new WaitForSeconds (FRAME_ARROW_ALPHA_MIN);
+		yield return new WaitForSeconds (0.3f);
 
 		fishPowerDisplayCount --;
 	}

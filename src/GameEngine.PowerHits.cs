@@ -272,16 +272,16 @@ public partial class GameEngine : MonoBehaviour
 		yield return new WaitForSeconds(0.15f);
 
 		// Twelve sticks are spread around the first cell. The first four use end size 340; the
-		// other eight use GAME_CLEAR_FRAME_COUNTS and 320.
+		// other eight use 150 and 320.
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
 		obj.transform.parent = _powerPanel.transform;
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		FishPower_5_3 stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(340, DESTORYING_CUBES_TIME_MS);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(340, 400);
 		stickScript.SetStartRotation(0);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -289,10 +289,10 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(340, DESTORYING_CUBES_TIME_MS);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(340, 400);
 		stickScript.SetStartRotation(90);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -300,10 +300,10 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(340, DESTORYING_CUBES_TIME_MS);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(340, 400);
 		stickScript.SetStartRotation(180);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -311,10 +311,10 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(340, DESTORYING_CUBES_TIME_MS);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(340, 400);
 		stickScript.SetStartRotation(270);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -322,10 +322,10 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
 		stickScript.SetStartRotation(30);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -333,10 +333,10 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 		
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
 		stickScript.SetStartRotation(60);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -344,10 +344,10 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
 		stickScript.SetStartRotation(120);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -355,21 +355,21 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
-		stickScript.SetStartRotation(SPEED_DE_Y_POS_LEVEL_MAGIC);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
+		stickScript.SetStartRotation(150);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
 		obj.transform.parent = _powerPanel.transform;
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
 		stickScript.SetStartRotation(210);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -377,21 +377,21 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
-		stickScript.SetStartRotation(VIEW_WINDOW_MOVE_SPEED_MAX);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
+		stickScript.SetStartRotation(240);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
 		obj.transform.parent = _powerPanel.transform;
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
 		stickScript.SetStartRotation(300);
 
 		obj = Instantiate(fishPowerPrefab_5_3) as GameObject;
@@ -399,13 +399,13 @@ public partial class GameEngine : MonoBehaviour
 		obj.transform.localPosition = GetCubePosition(x1, y1);
 
 		stickScript = obj.GetComponent(typeof(FishPower_5_3)) as FishPower_5_3;
-		stickScript.SetStartSize(DIMAOND_TIPS_FRAME_GAP_TOTAL, 16);
+		stickScript.SetStartSize(60, 16);
 		stickScript.SetAlphaStep(0.04f);
-		stickScript.SetPhaseFrame(BLOCKS_POWER_BOMB5, 20);
-		stickScript.SetEndSize(GAME_CLEAR_FRAME_COUNTS, 320);
+		stickScript.SetPhaseFrame(14, 20);
+		stickScript.SetEndSize(150, 320);
 		stickScript.SetStartRotation(330);
 
-		yield return new WaitForSeconds(FRAME_ARROW_ALPHA_STEP);
+		yield return new WaitForSeconds(0.5f);
 
 		fishPowerDisplayCount -= 1;
 	}

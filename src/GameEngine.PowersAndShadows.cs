@@ -130,7 +130,7 @@ public partial class GameEngine : MonoBehaviour
     }
     IEnumerator SuperPowerInvokeCo()
     {
-        MusicManager.GetInstance().PlaySE(44, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+        MusicManager.GetInstance().PlaySE(44, 100, 4);
         // elimateType is drawn but never read here. Note that Random.Range with int arguments
         // excludes the upper bound.
         int elimateType = UnityEngine.Random.Range(1, this._cubeTypeCount + 1);
@@ -230,7 +230,7 @@ public partial class GameEngine : MonoBehaviour
             case 6:
                 //最中间的水果不被计算在分数里面, 在动画显示的最后增加 
                 tScript.FruitScore = 800;
-                MusicManager.GetInstance().PlaySE(42, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+                MusicManager.GetInstance().PlaySE(42, 100, 4);
                 for (int x1 = xCo + 2; x1 >= xCo - 2; x1--)
                 {
                     for (int y1 = yCo + 2; y1 >= yCo - 2; y1--)
@@ -246,7 +246,7 @@ public partial class GameEngine : MonoBehaviour
             case 1:
                 //最中间的水果不被计算在分数里面, 在动画显示的最后增加 
                 tScript.FruitScore = 800;
-                MusicManager.GetInstance().PlaySE(42, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+                MusicManager.GetInstance().PlaySE(42, 100, 4);
                 //8个周围的水果
                 for (int x1 = xCo + 1; x1 >= xCo - 1; x1--)
                 {
@@ -259,7 +259,7 @@ public partial class GameEngine : MonoBehaviour
                 StartCoroutine("PowerLast", 0.3f);
                 break;
             case 9:
-                MusicManager.GetInstance().PlaySE(44, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+                MusicManager.GetInstance().PlaySE(44, 100, 4);
                 foreach (GameObject e in allCubes)
                 {
                     GameCube cubeScript = e.GetComponent(typeof(GameCube)) as GameCube;
@@ -289,7 +289,7 @@ public partial class GameEngine : MonoBehaviour
                 _superBombTargetPowerType = -1;
                 break;
             case 5:
-                MusicManager.GetInstance().PlaySE(44, VIEW_WINDOW_MOVE_INIT_SPEED, 4);
+                MusicManager.GetInstance().PlaySE(44, 100, 4);
                 int elimateType = UnityEngine.Random.Range(1, this._cubeTypeCount + 1);
                 int totalEliCount = 0;
                 tScript.FruitScore = 1500;
@@ -340,12 +340,12 @@ public partial class GameEngine : MonoBehaviour
                 break;
             case 3:
                 //竖
-                MusicManager.GetInstance().PlaySE(43, VIEW_WINDOW_MOVE_INIT_SPEED, 4);  //改为纵向消除身旁的素材
+                MusicManager.GetInstance().PlaySE(43, 100, 4);  //改为纵向消除身旁的素材
                 InvokeColumPowerAt(xCo, yCo);
                 break;
             case 2:
                 //横
-                MusicManager.GetInstance().PlaySE(43, VIEW_WINDOW_MOVE_INIT_SPEED, 4);   //改为横向消除水果
+                MusicManager.GetInstance().PlaySE(43, 100, 4);   //改为横向消除水果
                 InvokeRowPowerAt(xCo, yCo);
                 break;
 		  case 4: //炸弹闪特效爆炸(不再需要)

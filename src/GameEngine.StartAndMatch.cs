@@ -337,9 +337,8 @@ public partial class GameEngine : MonoBehaviour {
 			// Generate Golden Cube
 			if (StageManager.GetInstance ().IsBirthBall ()) {
 				// Range leaves out its upper bound, so a golden cube (745) appears only when the
-				// draw lands exactly on _cubeTypeCount + 1, which is possible only if
-				// PENDING_CHECK_FRAME_GAP is greater than 1.
-				if (UnityEngine.Random.Range (1, _cubeTypeCount + PENDING_CHECK_FRAME_GAP) == _cubeTypeCount + 1) {
+				// draw lands exactly on _cubeTypeCount + 1.
+				if (UnityEngine.Random.Range (1, _cubeTypeCount + 10) == _cubeTypeCount + 1) {
 					type = 745;
 				}
 			}
@@ -525,10 +524,10 @@ public partial class GameEngine : MonoBehaviour {
 				horiCount++;
 				horiCountWhite++;
 			} else {
-				// Stops the loop by setting c to VIEW_WINDOW_MOVE_INIT_SPEED, which does this only
+				// Stops the loop by setting c to 100, which does this only
 				// if that value is at least _currentWindowStartRow + 9. The same holds for the
 				// vertical scan below.
-				c = VIEW_WINDOW_MOVE_INIT_SPEED;
+				c = 100;
 			}
 		}
 
@@ -547,7 +546,7 @@ public partial class GameEngine : MonoBehaviour {
 			if (IsCubeOfType(xCo, c, ver) == true) {
 				verticalCount++;
 			} else {
-				c = VIEW_WINDOW_MOVE_INIT_SPEED;
+				c = 100;
 			}
 		}
 
@@ -724,7 +723,7 @@ public partial class GameEngine : MonoBehaviour {
 					}
 					totalScore2 += DestroyCubeByMatch (xCo, c, 0, _lastEggScript, true, powerFlag == 1);
 				} else {
-					c = VIEW_WINDOW_MOVE_INIT_SPEED;
+					c = 100;
 				}
 			}
 

@@ -17,9 +17,8 @@ public partial class GameEngine : MonoBehaviour
 		UpdateGameDiamondTipsShadow ();
 		
 		_powerTipsFrameIndex ++;
-		// The index wraps back to 0 after VIEW_WINDOW_MOVE_INIT_SPEED, so it cycles within 0 to
-		// VIEW_WINDOW_MOVE_INIT_SPEED.
-		if (_powerTipsFrameIndex > VIEW_WINDOW_MOVE_INIT_SPEED) {
+		// The index wraps back to 0 after 100, so it cycles within 0 to 100.
+		if (_powerTipsFrameIndex > 100) {
 			_powerTipsFrameIndex = 0;
 		}
 		// Every updateInterval seconds, currentFrameRate becomes the number of frames counted in
@@ -100,7 +99,7 @@ public partial class GameEngine : MonoBehaviour
 			// The banner and sound happen only on the first frame of the reinit, so they play once
 			// per reinit.
 			if (_gameReinitFrameIndex == 1) {
-				MusicManager.GetInstance().PlaySE (31, VIEW_WINDOW_MOVE_INIT_SPEED, 3);
+				MusicManager.GetInstance().PlaySE (31, 100, 3);
 				GameObject victoryObject = (GameObject)Instantiate (victorySpritePrefab);
 				victoryObject.transform.parent = _powerPanel.transform;
 				victoryObject.transform.localScale = new Vector3(0, 0, 0);
@@ -150,7 +149,7 @@ public partial class GameEngine : MonoBehaviour
 			// This is the same one-shot banner as in the older reinit path, shown on the first
 			// frame.
 			if (_gameNewReinitFrameIndex == 1) {
-				MusicManager.GetInstance().PlaySE (31, VIEW_WINDOW_MOVE_INIT_SPEED, 3);
+				MusicManager.GetInstance().PlaySE (31, 100, 3);
 				GameObject victoryObject = (GameObject)Instantiate (victorySpritePrefab);
 				victoryObject.transform.parent = _powerPanel.transform;
 				victoryObject.transform.localScale = new Vector3(0, 0, 0);
@@ -258,11 +257,10 @@ public partial class GameEngine : MonoBehaviour
 							}
 							
 							if (!exchangeable) {
-								// No partner was found. Both loop indices are set to
-								// VIEW_WINDOW_MOVE_INIT_SPEED, and the pairing loops end once that
-								// value reaches their bounds. Cells that are already paired still
-								// swap below.
-								i = j = VIEW_WINDOW_MOVE_INIT_SPEED;
+								// No partner was found. Both loop indices are set to 100, and the
+								// pairing loops end once that value reaches their bounds. Cells that
+								// are already paired still swap below.
+								i = j = 100;
 							}
 						}
 					}
