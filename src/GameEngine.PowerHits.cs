@@ -231,7 +231,7 @@ public partial class GameEngine : MonoBehaviour
 				continue;
 			}
 
-			if (targetScript.GetCOX() < CurrentWindowStartRow || targetScript.GetCOX() >= (CurrentWindowStartRow + 9))
+			if (targetScript.GetCOX() < CurrentWindowStartRow || targetScript.GetCOX() >= (CurrentWindowStartRow + WINDOW_HEIGHT))
 			{
 				continue;
 			}
@@ -469,7 +469,7 @@ public partial class GameEngine : MonoBehaviour
 	{
 		// Only the 9 visible rows from _currentWindowStartRow are acted on. Cells out of range are
 		// ignored quietly.
-		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
 		{
 			return;
 		}
@@ -557,7 +557,7 @@ public partial class GameEngine : MonoBehaviour
 	/// </summary>
 	public void ChangeCubeToIceWithLastPox(int xCo, int yCo)
 	{
-		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
 		{
 			return;
 		}
@@ -612,7 +612,7 @@ public partial class GameEngine : MonoBehaviour
 	/// </summary>
 	public void DestroyCubeWithLastPox(int xCo, int yCo)
 	{
-		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
 		{
 			return;
 		}
@@ -647,7 +647,7 @@ public partial class GameEngine : MonoBehaviour
 	/// </summary>
 	public bool DestroyCubeWithLastPosForFruitSplashHero(int xCo, int yCo)
 	{
-		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
 		{
 			return false;
 		}
@@ -719,7 +719,7 @@ public partial class GameEngine : MonoBehaviour
 	/// </summary>
 	public bool DestroyCubeWithLastPosPowerDisappear(int xCo, int yCo)
 	{
-		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
 		{
 			return false;
 		}
@@ -751,7 +751,7 @@ public partial class GameEngine : MonoBehaviour
 
 	public void DestroyCubeByPower(int xCo, int yCo)
 	{
-		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
 		{
 			return;
 		}
@@ -779,7 +779,7 @@ public partial class GameEngine : MonoBehaviour
 
 	public void DestroyCubeIm(int xCo, int yCo)
 	{
-		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + 9))
+		if (xCo < _currentWindowStartRow || xCo >= (_currentWindowStartRow + WINDOW_HEIGHT))
 		{
 			return;
 		}

@@ -102,7 +102,7 @@ public partial class GameEngine : MonoBehaviour
             // The ring grows by one cell each side per step; it stops only once it has passed the
             // visible nine-row window on both row sides and the column range on both sides, so
             // every cell of the window is reached.
-            if (((this.superPowerInvokeX1 < this.CurrentWindowStartRow && this.superPowerInvokeX2 >= (9 + this.CurrentWindowStartRow)) && this.superPowerInvokeY1 < 0) && this.superPowerInvokeY2 >= this.colum)
+            if (((this.superPowerInvokeX1 < this.CurrentWindowStartRow && this.superPowerInvokeX2 >= (WINDOW_HEIGHT + this.CurrentWindowStartRow)) && this.superPowerInvokeY1 < 0) && this.superPowerInvokeY2 >= this.colum)
             {
                 finishFlag = true;
             }
@@ -139,7 +139,7 @@ public partial class GameEngine : MonoBehaviour
                 int posY = cubeScript.GetCOY();
                 // Super bombs, tiles already being destroyed and tiles outside the visible window
                 // are skipped; only tiles matching the stored type are hit.
-                if (((this.IsTheSameType(cubeScript.GetCubeType(), this._5PowerCubeType) && !cubeScript.IsPowerSuperBomb()) && ((posX >= this._currentWindowStartRow) && (posX < (this._currentWindowStartRow + 9)))) && !cubeScript.IsDestroying())
+                if (((this.IsTheSameType(cubeScript.GetCubeType(), this._5PowerCubeType) && !cubeScript.IsPowerSuperBomb()) && ((posX >= this._currentWindowStartRow) && (posX < (this._currentWindowStartRow + WINDOW_HEIGHT)))) && !cubeScript.IsDestroying())
                 {
                     this.SuperPowerPieceFlyFromTo1(this._5PowerX, this._5PowerY, posX, posY, cubeScript);
                 }
@@ -894,7 +894,7 @@ public partial class GameEngine : MonoBehaviour
 
     public bool IsInitState()
     {
-        return (this._gameState == 1);
+        return (this._gameState == GAME_STATE_INIT);
     }
 
     public bool UserPlayedThisRound

@@ -48,7 +48,7 @@ public partial class GameEngine : MonoBehaviour
             case 3:
                 // Only the 9 visible rows from CurrentWindowStartRow are scanned. One bullet flies
                 // to each cube of targetType, skipping super bombs.
-                for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + 9; r++)
+                for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + WINDOW_HEIGHT; r++)
                {
                     for (int c = 0; c < colum; c++)
                     {
@@ -77,7 +77,7 @@ public partial class GameEngine : MonoBehaviour
                 GameEngine.GetInstance().HideGameBackgroundParticle();
                 break;
             case 4:
-                for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + 9; r++)
+                for (int r = CurrentWindowStartRow; r < CurrentWindowStartRow + WINDOW_HEIGHT; r++)
                 {
                     for (int c = 0; c < colum; c++)
                     {
@@ -165,7 +165,7 @@ public partial class GameEngine : MonoBehaviour
                 int yyyy = cubeScript.GetCOY();
 
                 if (IsTheSameType(cubeScript.GetCubeType(), tempCubeType) && !cubeScript.IsPowerSuperBomb()
-                    && (xxxx >= _currentWindowStartRow) && (xxxx < _currentWindowStartRow + 9))
+                    && (xxxx >= _currentWindowStartRow) && (xxxx < _currentWindowStartRow + WINDOW_HEIGHT))
                 {
                     tempCubes.Add(cubeScript);
                 }
@@ -180,7 +180,7 @@ public partial class GameEngine : MonoBehaviour
                 int yyy = cubeScript.GetLastY();
 
                 if (IsTheSameType(cubeScript.GetCubeType(), tempCubeType) && !(cubeScript.IsPowerSuperBomb())
-                    && (xxx >= _currentWindowStartRow) && (xxx < _currentWindowStartRow + 9))
+                    && (xxx >= _currentWindowStartRow) && (xxx < _currentWindowStartRow + WINDOW_HEIGHT))
                 {
                     SuperPowerPieceFlyFromTo1(superPowerInvokeRecordX, superPowerInvokeRecordY,
                         xxx, yyy, cubeScript);
@@ -313,7 +313,7 @@ public partial class GameEngine : MonoBehaviour
                         int nn = cubeScript.GetCOY();
 
                         if (IsTheSameType(cubeScript.GetCubeType(), tempCubeType) && !cubeScript.IsPowerSuperBomb()
-                            && (mm >= _currentWindowStartRow) && (mm < _currentWindowStartRow + 9))
+                            && (mm >= _currentWindowStartRow) && (mm < _currentWindowStartRow + WINDOW_HEIGHT))
                         {
                             SuperPowerPieceFlyFromTo1(xCo, yCo, mm, nn, cubeScript);
                         }

@@ -17,7 +17,7 @@ public partial class GameEngine : MonoBehaviour {
 			randomtTimeCount++;
 			// Random.Range with ints excludes the max, so rows span the nine from
 			// _currentWindowStartRow and columns span 0 to colum-1.
-			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+9);
+			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+WINDOW_HEIGHT);
 			yCo=UnityEngine.Random.Range (0,colum);
 			if(_cubeData[xCo,yCo]==null){
 				continue;
@@ -50,7 +50,7 @@ public partial class GameEngine : MonoBehaviour {
 		xCo=yCo=0;
 		while (randomtTimeCount<1000) {
 			randomtTimeCount++;
-			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+9);
+			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+WINDOW_HEIGHT);
 			yCo=UnityEngine.Random.Range (0,colum);
 			if(_cubeData[xCo,yCo]==null){
 				continue;
@@ -83,7 +83,7 @@ public partial class GameEngine : MonoBehaviour {
 		xCo=yCo=0;
 		while (randomtTimeCount<1000) {
 			randomtTimeCount++;
-			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+9);
+			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+WINDOW_HEIGHT);
 			yCo=UnityEngine.Random.Range (0,colum);
 			if(_cubeData[xCo,yCo]==null){
 				continue;
@@ -119,7 +119,7 @@ public partial class GameEngine : MonoBehaviour {
 
 		while (randomtTimeCount<1000) {
 			randomtTimeCount++;
-			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+9);
+			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+WINDOW_HEIGHT);
 			yCo=UnityEngine.Random.Range (0,colum);
 			if(_cubeData[xCo,yCo]==null){
 				continue;
@@ -156,7 +156,7 @@ public partial class GameEngine : MonoBehaviour {
 
 		while (randomtTimeCount<1000) {
 			randomtTimeCount++;
-			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+9);
+			xCo=UnityEngine.Random.Range(_currentWindowStartRow,_currentWindowStartRow+WINDOW_HEIGHT);
 			yCo=UnityEngine.Random.Range (0,colum);
 			if(_cubeData[xCo,yCo]==null){
 				continue;

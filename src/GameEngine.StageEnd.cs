@@ -606,7 +606,7 @@ public partial class GameEngine : MonoBehaviour
 			// Random.Range with ints excludes the maximum. Rows therefore run from
 			// _currentWindowStartRow to _currentWindowStartRow + 8, nine rows in all, and columns
 			// run from 0 to colum - 1.
-			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + 9);
+			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
 			yCo = UnityEngine.Random.Range(0, colum);
 			
 			if (_cubeData[xCo, yCo] == null)
@@ -660,7 +660,7 @@ public partial class GameEngine : MonoBehaviour
 		while (trialNum < 1000)
 		{
 			trialNum++;
-			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + 9);
+			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
 			yCo = UnityEngine.Random.Range(0, colum);
 			
 			if (_cubeData[xCo, yCo] == null)
@@ -710,7 +710,7 @@ public partial class GameEngine : MonoBehaviour
 	while (trialNum < 1000)
 	{
 		trialNum++;
-		xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + 9);
+		xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
 		yCo = UnityEngine.Random.Range(0, colum);
 		
 		if (_cubeData[xCo, yCo] == null)
@@ -769,7 +769,7 @@ public partial class GameEngine : MonoBehaviour
 		while (trialNum < 1000)
 		{
 			trialNum++;
-			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + 9);
+			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
 			yCo = UnityEngine.Random.Range(0, colum);
 			
 			// Cells that already hold mud or a single wall are skipped before the cube itself is
@@ -836,7 +836,7 @@ public partial class GameEngine : MonoBehaviour
 		while (trialNum < 1000)
 		{
 			trialNum++;
-			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + 9);
+			xCo = UnityEngine.Random.Range(_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
 			yCo = UnityEngine.Random.Range(0, colum);
 			
 			bool havePao = StageManager.GetInstance().BackgroundFramePaoAll(xCo, yCo);

@@ -38,7 +38,7 @@ public partial class GameEngine : MonoBehaviour {
 
 		// State 1 is the initial fill: GenerateRandomType avoids ready-made matches and skips
 		// diamonds, golden cubes and bombs only while in this state.
-		ToState (1);
+		ToState (GAME_STATE_INIT);
 
 		// The start time is kept when a level restarts during play, so it counts from the first
 		// start rather than from the restart.
@@ -70,7 +70,7 @@ public partial class GameEngine : MonoBehaviour {
 		float f = (d + c) * tileHeight;
 		// Boards of nine rows or fewer are centred vertically as well; taller boards keep y at 0
 		// because only a nine-row window is checked and shown at a time.
-		if (row <= 9) {
+		if (row <= WINDOW_HEIGHT) {
 			(_gamePanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0);
 			(_backgroundPanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0);
 			(_backgroundTilePanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0);
@@ -294,7 +294,7 @@ public partial class GameEngine : MonoBehaviour {
 		// Random.Range with int bounds leaves out the upper bound, so this gives a type from 1 to
 		// _cubeTypeCount.
 		int type = UnityEngine.Random.Range(1, _cubeTypeCount + 1);
-		if (InState (1)) {
+		if (InState (GAME_STATE_INIT)) {
 			// Avoid matched environment
 			int type0 = -1;
 			int type1 = -1;
@@ -346,7 +346,7 @@ public partial class GameEngine : MonoBehaviour {
 
 
 		//Generate Diamond
-		if (!InState (1) && xCo == StageManager.GetInstance ().GetToppestRow () && 
+		if (!InState (GAME_STATE_INIT) && xCo == StageManager.GetInstance ().GetToppestRow () && 
 			StageManager.GetInstance ().IsDiamondForbiddenBirthInColum (yCo) == false) {
 			if (StageManager.GetInstance ().StageMode == 4 || StageManager.GetInstance().IsGatherDiamond()) {
 				if (_leftDiamondNum > 0) {
@@ -371,7 +371,7 @@ public partial class GameEngine : MonoBehaviour {
 			return type;
 		}
 
-		if (!InState (1) && _stageBomb1Flag)
+		if (!InState (GAME_STATE_INIT) && _stageBomb1Flag)
 		{
 			// Range(1, 30) gives 1 to 29, so each enabled bomb type replaces the tile with a
 			// chance of 1 in 29, and the first to succeed wins.
@@ -382,7 +382,7 @@ public partial class GameEngine : MonoBehaviour {
 			}
 		}
 
-		if (!InState (1) && _stageBomb2Flag)
+		if (!InState (GAME_STATE_INIT) && _stageBomb2Flag)
 		{
 			if (UnityEngine.Random.Range (1, 30) == 2) {
 				type = 136;
@@ -391,7 +391,7 @@ public partial class GameEngine : MonoBehaviour {
 			}
 		}
 
-		if (!InState (1) && _stageBomb3Flag)
+		if (!InState (GAME_STATE_INIT) && _stageBomb3Flag)
 		{
 			if (UnityEngine.Random.Range (1, 30) == 2) {
 				type = 161;
@@ -401,7 +401,7 @@ public partial class GameEngine : MonoBehaviour {
 		}
 
 
-		if (!InState (1) && StageManager.GetInstance ().cubeTypeCount >= 5 && _stageBomb5Flag)
+		if (!InState (GAME_STATE_INIT) && StageManager.GetInstance ().cubeTypeCount >= 5 && _stageBomb5Flag)
 		{
 			if (UnityEngine.Random.Range (1, 30) == 2) {
 				type = 186;
@@ -424,7 +424,7 @@ public partial class GameEngine : MonoBehaviour {
 		bool isDisappeared = false;
 		// Only the nine rows of the current view window are checked, from _currentWindowStartRow
 		// on.
-		for (int x = _currentWindowStartRow; x < _currentWindowStartRow + 9; x++) {
+		for (int x = _currentWindowStartRow; x < _currentWindowStartRow + WINDOW_HEIGHT; x++) {
 			for (int y = 0; y < colum; y++) {
 
 	            if (ISDestroying(x, y)) {
@@ -479,7 +479,7 @@ public partial class GameEngine : MonoBehaviour {
 		if (_cubeData[xCo, yCo] == null)
 			return isDestroying;
 
-		if (xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow + 9) {
+		if (xCo < _currentWindowStartRow || xCo >= _currentWindowStartRow + WINDOW_HEIGHT) {
 			return isDestroying;
 		}
 
@@ -518,14 +518,14 @@ public partial class GameEngine : MonoBehaviour {
 				c = -1;
 			}
 		}
-		for (int c = xCo + 1; c < _currentWindowStartRow + 9; c++) {
+		for (int c = xCo + 1; c < _currentWindowStartRow + WINDOW_HEIGHT; c++) {
 
 			if (IsCubeOfType(c, yCo, _data[xCo,yCo]) == true) {
 				horiCount++;
 				horiCountWhite++;
 			} else {
 				// Stops the loop by setting c to 100, which does this only
-				// if that value is at least _currentWindowStartRow + 9. The same holds for the
+				// if that value is at least _currentWindowStartRow + WINDOW_HEIGHT. The same holds for the
 				// vertical scan below.
 				c = 100;
 			}
@@ -751,7 +751,7 @@ public partial class GameEngine : MonoBehaviour {
 	}
 
 	private void SuperPowerPieceFlyFromToCube1(int x1, int y1, GameObject cube){
-		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + 9)
+		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + WINDOW_HEIGHT)
 		{
 			return;
 		}
@@ -800,7 +800,7 @@ public partial class GameEngine : MonoBehaviour {
 	}
 
 	private void ButterFlyBulletFlyFromToCube(int x1, int y1, GameObject cube, int cubeType, int powerType = 0){
-		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + 9)
+		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + WINDOW_HEIGHT)
 		{
 			return;
 		}
@@ -853,7 +853,7 @@ public partial class GameEngine : MonoBehaviour {
 	}
 
 	private void SuperPowerPieceFlyFromToCube(int x1, int y1, GameObject cube){
-		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + 9)
+		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + WINDOW_HEIGHT)
 		{
 			return;
 		}
@@ -894,11 +894,11 @@ public partial class GameEngine : MonoBehaviour {
 	// require, x2, y2 are the position of center of the effect.
 	private void SuperPowerPieceFlyFromTo1(int x1, int y1, int x2, int y2, GameCube cubeScript)
 	{
-		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + 9)
+		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + WINDOW_HEIGHT)
 		{
 			return;
 		}
-		if( x2 < _currentWindowStartRow ||  x2 >= _currentWindowStartRow + 9)
+		if( x2 < _currentWindowStartRow ||  x2 >= _currentWindowStartRow + WINDOW_HEIGHT)
 		{
 			return;
 		}
@@ -939,12 +939,12 @@ public partial class GameEngine : MonoBehaviour {
 	// require, x2, y2 are the position of center of the effect.
 	private void SuperPowerPieceFlyFromTo(int x1, int y1, int x2, int y2)
 	{
-		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + 9)
+		if( x1 < _currentWindowStartRow ||  x1 >= _currentWindowStartRow + WINDOW_HEIGHT)
 		{
 			return;
 		}
 
-		if( x2 < _currentWindowStartRow ||  x2 >= _currentWindowStartRow + 9)
+		if( x2 < _currentWindowStartRow ||  x2 >= _currentWindowStartRow + WINDOW_HEIGHT)
 		{
 			return;
 		}

@@ -174,7 +174,7 @@ public partial class GameEngine : MonoBehaviour
 				// Mark each cell in the 9-row view window: -1 means it may be swapped but has no
 				// partner yet, -2 means the cell is empty, and -3 means the cube must stay where
 				// it is. Pairing below only changes cells marked -1.
-				for (int i = _currentWindowStartRow; i < _currentWindowStartRow + 9; i++) {
+				for (int i = _currentWindowStartRow; i < _currentWindowStartRow + WINDOW_HEIGHT; i++) {
 					for (int j = 0; j < colum; j++) {
 						cubeIndexList [i, j] = -1;
 						if (_cubeData [i, j] == null) {
@@ -192,7 +192,7 @@ public partial class GameEngine : MonoBehaviour
 				}//record the cube we need to move
 				
 				
-				for (int i = _currentWindowStartRow; i < _currentWindowStartRow + 9; i++) {
+				for (int i = _currentWindowStartRow; i < _currentWindowStartRow + WINDOW_HEIGHT; i++) {
 					for (int j = 0; j < colum; j++) {
 						
 						if (cubeIndexList [i, j] == -2) {
@@ -212,7 +212,7 @@ public partial class GameEngine : MonoBehaviour
 							
 							// A random start point spreads partners across the window. Without it,
 							// every cube would swap with its nearest free neighbour.
-							int targetX = Random.Range (_currentWindowStartRow, _currentWindowStartRow + 9);
+							int targetX = Random.Range (_currentWindowStartRow, _currentWindowStartRow + WINDOW_HEIGHT);
 							int targetY = Random.Range (0, colum);
 							bool exchangeable = false;
 							
@@ -220,13 +220,13 @@ public partial class GameEngine : MonoBehaviour
 							// the window and wrapping at the last column and last window row.
 							// This visits every window cell once, the random one last, so a free
 							// partner is found if one exists.
-							for (int loopCount = 0; loopCount < 9 * colum; loopCount ++) {
+							for (int loopCount = 0; loopCount < WINDOW_HEIGHT * colum; loopCount ++) {
 								
 								targetY++;
 								if (targetY >= colum) {
 									targetY = 0;
 									targetX ++;
-									if (targetX >= _currentWindowStartRow + 9) {
+									if (targetX >= _currentWindowStartRow + WINDOW_HEIGHT) {
 										targetX = _currentWindowStartRow;
 									}
 								}
@@ -266,7 +266,7 @@ public partial class GameEngine : MonoBehaviour
 					}
 				}
 				//reinit down
-				for (int i = _currentWindowStartRow; i < _currentWindowStartRow + 9; i++) {
+				for (int i = _currentWindowStartRow; i < _currentWindowStartRow + WINDOW_HEIGHT; i++) {
 					for (int j = 0; j < colum; j++) {
 						if (cubeIndexList [i, j] >= 0) {
 							script = _cubeData [i, j].GetComponent (typeof(GameCube)) as GameCube;
@@ -319,8 +319,8 @@ public partial class GameEngine : MonoBehaviour
 				}
 			} else {
 				viewWindowSpeed += 2;
-				if (viewWindowSpeed > 240) {
-					viewWindowSpeed = 240;
+				if (viewWindowSpeed > VIEW_WINDOW_MOVE_SPEED_MAX) {
+					viewWindowSpeed = VIEW_WINDOW_MOVE_SPEED_MAX;
 				}
 			}
 			
@@ -336,7 +336,7 @@ public partial class GameEngine : MonoBehaviour
 				
 				// Once the scroll ends, row is limited to the bottom of the window. Loops that run
 				// to row then cover only rows down to the visible bottom.
-				row = _currentWindowStartRow + 9;
+				row = _currentWindowStartRow + WINDOW_HEIGHT;
 				ShowBottomArrow (_currentWindowStartRow);
 				
 				// The order matters. Cubes above the window are cleared first, gaps are refilled
@@ -585,7 +585,7 @@ public partial class GameEngine : MonoBehaviour
 		
 		// Board building: each frame the loop runs colum times and steps across the cells in
 		// reading order. From column 0 this builds one full row per frame.
-		if (InState (1)) {
+		if (InState (GAME_STATE_INIT)) {
 
 
             if (_gameInitFrameIndex % 1 == 0) {
