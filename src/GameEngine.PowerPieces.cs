@@ -193,15 +193,15 @@ public partial class GameEngine : MonoBehaviour
             UISprite spriteBackground = (splashBulletObj.transform.Find("s").GetComponent(typeof(UISprite)) as UISprite);
             switch (gType)
             {
-                case 0x12:
+                case 18:
                     spriteBackground.spriteName = "CubeMudGather";
                     break;
 
-                case 0x315:
+                case 789:
                     spriteBackground.spriteName = "CubePaoGather";
                     break;
             }
-            spriteBackground.depth = 0x19;
+            spriteBackground.depth = 25;
         }
     }
 
@@ -215,7 +215,7 @@ public partial class GameEngine : MonoBehaviour
         {
             // This type is only collected when the stage gathers the five-power piece; otherwise
             // no bullet is made.
-            if ((gType == 0x297) && !StageManager.GetInstance().IsGather5Power())
+            if ((gType == (int)ProxGame.FruitType.SUPER_BLOCK) && !StageManager.GetInstance().IsGather5Power())
             {
                 return;
             }
@@ -245,7 +245,7 @@ public partial class GameEngine : MonoBehaviour
                 gatherBulletScript.TargetPos = GameTopBannerView.GetInstance()._gatherFruit4.transform.position;
             }
             gatherBulletScript.GatherType = gType;
-            MusicManager.GetInstance().PlaySE(0x3a, 1f, 3);
+            MusicManager.GetInstance().PlaySE(58, 1f, 3);
         }
     }
 

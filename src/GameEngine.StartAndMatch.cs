@@ -253,35 +253,35 @@ public partial class GameEngine : MonoBehaviour {
 			return true;
 		}
 
-		if (t1 == 111 && t2 == 1) {
+		if (t1 == (int)ProxGame.FruitType.JUNGLE_FIVE && t2 == 1) {
 			return true;
 		}
 
-		if (t1 == 136 && t2 == 2) {
+		if (t1 == (int)ProxGame.FruitType.APPLE_FIVE && t2 == 2) {
 			return true;
 		}
 
-		if (t1 == 161 && t2 == 3) {
+		if (t1 == (int)ProxGame.FruitType.KIWI_FIVE && t2 == 3) {
 			return true;
 		}
 
-		if (t1 == 186 && t2 == 5) {
+		if (t1 == (int)ProxGame.FruitType.CONTRA_FIVE && t2 == 5) {
 			return true;
 		}
 
-		if (t2 == 111 && t1 == 1) {
+		if (t2 == (int)ProxGame.FruitType.JUNGLE_FIVE && t1 == 1) {
 			return true;
 		}
 
-		if (t2 == 136 && t1 == 2) {
+		if (t2 == (int)ProxGame.FruitType.APPLE_FIVE && t1 == 2) {
 			return true;
 		}
 
-		if (t2 == 161 && t1 == 3) {
+		if (t2 == (int)ProxGame.FruitType.KIWI_FIVE && t1 == 3) {
 			return true;
 		}
 
-		if (t2 == 186 && t1 == 5) {
+		if (t2 == (int)ProxGame.FruitType.CONTRA_FIVE && t1 == 5) {
 			return true;
 		}
 
@@ -306,25 +306,25 @@ public partial class GameEngine : MonoBehaviour {
 			// In bird stages the start type is mapped to 4 here, and type 4 is mapped back to the
 			// start type further down, so both are compared as the same colour.
 			if (StageManager.GetInstance().IsGatherBird () && type0 == StageManager.GetInstance ().GetGatherBirtStartType ()) {
-				type0 = 4;
+				type0 = (int)ProxGame.FruitType.DIAMOND;
 			}
 
 			type1 = GetCubeTypeEx1 (xCo - 2, yCo);
 
 			if (StageManager.GetInstance().IsGatherBird () && type1 == StageManager.GetInstance ().GetGatherBirtStartType ()) {
-				type1 = 4;
+				type1 = (int)ProxGame.FruitType.DIAMOND;
 			}
 
 			type2 = GetCubeTypeEx1 (xCo, yCo - 1);
 
 			if (StageManager.GetInstance().IsGatherBird () && type2 == StageManager.GetInstance ().GetGatherBirtStartType ()) {
-				type2 = 4;
+				type2 = (int)ProxGame.FruitType.DIAMOND;
 			}
 
 			type3 = GetCubeTypeEx1 (xCo, yCo - 2);
 
 			if (StageManager.GetInstance ().IsGatherBird () && type3 == StageManager.GetInstance ().GetGatherBirtStartType ()) {
-				type3 = 4;
+				type3 = (int)ProxGame.FruitType.DIAMOND;
 			}
 
 			// Draws again while the new tile would finish three in a row with the two cells before
@@ -339,7 +339,7 @@ public partial class GameEngine : MonoBehaviour {
 				// Range leaves out its upper bound, so a golden cube (745) appears only when the
 				// draw lands exactly on _cubeTypeCount + 1.
 				if (UnityEngine.Random.Range (1, _cubeTypeCount + 10) == _cubeTypeCount + 1) {
-					type = 745;
+					type = (int)ProxGame.FruitType.BALL;
 				}
 			}
 		}
@@ -353,7 +353,7 @@ public partial class GameEngine : MonoBehaviour {
 					// At most one diamond is in play at a time; _leftDiamondNum limits the total,
 					// and the diamond returns at once without a bomb roll.
 					if (_currentDiamondNum < 1) {
-						type = 64;
+						type = (int)ProxGame.FruitType.HAT;
 						_currentDiamondNum++;
 						_leftDiamondNum--;
 
@@ -363,11 +363,11 @@ public partial class GameEngine : MonoBehaviour {
 			}
 		}
 
-		if (StageManager.GetInstance().IsGatherBird () && type == 4) {
+		if (StageManager.GetInstance().IsGatherBird () && type == (int)ProxGame.FruitType.DIAMOND) {
 			type = StageManager.GetInstance ().GetGatherBirtStartType ();
 		}
 
-		if (type == 64) {
+		if (type == (int)ProxGame.FruitType.HAT) {
 			return type;
 		}
 
@@ -376,7 +376,7 @@ public partial class GameEngine : MonoBehaviour {
 			// Range(1, 30) gives 1 to 29, so each enabled bomb type replaces the tile with a
 			// chance of 1 in 29, and the first to succeed wins.
 			if (UnityEngine.Random.Range (1, 30) == 2) {
-				type = 111;
+				type = (int)ProxGame.FruitType.JUNGLE_FIVE;
 
 				return type;
 			}
@@ -385,7 +385,7 @@ public partial class GameEngine : MonoBehaviour {
 		if (!InState (GAME_STATE_INIT) && _stageBomb2Flag)
 		{
 			if (UnityEngine.Random.Range (1, 30) == 2) {
-				type = 136;
+				type = (int)ProxGame.FruitType.APPLE_FIVE;
 
 				return type;
 			}
@@ -394,7 +394,7 @@ public partial class GameEngine : MonoBehaviour {
 		if (!InState (GAME_STATE_INIT) && _stageBomb3Flag)
 		{
 			if (UnityEngine.Random.Range (1, 30) == 2) {
-				type = 161;
+				type = (int)ProxGame.FruitType.KIWI_FIVE;
 
 				return type;
 			}
@@ -404,7 +404,7 @@ public partial class GameEngine : MonoBehaviour {
 		if (!InState (GAME_STATE_INIT) && StageManager.GetInstance ().cubeTypeCount >= 5 && _stageBomb5Flag)
 		{
 			if (UnityEngine.Random.Range (1, 30) == 2) {
-				type = 186;
+				type = (int)ProxGame.FruitType.CONTRA_FIVE;
 
 				return type;
 			}
@@ -846,9 +846,9 @@ public partial class GameEngine : MonoBehaviour {
 				starObj.transform.Rotate (new Vector3 (0, 0, 1), 270);
 			}
 		} else if (tempVec.x > 0) {
-			starObj.transform.Rotate (new Vector3 (0, 0, 1), Mathf.Atan (tempVec.y / tempVec.x) * 180 / 3.1415927f);
+			starObj.transform.Rotate (new Vector3 (0, 0, 1), Mathf.Atan (tempVec.y / tempVec.x) * 180 / Mathf.PI);
 		} else {
-			starObj.transform.Rotate (new Vector3 (0, 0, 1), Mathf.Atan (tempVec.y / tempVec.x) * 180 / 3.1415927f - 180);
+			starObj.transform.Rotate (new Vector3 (0, 0, 1), Mathf.Atan (tempVec.y / tempVec.x) * 180 / Mathf.PI - 180);
 		}
 	}
 
@@ -879,9 +879,9 @@ public partial class GameEngine : MonoBehaviour {
 		// A zero x gap takes this branch and gives Atan an infinite value, which yields ±90
 		// degrees.
 		if (tempVec.x >= 0) {
-			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / 3.1415927f);
+			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / Mathf.PI);
 		} else {
-			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / 3.1415927f - 180);
+			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / Mathf.PI - 180);
 		}
 
 		SuperPowerScript superPowerScript = ((GameObject)starObj).GetComponent(typeof(SuperPowerScript)) as SuperPowerScript;
@@ -975,9 +975,9 @@ public partial class GameEngine : MonoBehaviour {
 		Vector3 tempVec = GetCubePosition(x1, y1) - GetCubePosition(x2, y2);
 
 		if (tempVec.x >= 0) {
-			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / 3.1415927f);
+			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / Mathf.PI);
 		} else {
-			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / 3.1415927f - 180);
+			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / Mathf.PI - 180);
 		}
 
 		SuperPowerScript superPowerScript = ((GameObject)starObj).GetComponent(typeof(SuperPowerScript)) as SuperPowerScript;
