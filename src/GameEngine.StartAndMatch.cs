@@ -448,10 +448,10 @@ public partial class GameEngine : MonoBehaviour {
 		bulletObj.transform.localPosition = GetCubePosition(srcX, srcY);
 		bulletObj.transform.localScale = new Vector3(tileWidth, tileHeight, 1.0f);
 
-		UISprite uiSpriteScript = ((GameObject)bulletObj).GetComponent(typeof(UISprite)) as UISprite;
+		UISprite uiSpriteScript = bulletObj.GetComponent(typeof(UISprite)) as UISprite;
 		uiSpriteScript.alpha = 0.7f;
 
-		CubePowerGenBulletScript powerGenBulletScript = ((GameObject)bulletObj).GetComponent(typeof(CubePowerGenBulletScript)) as CubePowerGenBulletScript;
+		CubePowerGenBulletScript powerGenBulletScript = bulletObj.GetComponent(typeof(CubePowerGenBulletScript)) as CubePowerGenBulletScript;
 		powerGenBulletScript.TargetCubeScript = targetCubeScript;    
 	}
 
@@ -487,7 +487,7 @@ public partial class GameEngine : MonoBehaviour {
 		hori = _data [xCo, yCo];
 
 		GameCube baseScript, cubeScript;
-		baseScript = cubeScript = ((GameObject)_cubeData [xCo, yCo]).GetComponent (typeof(GameCube)) as GameCube;
+		baseScript = cubeScript = _cubeData [xCo, yCo].GetComponent (typeof(GameCube)) as GameCube;
 
 		if (cubeScript.IsPowerSuperBomb ()) {
 			return false;
@@ -616,7 +616,7 @@ public partial class GameEngine : MonoBehaviour {
 			}
 
 			// The centre is looked up again because the destroy calls above may have cleared it.
-			cubeScript = _cubeData [xCo, yCo] == null ? null : ((GameObject)_cubeData [xCo, yCo]).GetComponent (typeof(GameCube)) as GameCube;
+			cubeScript = _cubeData [xCo, yCo] == null ? null : _cubeData [xCo, yCo].GetComponent (typeof(GameCube)) as GameCube;
 
 			//Combo relevant
 			if (cubeScript != null && (powerFlag > 0) && UserManager.GetInstance ().Stage >= 2 &&
@@ -671,7 +671,7 @@ public partial class GameEngine : MonoBehaviour {
 
 			scoreFactor += verticalCount;
 
-			cubeScript = _cubeData [xCo, yCo] == null ? null : ((GameObject)_cubeData [xCo, yCo]).GetComponent (typeof(GameCube)) as GameCube;
+			cubeScript = _cubeData [xCo, yCo] == null ? null : _cubeData [xCo, yCo].GetComponent (typeof(GameCube)) as GameCube;
 
 			if (cubeScript != null && (powerFlag > 0) && UserManager.GetInstance ().Stage >= 2 &&
 				!cubeScript.IsPowerCube () && !cubeScript.IsEggCube()) {
@@ -761,16 +761,16 @@ public partial class GameEngine : MonoBehaviour {
 		}
 		GameObject starObj;   // the bullet !!!!!!!!!
 		GameCube cubeScript;
-		cubeScript = ((GameObject)cube).GetComponent(typeof(GameCube)) as GameCube;
+		cubeScript = cube.GetComponent(typeof(GameCube)) as GameCube;
 		starObj = ((GameObject)Instantiate(prop3BulletPrefab));
 
 		starObj.transform.parent = _gamePanel.transform;
-		((GameObject)starObj).name = "SuperPower";
+		starObj.name = "SuperPower";
 		//star power particle generation && movement
 		starObj.transform.localPosition = GetCubePosition(x1, y1);
 		starObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-		Props3PowerScript1 superPowerScript = ((GameObject)starObj).GetComponent(typeof(Props3PowerScript1)) as Props3PowerScript1;
+		Props3PowerScript1 superPowerScript = starObj.GetComponent(typeof(Props3PowerScript1)) as Props3PowerScript1;
 		superPowerScript.targetTransform = cubeScript.transform;
 		superPowerScript.PowerFlag = _superBombTargetPowerType;
 		superPowerScript.cubeScript = cubeScript;
@@ -780,7 +780,7 @@ public partial class GameEngine : MonoBehaviour {
 		int x3, y3;
 		GameObject targetCube = GetARandomFruitForButterFly (out x3, out y3, butterflyScript.CubeType);
 		GameCube cubeScript;
-		cubeScript = ((GameObject)targetCube).GetComponent(typeof(GameCube)) as GameCube;
+		cubeScript = targetCube.GetComponent(typeof(GameCube)) as GameCube;
 		cubeScript.ButterflyTargeted = true;
 		butterflyScript.TargetPos = GetCubePosition (cubeScript.GetCOX (), cubeScript.GetCOY ());
 		butterflyScript.CubeObj = targetCube;
@@ -812,17 +812,17 @@ public partial class GameEngine : MonoBehaviour {
 
 		GameObject starObj;
 		GameCube cubeScript;
-		cubeScript = ((GameObject)cube).GetComponent(typeof(GameCube)) as GameCube;
+		cubeScript = cube.GetComponent(typeof(GameCube)) as GameCube;
 		starObj = ((GameObject)Instantiate(butterFlyBulletPrefab));
 
 		starObj.transform.parent = _gamePanel.transform;
-		((GameObject)starObj).name = "ButterFlyBullet";
+		starObj.name = "ButterFlyBullet";
 		starObj.transform.localPosition = GetCubePosition(x1, y1);
 		starObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
 		Vector3 tempVec = GetCubePosition(x1, y1) - GetCubePosition(cubeScript.GetCOX(), cubeScript.GetCOY());
 
-		ButterFlyBulletScript butterFlyScript = ((GameObject)starObj).GetComponent(typeof(ButterFlyBulletScript)) as ButterFlyBulletScript;
+		ButterFlyBulletScript butterFlyScript = starObj.GetComponent(typeof(ButterFlyBulletScript)) as ButterFlyBulletScript;
 		butterFlyScript.TargetPos = GetCubePosition(cubeScript.GetCOX(), cubeScript.GetCOY());
 		butterFlyScript.CubeObj = cube;
 		butterFlyScript.CubeBaseScript = cubeScript;
@@ -865,11 +865,11 @@ public partial class GameEngine : MonoBehaviour {
 
 		GameObject starObj;
 		GameCube cubeScript;
-		cubeScript = ((GameObject)cube).GetComponent(typeof(GameCube)) as GameCube;
+		cubeScript = cube.GetComponent(typeof(GameCube)) as GameCube;
 		starObj = ((GameObject)Instantiate(superPowerPiecePrefab));
 
 		starObj.transform.parent = _gamePanel.transform;
-		((GameObject)starObj).name = "SuperPower";
+		starObj.name = "SuperPower";
 		//star power particle generation && movement
 		starObj.transform.localPosition = GetCubePosition(x1, y1);
 		starObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -884,7 +884,7 @@ public partial class GameEngine : MonoBehaviour {
 			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / Mathf.PI - 180);
 		}
 
-		SuperPowerScript superPowerScript = ((GameObject)starObj).GetComponent(typeof(SuperPowerScript)) as SuperPowerScript;
+		SuperPowerScript superPowerScript = starObj.GetComponent(typeof(SuperPowerScript)) as SuperPowerScript;
 		superPowerScript.TargetPos = GetCubePosition(cubeScript.GetCOX(), cubeScript.GetCOY());
 		superPowerScript.PowerFlag = _superBombTargetPowerType;
 		superPowerScript.CubeObj = cube;
@@ -922,12 +922,12 @@ public partial class GameEngine : MonoBehaviour {
 		starObj = ((GameObject)Instantiate(prop3BulletPrefab));
 
 		starObj.transform.parent = _gamePanel.transform;
-		((GameObject)starObj).name = "SuperPower";
+		starObj.name = "SuperPower";
 		//star power particle generation && movement
 		starObj.transform.localPosition = GetCubePosition(x1, y1);
 		starObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-		Props3PowerScript1 superPowerScript = ((GameObject)starObj).GetComponent(typeof(Props3PowerScript1)) as Props3PowerScript1;
+		Props3PowerScript1 superPowerScript = starObj.GetComponent(typeof(Props3PowerScript1)) as Props3PowerScript1;
 		superPowerScript.targetTransform = cubeScript.transform;
 		superPowerScript.PowerFlag = _superBombTargetPowerType;
 		superPowerScript.cubeScript = cubeScript;
@@ -967,7 +967,7 @@ public partial class GameEngine : MonoBehaviour {
 		starObj = ((GameObject)Instantiate(superPowerPiecePrefab));
 
 		starObj.transform.parent = _gamePanel.transform;
-		((GameObject)starObj).name = "SuperPower";
+		starObj.name = "SuperPower";
 		//star power particle generation && movement
 		starObj.transform.localPosition = GetCubePosition(x1, y1);
 		starObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
@@ -980,7 +980,7 @@ public partial class GameEngine : MonoBehaviour {
 			starObj.transform.Rotate(new Vector3(0, 0, 1), Mathf.Atan(tempVec.y / tempVec.x) * 180 / Mathf.PI - 180);
 		}
 
-		SuperPowerScript superPowerScript = ((GameObject)starObj).GetComponent(typeof(SuperPowerScript)) as SuperPowerScript;
+		SuperPowerScript superPowerScript = starObj.GetComponent(typeof(SuperPowerScript)) as SuperPowerScript;
 		superPowerScript.TargetPos = GetCubePosition(x2, y2);
 		superPowerScript.PowerFlag = _superBombTargetPowerType;
 		superPowerScript.CubeObj = _cubeData[x2, y2];
