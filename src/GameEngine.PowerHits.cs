@@ -148,7 +148,7 @@ public partial class GameEngine : MonoBehaviour
 		fishPowerDisplayCount -= 1;
 	}
 
-	public void InvokeFishPower5At(int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4, int x5, int y5, int tt)
+	public void InvokeFishPower5At(int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4, int x5, int y5, int cubeType)
 	{
 		fpx1 = x1;
 		fpx2 = x2;
@@ -162,7 +162,7 @@ public partial class GameEngine : MonoBehaviour
 		fpy4 = y4;
 		fpy5 = y5;
 
-		disType = tt;
+		disType = cubeType;
 		
 		StartCoroutine("InvokeFishPower5AtCo");
 	}

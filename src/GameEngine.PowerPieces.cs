@@ -466,8 +466,8 @@ public partial class GameEngine : MonoBehaviour
             this.cubePowerObj = UnityEngine.Object.Instantiate<GameObject>(this.cubePowerPrefab);
             // Only power 1 uses the stored direction, and any nonzero direction gives a 90 degree
             // turn.
-            int rotateAngle = (power != 1) ? 0 : this._cubePower1Direction;
-            if (rotateAngle != 0)
+            int direction = (power != 1) ? 0 : this._cubePower1Direction;
+            if (direction != 0)
             {
                 this.cubePowerObj.transform.Rotate(new Vector3(0f, 0f, 1f), 90f);
             }
@@ -800,14 +800,14 @@ public partial class GameEngine : MonoBehaviour
         return (this._gameReinitFlaging || this._gameNewReinitFlaging);
     }
 
-    private void SetAllCubesScale(float ts)
+    private void SetAllCubesScale(float scale)
     {
         foreach (GameObject cube in this.allCubes)
         {
             GameCube cubeScript = cube.GetComponent(typeof(GameCube)) as GameCube;
             if (!cubeScript.IsNonCanReinitCube())
             {
-                cubeScript.transform.localScale = new Vector3(ts, ts, 1f);
+                cubeScript.transform.localScale = new Vector3(scale, scale, 1f);
             }
         }
     }
@@ -867,21 +867,21 @@ public partial class GameEngine : MonoBehaviour
     /// <summary>
     /// Indices other than 1 to 4 return 0.
     /// </summary>
-    public int GetGatherType(int ii)
+    public int GetGatherType(int index)
     {
-        if (ii == 1)
+        if (index == 1)
         {
             return this.gatherType1;
         }
-        if (ii == 2)
+        if (index == 2)
         {
             return this.gatherType2;
         }
-        if (ii == 3)
+        if (index == 3)
         {
             return this.gatherType3;
         }
-        if (ii == 4)
+        if (index == 4)
         {
             return this.gatherType4;
         }

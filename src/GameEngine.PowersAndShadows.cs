@@ -118,9 +118,9 @@ public partial class GameEngine : MonoBehaviour
                 break;
         }
     }
-    public void StartPowerLastForSeconds(float se)
+    public void StartPowerLastForSeconds(float seconds)
     {
-        StartCoroutine("PowerLast", se);
+        StartCoroutine("PowerLast", seconds);
     }
     private IEnumerator PowerLast(float seconds)
     {
@@ -161,11 +161,11 @@ public partial class GameEngine : MonoBehaviour
             GameCube cubeScript = e.GetComponent(typeof(GameCube)) as GameCube;
             if (cubeScript != null)
             {
-                int xxxx = cubeScript.GetCOX();
-                int yyyy = cubeScript.GetCOY();
+                int posX = cubeScript.GetCOX();
+                int posY = cubeScript.GetCOY();
 
                 if (IsTheSameType(cubeScript.GetCubeType(), tempCubeType) && !cubeScript.IsPowerSuperBomb()
-                    && (xxxx >= _currentWindowStartRow) && (xxxx < _currentWindowStartRow + WINDOW_HEIGHT))
+                    && (posX >= _currentWindowStartRow) && (posX < _currentWindowStartRow + WINDOW_HEIGHT))
                 {
                     tempCubes.Add(cubeScript);
                 }
@@ -176,14 +176,14 @@ public partial class GameEngine : MonoBehaviour
             GameCube cubeScript = tempCubes[i] as GameCube;
             if (cubeScript != null)
             {
-                int xxx = cubeScript.GetLastX();
-                int yyy = cubeScript.GetLastY();
+                int lastX = cubeScript.GetLastX();
+                int lastY = cubeScript.GetLastY();
 
                 if (IsTheSameType(cubeScript.GetCubeType(), tempCubeType) && !(cubeScript.IsPowerSuperBomb())
-                    && (xxx >= _currentWindowStartRow) && (xxx < _currentWindowStartRow + WINDOW_HEIGHT))
+                    && (lastX >= _currentWindowStartRow) && (lastX < _currentWindowStartRow + WINDOW_HEIGHT))
                 {
                     SuperPowerPieceFlyFromTo1(superPowerInvokeRecordX, superPowerInvokeRecordY,
-                        xxx, yyy, cubeScript);
+                        lastX, lastY, cubeScript);
                     // Staggers the flights 0.03 s apart; the 0.75 s wait below lets them land
                     // before anything is destroyed.
                     yield return new WaitForSeconds(0.03f);
@@ -265,15 +265,15 @@ public partial class GameEngine : MonoBehaviour
                     GameCube cubeScript = e.GetComponent(typeof(GameCube)) as GameCube;
                     if (cubeScript != null)
                     {
-                        int mm = cubeScript.GetCOX();
-                        int nn = cubeScript.GetCOY();
+                        int posX = cubeScript.GetCOX();
+                        int posY = cubeScript.GetCOY();
 
                         // Type 9 sends a piece at every cube that boosters can destroy, across the
                         // whole board and not only the visible window.
                         if (!cubeScript.IsNonBoosterCanDestroy())
                         {
                             // 不是障碍
-                            SuperPowerPieceFlyFromTo1(xCo, yCo, mm, nn, cubeScript);
+                            SuperPowerPieceFlyFromTo1(xCo, yCo, posX, posY, cubeScript);
                         }
                     }
                 }
@@ -309,13 +309,13 @@ public partial class GameEngine : MonoBehaviour
                     GameCube cubeScript = e.GetComponent(typeof(GameCube)) as GameCube;
                     if (cubeScript != null)
                     {
-                        int mm = cubeScript.GetCOX();
-                        int nn = cubeScript.GetCOY();
+                        int posX = cubeScript.GetCOX();
+                        int posY = cubeScript.GetCOY();
 
                         if (IsTheSameType(cubeScript.GetCubeType(), tempCubeType) && !cubeScript.IsPowerSuperBomb()
-                            && (mm >= _currentWindowStartRow) && (mm < _currentWindowStartRow + WINDOW_HEIGHT))
+                            && (posX >= _currentWindowStartRow) && (posX < _currentWindowStartRow + WINDOW_HEIGHT))
                         {
-                            SuperPowerPieceFlyFromTo1(xCo, yCo, mm, nn, cubeScript);
+                            SuperPowerPieceFlyFromTo1(xCo, yCo, posX, posY, cubeScript);
                         }
                     }
                 }
@@ -482,8 +482,8 @@ public partial class GameEngine : MonoBehaviour
             {
                 // Range(1, 31) gives 1..30, so there are 15 odd and 15 even values and each fruit
                 // is picked with equal chance.
-                int rr = UnityEngine.Random.Range(1, 31);
-                if (rr % 2 == 1)
+                int roll = UnityEngine.Random.Range(1, 31);
+                if (roll % 2 == 1)
                 {
                     return _trappedFruit1;
                 }
@@ -521,8 +521,8 @@ public partial class GameEngine : MonoBehaviour
     {
         if (_trapped1FruitSelected && _trapped2FruitSelected)
         {
-            int rr = UnityEngine.Random.Range(1, 31);
-            if (rr % 2 == 1)
+            int roll = UnityEngine.Random.Range(1, 31);
+            if (roll % 2 == 1)
             {
                 return _trappedFruit1;
             }

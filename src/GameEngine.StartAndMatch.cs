@@ -58,33 +58,33 @@ public partial class GameEngine : MonoBehaviour {
 		_cubeTypeCount = StageManager.GetInstance().CubeTypeCount;
 		_leftDiamondNum = StageManager.GetInstance().TargetDiamondNum;
 
-		int a = StageManager.GetInstance().GetLeftGap();
-		int b = StageManager.GetInstance().GetRightGap();
-		int c = StageManager.GetInstance().GetTopGap();
-		int d = StageManager.GetInstance().GetBottomGap();
+		int leftGap = StageManager.GetInstance().GetLeftGap();
+		int rightGap = StageManager.GetInstance().GetRightGap();
+		int topGap = StageManager.GetInstance().GetTopGap();
+		int bottomGap = StageManager.GetInstance().GetBottomGap();
 
-		// e and f are the board's total gap width and height in pixels; the panels are shifted so
-		// the playable area sits centred between unequal gaps. Example: a=1, b=3, tileWidth=80
-		// gives e=320 and x = 160 - 80 = 80.
-		float e = (a + b) * tileWidth;
-		float f = (d + c) * tileHeight;
+		// gapWidth and gapHeight are the board's total gap width and height in pixels; the panels
+		// are shifted so the playable area sits centred between unequal gaps. Example: leftGap=1,
+		// rightGap=3, tileWidth=80 gives gapWidth=320 and x = 160 - 80 = 80.
+		float gapWidth = (leftGap + rightGap) * tileWidth;
+		float gapHeight = (bottomGap + topGap) * tileHeight;
 		// Boards of nine rows or fewer are centred vertically as well; taller boards keep y at 0
 		// because only a nine-row window is checked and shown at a time.
 		if (row <= WINDOW_HEIGHT) {
-			(_gamePanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0);
-			(_backgroundPanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0);
-			(_backgroundTilePanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0);
+			_gamePanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, gapHeight / 2.0f - bottomGap * tileHeight, 0);
+			_backgroundPanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, gapHeight / 2.0f - bottomGap * tileHeight, 0);
+			_backgroundTilePanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, gapHeight / 2.0f - bottomGap * tileHeight, 0);
 			// The power panel sits 10 units lower in z than the other panels, so it is kept apart
 			// from them in depth; every panel must get the same x and y so that tiles, backgrounds
 			// and effects stay lined up.
-			_powerPanel.transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0 - 10);
-			_gameParticleObjs.transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, f / 2.0f - d * tileHeight, 0);
+			_powerPanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, gapHeight / 2.0f - bottomGap * tileHeight, -10);
+			_gameParticleObjs.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, gapHeight / 2.0f - bottomGap * tileHeight, 0);
 		} else {
-			(_gamePanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, 0, 0);
-			(_backgroundPanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, 0, 0);
-			(_backgroundTilePanel).transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, 0, 0);
-			_powerPanel.transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, 0, 0 - 10);
-			_gameParticleObjs.transform.localPosition = new Vector3 (e / 2.0f - a * tileWidth, 0, 0);
+			_gamePanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, 0, 0);
+			_backgroundPanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, 0, 0);
+			_backgroundTilePanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, 0, 0);
+			_powerPanel.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, 0, -10);
+			_gameParticleObjs.transform.localPosition = new Vector3 (gapWidth / 2.0f - leftGap * tileWidth, 0, 0);
 		}
 
 		if (StageManager.GetInstance().StageMode == 3) {
@@ -160,10 +160,10 @@ public partial class GameEngine : MonoBehaviour {
 
 	private int ToState(int newState)
 	{
-		int _oldState = _gameState;
+		int oldState = _gameState;
 		_gameState = newState;
 
-		return _oldState;
+		return oldState;
 	}
 
 	private bool InState(int state)
@@ -473,7 +473,7 @@ public partial class GameEngine : MonoBehaviour {
 		int totalScore2 = 0;
 		int matchIndex = 0;
 		bool generated = false;
-		int hori;
+		int horiType;
 
 		// make sure the center of the region is not already disappeared.
 		if (_cubeData[xCo, yCo] == null)
@@ -484,7 +484,7 @@ public partial class GameEngine : MonoBehaviour {
 		}
 
 
-		hori = _data [xCo, yCo];
+		horiType = _data [xCo, yCo];
 
 		GameCube baseScript, cubeScript;
 		baseScript = cubeScript = _cubeData [xCo, yCo].GetComponent (typeof(GameCube)) as GameCube;
@@ -500,7 +500,7 @@ public partial class GameEngine : MonoBehaviour {
 		if (cubeScript.IsEggCube () == false && cubeScript.GetCubeType() != 7) {
 			// Plain tiles take part only with types 1 to 6; egg cubes and type 7 are let through
 			// even outside that range.
-			if (hori > 6 || hori <= 0) {
+			if (horiType > 6 || horiType <= 0) {
 				return false;
 			}
 		}
@@ -531,19 +531,19 @@ public partial class GameEngine : MonoBehaviour {
 			}
 		}
 
-		int ver = _data[xCo,yCo];
+		int verType = _data[xCo,yCo];
 
 		verticalCount = 1;
 
 		for (int c = yCo - 1; c >= 0; c--) {
-			if (IsCubeOfType(xCo, c, ver) == true) {
+			if (IsCubeOfType(xCo, c, verType) == true) {
 				verticalCount++;
 			} else {
 				c = -1;
 			}
 		}
 		for (int c = yCo + 1; c < colum; c++) {
-			if (IsCubeOfType(xCo, c, ver) == true) {
+			if (IsCubeOfType(xCo, c, verType) == true) {
 				verticalCount++;
 			} else {
 				c = 100;
@@ -579,7 +579,7 @@ public partial class GameEngine : MonoBehaviour {
 
 		if (horiCount >= 3) {
 
-			if (hori == 32 || hori == 33 || hori == 34) {
+			if (horiType == 32 || horiType == 33 || horiType == 34) {
 				_lastEggScript = cubeScript;
 			}
 
@@ -601,7 +601,7 @@ public partial class GameEngine : MonoBehaviour {
 			// Tiles after the centre are destroyed first, then the centre, then the tiles before
 			// it, so matchIndex rises along the run and the centre may be kept as a power tile.
 			for (int c = xCo + horiCountWhite; c > xCo; c--) {
-				if (IsCubeOfTypeExDestroying(c, yCo, hori)) {
+				if (IsCubeOfTypeExDestroying(c, yCo, horiType)) {
 					if (havingEgg && _data[xCo, yCo] != 4) {
 						InvokeSkillMagic (c, yCo, _data[xCo, yCo]);
 					}
@@ -637,7 +637,7 @@ public partial class GameEngine : MonoBehaviour {
 			}
 
 			for (int c = xCo - 1; c >= _currentWindowStartRow; c--) {
-				if (IsCubeOfTypeExDestroying(c, yCo, hori)) {
+				if (IsCubeOfTypeExDestroying(c, yCo, horiType)) {
 					if (havingEgg && _data[xCo, yCo] != 4) {
 						InvokeSkillMagic (c, yCo, _data[xCo, yCo]);
 					}
@@ -657,7 +657,7 @@ public partial class GameEngine : MonoBehaviour {
 
 		if (verticalCount >= 3) {
 
-			if (ver == 32 || ver == 33 || ver == 34) {
+			if (verType == 32 || verType == 33 || verType == 34) {
 				_lastEggScript = cubeScript;
 			}
 
@@ -699,7 +699,7 @@ public partial class GameEngine : MonoBehaviour {
 			}
 				
 			for (int c = yCo-1; c >= 0; c--) {
-				if (IsCubeOfTypeExDestroying(xCo, c, ver)) {
+				if (IsCubeOfTypeExDestroying(xCo, c, verType)) {
 					if (havingEgg && _data[xCo, yCo] != 4) {
 						InvokeSkillMagic (xCo, c, _data[xCo, yCo]);
 					}
@@ -714,7 +714,7 @@ public partial class GameEngine : MonoBehaviour {
 			}
 
 			for (int c = yCo+1; c < colum; c++) {
-				if (IsCubeOfTypeExDestroying(xCo, c, ver)) {
+				if (IsCubeOfTypeExDestroying(xCo, c, verType)) {
 					if (havingEgg && _data[xCo, yCo] != 4) {
 						InvokeSkillMagic (xCo, c, _data[xCo, yCo]);
 					}

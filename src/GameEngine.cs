@@ -35,8 +35,8 @@ public partial class GameEngine : MonoBehaviour
 			ShowFruitNumDragged (0, 0);
 		}
 		
-		bool flag = false;
-		if (flag) {
+		bool debugFlag = false;
+		if (debugFlag) {
 			Debug.Log ("GameEngine  Update  enter ");
 		}
 		// Clear this flag at the start of each frame, so it only describes destruction that
@@ -474,7 +474,7 @@ public partial class GameEngine : MonoBehaviour
 			
 			_splashTimeIndex ++;
 
-			if (flag) {
+			if (debugFlag) {
 				Debug.Log ("GameEngine  Update   _splashTime  returned");
 			}
 			return;
@@ -551,7 +551,7 @@ public partial class GameEngine : MonoBehaviour
 					
 				}
 			}
-			if (flag) {
+			if (debugFlag) {
 				Debug.Log ("GameEngine  Update   pending game victory  returned");
 			}
 			return;
@@ -560,7 +560,7 @@ public partial class GameEngine : MonoBehaviour
 		// A paused game skips hints, board building and new-cube births until it is resumed.
 		if (_gamePause) {
 			
-			if (flag) {
+			if (debugFlag) {
 				Debug.Log ("GameEngine  Update   _gamePause  returned");
 			}
 			return;
@@ -1684,7 +1684,7 @@ public partial class GameEngine : MonoBehaviour
 
 		}
 		
-		if (flag) {
+		if (debugFlag) {
 			Debug.Log ("GameEngine  Update   leave  normal");
 		}
 	}
