@@ -829,7 +829,7 @@ public partial class GameEngine : MonoBehaviour
 							
 							// Every Flower1 variant starts as type 36. Which flower cube it is
 							// gets set after creation through FlowerCubeType.
-							tmpType = 36; //31-36
+							tmpType = (int)(ProxGame.FruitType.FLOWER); //31-36
 						}
 						
 						if (StageManager.GetInstance ().BackgroundPumpkin2 (_gameInitIndexX, _gameInitIndexY)) {
