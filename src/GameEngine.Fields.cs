@@ -14,7 +14,6 @@ public partial class GameEngine : MonoBehaviour
 	// Start speed of the view window scroll.
 	private const int VIEW_WINDOW_MOVE_INIT_SPEED = 100;
 	private const int VIEW_WINDOW_MOVE_SPEED_MAX = 240;
-	private const int MAX_DRAG_OFF = 40;
 	private const int WINDOW_HEIGHT = 9;
 	private const int GAME_STATE_INIT = 1;
 	// Power codes of a clicked group: 11 row, 12 colum, 13 bomb, 14 bomb5, 15 super.
@@ -24,8 +23,6 @@ public partial class GameEngine : MonoBehaviour
 	// How long after the last destruction the board still counts as destroying.
 	private const int DESTORYING_CUBES_TIME_MS = 400;
 	private const int DIMAOND_TIPS_FRAME_GAP_TOTAL = 60;
-	private const int GAME_CLEAR_FRAME_COUNTS = 150;
-	private const int SPEED_DE_Y_POS_LEVEL_MAGIC = 150;
 	private const float GAME_TILE_BACKGROUND_POWER_ALPHA = 0.8f;
 	public static float FRAME_ARROW_ALPHA_MIN = 0.3f;
 	// Alpha change per second of the arrow pulse.

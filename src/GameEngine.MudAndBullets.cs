@@ -727,8 +727,8 @@ public partial class GameEngine : MonoBehaviour
 			bullet.transform.parent = _gamePanel.transform;
 			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
 			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
-			                                                bullet.transform.localPosition.y, 
-			                                                bullet.transform.localPosition.z-10);
+			                                             bullet.transform.localPosition.y, 
+			                                             bullet.transform.localPosition.z-10);
 			PumpkinBulletScript bulletScript = bullet.GetComponent(typeof(PumpkinBulletScript)) as PumpkinBulletScript;
 			bulletScript.SetBulletType(6);
 			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
@@ -747,8 +747,8 @@ public partial class GameEngine : MonoBehaviour
 			bullet.transform.parent = _gamePanel.transform;
 			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
 			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
-			                                                bullet.transform.localPosition.y, 
-			                                                bullet.transform.localPosition.z-10);
+			                                             bullet.transform.localPosition.y, 
+			                                             bullet.transform.localPosition.z-10);
 			PumpkinBulletScript bulletScript = bullet.GetComponent(typeof(PumpkinBulletScript)) as PumpkinBulletScript;
 			bulletScript.SetBulletType(6);
 			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
@@ -767,8 +767,8 @@ public partial class GameEngine : MonoBehaviour
 		bullet.transform.parent = _gamePanel.transform;
 		bullet.transform.localPosition = GetCubePosition(xCo, yCo);
 		bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
-		                                                bullet.transform.localPosition.y, 
-		                                                bullet.transform.localPosition.z-10);
+		                                             bullet.transform.localPosition.y, 
+		                                             bullet.transform.localPosition.z-10);
 		PiggyBulletScript bulletScript = bullet.GetComponent(typeof(PiggyBulletScript)) as PiggyBulletScript;
 		bulletScript.SetBulletType(749);
 		bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
@@ -789,8 +789,8 @@ public partial class GameEngine : MonoBehaviour
 			bullet.transform.parent = _gamePanel.transform;
 			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
 			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
-			                                                bullet.transform.localPosition.y, 
-			                                                bullet.transform.localPosition.z-10);
+			                                             bullet.transform.localPosition.y, 
+			                                             bullet.transform.localPosition.z-10);
 			BallBulletScript bulletScript = bullet.GetComponent(typeof(BallBulletScript)) as BallBulletScript;
 			bulletScript.SetBulletType(745);
 			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
@@ -811,8 +811,8 @@ public partial class GameEngine : MonoBehaviour
 			bullet.transform.parent = _gamePanel.transform;
 			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
 			bullet.transform.localPosition = new Vector3(   bullet.transform.localPosition.x, 
-			                                                bullet.transform.localPosition.y, 
-			                                                bullet.transform.localPosition.z-10);
+			                                             bullet.transform.localPosition.y, 
+			                                             bullet.transform.localPosition.z-10);
 			BallBulletScript bulletScript = bullet.GetComponent(typeof(BallBulletScript)) as BallBulletScript;
 			bulletScript.SetBulletType(745);
 			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);
@@ -836,8 +836,8 @@ public partial class GameEngine : MonoBehaviour
 			bullet.transform.parent = _gamePanel.transform;
 			bullet.transform.localPosition = GetCubePosition(xCo, yCo);
 			bullet.transform.localPosition = new Vector3(bullet.transform.localPosition.x, 
-			                                                bullet.transform.localPosition.y, 
-			                                                bullet.transform.localPosition.z-10);
+			                                             bullet.transform.localPosition.y, 
+			                                             bullet.transform.localPosition.z-10);
 			EggyBulletScript bulletScript = bullet.GetComponent(typeof(EggyBulletScript)) as EggyBulletScript;
 			bulletScript.SetBulletType(760);
 			bulletScript.SetTargetCube(cubesScriptReflection[targetRow, targetCo]);

@@ -17,8 +17,8 @@ public partial class GameEngine : MonoBehaviour
 		UpdateGameDiamondTipsShadow ();
 		
 		_powerTipsFrameIndex ++;
-		// The index wraps back to 0 after 100, so it cycles within 0 to 100.
-		if (_powerTipsFrameIndex > 100) {
+		// The power tips pulse cycles from 0 to GameCube.POWER_TIPS_FRAME_COUNT.
+		if (_powerTipsFrameIndex > GameCube.POWER_TIPS_FRAME_COUNT) {
 			_powerTipsFrameIndex = 0;
 		}
 		// Every updateInterval seconds, currentFrameRate becomes the number of frames counted in
