@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using ProxGame;
 
 // Hits and destruction, and what lies on a cube: chains, musk, a trap, a bomb counter.
@@ -593,7 +594,19 @@ public partial class GameCube : MonoBehaviour {
         }
         SetBombCounter(_bombCounter - 1);
         if (_bombCounter <= 0) {
+            // The bomb takes the moves left, so the lose sequence ends in the out-of-moves window.
+            StageManager.GetInstance().StageMoves = 0;
+            GameTopBannerView.GetInstance().UpdateMoves();
+            GameEngine.GetInstance().StartCoroutine(BombLoseCo());
+        }
+    }
+
+    // The loss is raised once the board rests, as the engine does when the moves run out; it runs
+    // on the engine, so a bomb broken in the same cascade does not stop it.
+    private IEnumerator BombLoseCo() {
+        while (GameEngine.GetInstance().GameTimePlaying() && StageManager.GetInstance().StageMoves <= 0) {
             GameEngine.GetInstance().GameLosePending();
+            yield return null;
         }
     }
 }

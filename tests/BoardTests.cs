@@ -352,6 +352,33 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void BombRunsOut_WithMovesLeft_EndsInOutOfMovesWindow_ThenLoseDialog ()
+	{
+		GameScene s = Board.Play (9, 1);
+		// Every bomb one step from going off. The counters reach 0 while the step's other board
+		// updates still run, so the loss has to wait for the board to rest.
+		for (int bx = 0; bx < s.engine.row; bx++) {
+			for (int by = 0; by < s.engine.colum; by++) {
+				GameCube bomb = Board.Cube (s, bx, by);
+				if (bomb != null && bomb.IsBombCube ()) {
+					bomb.SetBombCounter (1);
+				}
+			}
+		}
+		int x, y;
+		string dir;
+		Assert.True (Board.FindSwap (s, (t, lx, ly) => Board.Line (t, lx, ly) == 3, out x, out y, out dir));
+
+		s.Drag (x, y, dir);
+
+		Assert.Equal (0, s.MovesLeft);
+		Assert.Equal ("out of moves", s.State);
+		Assert.True (s.OutOfMovesButton (false));
+		Assert.Equal ("lose", s.State);
+		Assert.Empty (EngineLoop.errors);
+	}
+
+	[Fact]
 	public void IdlePlay_ShowsHintOnAMove ()
 	{
 		GameScene s = Board.Play (1, 7);
